@@ -1,0 +1,166 @@
+using System;
+using System.Xml.Linq;
+using UnityEngine;
+
+public class BehaviourAttackShort : BaseBehaviour
+{
+	// Constants
+	private const string EFFECT_SIGNAL_NAME = "signal";
+	private const string EFFECT_ATTACK_NAME = "attack";
+	
+	enum ATTACK_STATE { MOVE_IN_RANGE, ATTACK }
+
+	// Public members
+	public int m_attack_range;
+	public float m_attack_time;
+	public float m_target_wall_height = 6.0f;		
+
+	private ATTACK_STATE m_state;
+	private BehaviourMove m_move_in_range;
+	private EnemyProjectile m_projectile;
+	
+	// Methods
+	public BehaviourAttackShort ()
+	{
+		this.m_move_in_range = new BehaviourMove ();
+		base.m_vfxNames.Add(BehaviourAttackShort.EFFECT_SIGNAL_NAME);
+		base.m_vfxNames.Add(BehaviourAttackShort.EFFECT_ATTACK_NAME);
+	}
+	
+	public override void OnStateEnter ()
+	{
+		base.OnStateEnter ();
+
+		this.m_move_in_range.me = base.me;
+		if (base.me.m_position.y < NavigationGrid.m_grid_size.y - this.m_attack_range)
+		{
+			this.m_move_in_range.m_target.x.min = (float)base.me.m_position.x;
+			this.m_move_in_range.m_target.x.max = (float)base.me.m_position.x;
+			this.m_move_in_range.m_target.y.min = (float)(NavigationGrid.m_grid_size.y - this.m_attack_range);
+			this.m_move_in_range.m_target.y.max = (float)(NavigationGrid.m_grid_size.y - this.m_attack_range);
+			this.m_move_in_range.m_target.type = MoveTargetType.UNDEFINED;
+			this.m_move_in_range.m_onfail = BEHAVIOUR_FAIL.NEAREST;
+			this.m_move_in_range.OnStateEnter ();
+			this.m_state = ATTACK_STATE.MOVE_IN_RANGE;
+		}
+		else
+		{
+			base.me.m_attack_interrupted = false;
+			this.m_state = ATTACK_STATE.ATTACK;
+			base.m_state_start_time = Time.time;
+			base.me.m_animation.CrossFade(BehaviourAttackShort.EFFECT_ATTACK_NAME);
+			base.ActivateEffects(BehaviourAttackShort.EFFECT_SIGNAL_NAME);
+			SoundManager.StopSound(base.me.audio);
+		}
+	}	
+	
+	public override void OnStateDestroy ()
+	{
+		DeactivateEffects(BehaviourAttackShort.EFFECT_ATTACK_NAME);
+		DeactivateEffects(BehaviourAttackShort.EFFECT_SIGNAL_NAME);
+	}
+	
+	public override void OnStateUpdate ()
+	{
+		// make sure we always look to the wall
+		if(this.m_state != ATTACK_STATE.MOVE_IN_RANGE)
+		{
+			base.me.transform.rotation = Quaternion.RotateTowards (base.me.transform.rotation, Quaternion.LookRotation(Vector3.forward), 7.5f);
+		}
+		
+		switch (this.m_state)
+		{
+			case ATTACK_STATE.MOVE_IN_RANGE:
+				this.StateUpdateMoveInRange ();
+				break;
+			case ATTACK_STATE.ATTACK:
+				this.StateUpdateAttack ();
+				break;
+		}
+	}
+	
+	public override void OnStateExit ()
+	{
+		base.OnStateExit ();
+		DeactivateEffects(BehaviourAttackShort.EFFECT_ATTACK_NAME);
+		DeactivateEffects(BehaviourAttackShort.EFFECT_SIGNAL_NAME);
+		
+	}
+	
+	private void StateUpdateMoveInRange ()
+	{
+		if (base.me.m_position.y >= NavigationGrid.m_grid_size.y - this.m_attack_range && !this.m_move_in_range.m_is_moving)
+		{
+			this.m_move_in_range.OnStateExit ();
+			base.me.m_attack_interrupted = false;
+			this.m_state = ATTACK_STATE.ATTACK;
+			base.m_state_start_time = Time.time;
+			base.me.m_animation.CrossFade(BehaviourAttackShort.EFFECT_ATTACK_NAME);
+			base.ActivateEffects(BehaviourAttackShort.EFFECT_SIGNAL_NAME);
+			SoundManager.StopSound(this.me.audio);
+			
+		}
+		else
+		{
+			this.m_move_in_range.OnStateUpdate ();
+		}
+	}
+
+	private void StateUpdateAttack ()
+	{
+		base.me.m_animation.CrossFade(BehaviourAttackShort.EFFECT_ATTACK_NAME);
+	}
+
+	public override BaseBehaviour Clone (EnemyEntity instance)
+	{
+		BehaviourAttackShort behaviourAttack = new BehaviourAttackShort ();
+		behaviourAttack.CopyBaseMembers (this);
+		behaviourAttack.m_attack_range = this.m_attack_range;
+		behaviourAttack.m_attack_time = this.m_attack_time;
+		behaviourAttack.me = instance;
+		return behaviourAttack;
+	}
+	
+	public override bool FromXML (XElement node)
+	{
+		if (!base.FromXML (node))
+			return false;
+		if (node.Attribute ("range") != null)
+		{
+			if (!Int32.TryParse (node.Attribute ("range").Value, out this.m_attack_range))
+			{
+				this.m_attack_range = 1;
+				if (GameManager.DEBUG_ENABLED)
+				{
+					EventManager.RaiseOnDebugLog ("Could not parse attack range value");
+				}
+			}
+		}
+		else
+		{
+			this.m_attack_range = 1;
+			if (GameManager.DEBUG_ENABLED)
+			{
+				EventManager.RaiseOnDebugLog ("Could not find attribute attack range value");
+			}
+		}
+		if (node.Attribute ("time") != null)
+		{
+			if (!float.TryParse (node.Attribute ("time").Value, out this.m_attack_time))
+			{
+				this.m_attack_time = 1f;
+				EventManager.RaiseOnDebugLog ("Could not parse attack tune value");
+			}
+		}
+		else
+		{
+			this.m_attack_time = 1f;
+			if (GameManager.DEBUG_ENABLED)
+			{
+				EventManager.RaiseOnDebugLog ("Could not find attribute attack time value");
+			}
+		}
+		
+		return true;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DestroyIfDeActive : MonoBehaviour
+{
+	void OnDisable()
+	{
+		Destroy(gameObject);
+	}
+}

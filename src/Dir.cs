@@ -1,0 +1,5 @@
+public enum Dir
+{
+	Forward,
+	Back
+}

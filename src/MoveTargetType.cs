@@ -1,0 +1,6 @@
+public enum MoveTargetType
+{
+    POINT,
+    RELATIVE,
+    UNDEFINED
+}

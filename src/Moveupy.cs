@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class Moveupy : MonoBehaviour {
+	public float Movespeed = 0.01f;
+	
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		gameObject.transform.Translate(Vector3.up * Movespeed * 0.5f);	
+	}
+}

@@ -1,0 +1,6 @@
+public enum RealMoneyStoreRewardType
+{
+	GOLD,
+	CRYSTALS,
+	COIN_DOUBLER
+}

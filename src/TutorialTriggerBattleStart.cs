@@ -1,0 +1,89 @@
+using UnityEngine;
+
+/// <summary>
+/// Tutorial trigger that fires when a battle is started.
+/// </summary>
+public class TutorialTriggerBattleStart : TutorialTriggerBase
+{
+	/// <summary>
+	/// Holds the position of the battle that will trigger the event.
+	/// </summary>
+	public int m_battleIndex;
+	
+	/// <summary>
+	/// Holds the command to run when the trigger is raised.
+	/// </summary>
+	public TutorialCommand m_command;
+	
+	// the tutorial command list
+	public enum TutorialCommand
+	{
+		FILL_MANA,				// fill the mana bar to the set ammount
+		FILL_LIGHTNING,			// fill the lightning bar
+		NONE					// do nothing at all
+	}
+	
+	/// <summary>
+	/// Defines what happens when the class awakes.
+	/// </summary>
+	override public void Awake ()
+	{
+		base.Awake();
+	}
+	
+	/// <summary>
+	/// Defines what happens when the class starts.
+	/// </summary>
+	override public void Start ()
+	{
+		base.Start();
+	}
+	
+	/// <summary>
+	/// Defines what happens when the class is enabled.
+	/// </summary>
+	override public void OnEnable ()
+	{
+		base.OnEnable();
+		EventManager.OnBattleStarted += OnBattleStarted;
+	}
+	
+	/// <summary>
+	/// Defines what happens when the class is disabled.
+	/// </summary>
+	override public void OnDisable ()
+	{
+		base.OnDisable();
+		EventManager.OnBattleStarted -= OnBattleStarted;
+	}
+	
+	/// <summary>
+	/// Whenever a battle starts, check to see if this trigger has to fire.
+	/// </summary>
+	/// <param name="battle">The battle object that is raising the event.</param>
+	private void OnBattleStarted(BattleManager battle)
+	{
+		if (m_state == State.ACTIVE && battle.m_currentBattle == m_battleIndex)			//if the battle starting is the battle we're listening for
+		{
+			if (m_delay > 0)						//and we have a delay set
+			{
+				m_timer = 0f;							//reset the timer
+				m_state = State.DELAY;					//set the delay to delay
+			}
+			else									//if there is no delay, just fire away.
+			{
+				RaiseEvent();				
+				m_state = State.DONE;						
+			}
+		}
+	}
+	
+	/// <summary>
+	/// Raises when the trigger has something to output
+	/// </summary>
+	override protected void RaiseEvent()
+	{
+		base.RaiseEvent ();
+		PlayerManager player = FindObjectOfType (typeof(PlayerManager)) as PlayerManager;
+	}
+}

@@ -1,0 +1,79 @@
+using UnityEngine;
+
+/// <summary>
+/// Tutorial trigger that fires depending on how many battles the player has done.
+/// </summary>
+public class TutorialTriggerTotalBattle : TutorialTriggerBase
+{
+	/// <summary>
+	/// Holds the command to run when the trigger is raised.
+	/// </summary>
+	public TutorialCommand m_command;
+	
+	// the tutorial command list
+	public enum TutorialCommand
+	{
+		FILL_MANA,				// fill the mana bar to the set ammount
+		FILL_LIGHTNING,			// fill the lightning bar
+		NONE					// do nothing at all
+	}
+	
+	/// <summary>
+	/// Defines what happens when the class awakes.
+	/// </summary>
+	override public void Awake () {base.Awake();}
+	
+	/// <summary>
+	/// Defines what happens when the class starts.
+	/// </summary>
+	override public void Start () {base.Start();}
+	
+	/// <summary>
+	/// Defines what happens when the class is enabled.
+	/// </summary>
+	override public void OnEnable () 
+	{
+		base.OnEnable();
+		EventManager.OnBattleStarted += OnBattleStarted;
+	}
+	
+	/// <summary>
+	/// Defines what happens when the class is disabled.
+	/// </summary>
+	override public void OnDisable () 
+	{
+		base.OnDisable();
+		EventManager.OnBattleStarted -= OnBattleStarted;
+	}
+	
+	/// <summary>
+	/// Called when the battle starts, checks if the current battle will raise is total battle higher than the battle it started on. And therefore should not start.
+	/// </summary>
+	/// <param name="battle">Reference to the BattleManager that raised the event.</param>
+	private void OnBattleStarted(BattleManager battle)
+	{
+		if (m_state == State.ACTIVE && PlayerData.m_currentBattle > battle.m_currentBattle)			//if the total battle is higher than the battle being created, and the trigger is on
+		{
+			if (m_delay > 0)						//and we have a delay set
+			{
+				m_timer = 0f;							//reset the timer
+				m_state = State.DELAY;					//set the delay to delay
+			}
+			else									//if there is no delay, just fire away.
+			{
+				RaiseEvent();				
+				m_state = State.DONE;						
+			}
+		}
+	}
+	
+	/// <summary>
+	/// Raises when the trigger has something to output
+	/// </summary>
+	override protected void RaiseEvent()
+	{
+		base.RaiseEvent ();
+		PlayerManager player = FindObjectOfType (typeof(PlayerManager)) as PlayerManager;
+	}
+
+}

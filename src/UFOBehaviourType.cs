@@ -1,0 +1,9 @@
+public enum UFOBehaviourType
+{
+	ENTER,
+	OPEN,
+	CLOSE,
+	MOVE,
+	IDLE,
+	EXIT
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine;
+
+public enum UpgradeStat
+{
+	HEALTH_PICKUP,
+	SHIELD_PICKUP,
+	LUCK,
+	SCAVENGE
+}
