@@ -40,10 +40,10 @@ public class BehaviourAttack : BaseBehaviour
 		this.m_move_in_range.me = base.me;
 		if (base.me.m_position.y < NavigationGrid.m_grid_size.y - this.m_attack_range)
 		{
-			this.m_move_in_range.m_target.x.min = (float)base.me.m_position.x;
-			this.m_move_in_range.m_target.x.max = (float)base.me.m_position.x;
-			this.m_move_in_range.m_target.y.min = (float)(NavigationGrid.m_grid_size.y - this.m_attack_range);
-			this.m_move_in_range.m_target.y.max = (float)(NavigationGrid.m_grid_size.y - this.m_attack_range);
+			this.m_move_in_range.m_target.x.min = base.me.m_position.x;
+			this.m_move_in_range.m_target.x.max = base.me.m_position.x;
+			this.m_move_in_range.m_target.y.min = (NavigationGrid.m_grid_size.y - this.m_attack_range);
+			this.m_move_in_range.m_target.y.max = (NavigationGrid.m_grid_size.y - this.m_attack_range);
 			this.m_move_in_range.m_target.type = MoveTargetType.UNDEFINED;
 			this.m_move_in_range.m_onfail = BEHAVIOUR_FAIL.NEAREST;
 			this.m_move_in_range.OnStateEnter ();

@@ -33,7 +33,7 @@ public class EnemyEntity : GameEntity
 	public bool m_is_immobilized = false;
 	public bool m_die_on_wall;
 	public bool m_base_recieve_buff = true;
-	public DamageType m_last_damage_type = DamageType.NORMAL;
+	public DamageType m_last_damage_type = DamageType.ARROW;
 	
 	// Effects!
 	Dictionary<string, List<Effect>> m_effects = null;
@@ -331,7 +331,7 @@ public class EnemyEntity : GameEntity
 		// Calculate damage.
 		float appliedDamage = 0.0f;
 
-		if ((damageType == DamageType.NORMAL) || (damageType == DamageType.ARROW_CRITICAL))
+		if ((damageType == DamageType.ARROW) || (damageType == DamageType.ARROW_CRITICAL))
 		{
 			if ((damage - m_defence) > 0)
 			{

@@ -439,7 +439,7 @@ public class ScreenGame : MenuScreen
 			m_nextBattleIndex = int.Parse(param.Split(',')[1]);
 			m_session.ChangeArena(m_nextBattleIndex);
 		}
-		if (m_session.State == BattleManager.BattleState.INITIAL)
+		if (m_session.State == BattleManager.BattleState.IDLE)
 		{
 			m_dayProgressFront.transform.position = m_dayProgressStart.transform.position;
 		}

@@ -121,7 +121,7 @@ public static class SoundManager
         }
     }
 
-    public static void PlaySound(AudioSource source, string clip, bool loop, bool music = false, float delay = 0)
+    public static void PlaySound(AudioSource source, string clip, bool loop = false, bool music = false, float delay = 0)
     {
         // set the source volume
         if (!music && source != null)

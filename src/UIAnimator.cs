@@ -264,7 +264,7 @@ public class UIAnimator : MonoBehaviour {
 		m_is_scaling = true;
 	}
 
-	public void	Fade(float fade_from, float fade_to, float duration, float delay, EasingType easing, int repeat, bool pingpong, bool realtime = false){
+	public void	Fade(float fade_from, float fade_to, float duration, float delay, EasingType easing, int repeat = 1, bool pingpong = false, bool realtime = false){
 		m_fade_realtime = realtime;
 		if(realtime){
 			m_fade_start = Time.realtimeSinceStartup;

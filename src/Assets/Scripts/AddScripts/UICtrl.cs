@@ -282,7 +282,7 @@ namespace Assets.Scripts.AddScripts
             }
         }
 
-        public void ShowQuerenkuang(Transform parents, string title, string message, string btn1, string btn2, string btn1Name)
+        public void ShowQuerenkuang(Transform parents, string title = null, string message = null, string btn1 = null, string btn2 = null, string btn1Name = null)
         {
             var querenkuangGO = Instantiate(QuerenkuangGO) as GameObject;
             querenkuangGO.transform.parent = parents;
@@ -302,7 +302,7 @@ namespace Assets.Scripts.AddScripts
             }
         }
 
-        public void QuitGameToNewUI( MenuManager m_menuManager, string newUI, bool isGameOver)
+        public void QuitGameToNewUI( MenuManager m_menuManager, string newUI, bool isGameOver = false)
         {
             var battleManager = FindObjectOfType(typeof(BattleManager)) as BattleManager;
             var mainCamera = GameObject.Find("Main Camera");

@@ -1,0 +1,165 @@
+// Does Unity's part for the game: sets the folders, loads the scenes the code asks for, runs the frames
+// and delivers the typed input. Tests start the game through the same calls.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+
+public static class GameHost
+{
+	/// <summary>The scene builders, by the name the code loads.</summary>
+	public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>
+	{
+		{ "Menu", MenuScene.Build },
+		{ "Game", GameScene.Build },
+	};
+
+	public static void Start(bool debug = false, bool simulate = false, string savePath = null)
+	{
+		StaticState.Reset();
+		PlayerLoop.Reset();
+		PlayerLoop.ResourcesPath = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources");
+		PlayerLoop.PersistentDataPath = savePath ?? System.IO.Path.GetFullPath("save");
+		System.IO.Directory.CreateDirectory(PlayerLoop.PersistentDataPath);
+		GameManager.DEBUG_ENABLED = debug;
+		Simulate = simulate;
+		PlayerLoop.SceneLoader = name =>
+		{
+			PlayerLoop.BeginScene();
+			Scenes[name]();
+			PlayerLoop.EndScene();
+		};
+		Prefabs.Register();
+		PlayerLoop.BeginScene();
+		MenuScene.Art(Scene.Add<ScreenSplash>("Splash"));
+		PlayerLoop.EndScene();
+		PlayerLoop.RunFrame();
+	}
+
+	/// <summary>Whether the debug run's AI simulation plays by itself.</summary>
+	public static bool Simulate;
+
+	/// <summary>Runs one typed command.</summary>
+	public static void Execute(string line)
+	{
+		string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0)
+		{
+			return;
+		}
+		string rest = words.Length > 1 ? words[1] : "";
+		switch (words[0])
+		{
+			case "wait":
+				Wait(Number(rest, 0));
+				break;
+			case "click":
+				Click(rest);
+				break;
+			case "key":
+				PlayerLoop.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
+				PlayerLoop.RunFrame();
+				break;
+			case "tap":
+			{
+				string[] xy = rest.Split(' ');
+				FingerGestures.HostTap(new Vector2(Number(xy[0], 0), Number(xy[1], 0)));
+				PlayerLoop.RunFrame();
+				break;
+			}
+			case "hold":
+			{
+				string[] xys = rest.Split(' ');
+				FingerGestures.HostPress(new Vector2(Number(xys[0], 0), Number(xys[1], 0)));
+				Wait(Number(xys[2], 1));
+				FingerGestures.HostRelease();
+				PlayerLoop.RunFrame();
+				break;
+			}
+			case "answer":
+				UnityEngine.AndroidActivity.Answer(rest);
+				PlayerLoop.RunFrame();
+				break;
+			case "type":
+				PlayerLoop.TypeGuiText(rest);
+				PlayerLoop.RunFrame();
+				break;
+			case "screen":
+				System.Console.WriteLine(DescribeScreen());
+				break;
+			default:
+				System.Console.WriteLine("unknown command: " + words[0] + " (wait S, click NAME, key NAME, tap X Y, hold X Y S, answer ok|cancel|TEXT, type TEXT, screen)");
+				break;
+		}
+	}
+
+	public static void Wait(float seconds)
+	{
+		PlayerLoop.RunSeconds(seconds);
+	}
+
+	/// <summary>An NGUI click on the active object of that name: first in the current screen, else anywhere; in a debug run, a console button of that label.</summary>
+	public static bool Click(string name)
+	{
+		GameObject target = Find(name);
+		if (target == null)
+		{
+			if (GameManager.DEBUG_ENABLED)
+			{
+				PlayerLoop.ClickGuiButton(name);
+				PlayerLoop.RunFrame();
+				return true;
+			}
+			System.Console.WriteLine("no active object named " + name);
+			return false;
+		}
+		target.SendMessage("OnClick");
+		PlayerLoop.RunFrame();
+		return true;
+	}
+
+	public static GameObject Find(string name)
+	{
+		MenuScreen screen = MenuManager.instance != null ? MenuManager.instance.GetCurrentScreen() : null;
+		Transform found = null;
+		if (screen != null)
+		{
+			found = screen.GetComponentsInChildren<Transform>().FirstOrDefault(t => t.name == name);
+		}
+		if (found == null)
+		{
+			found = PlayerLoop.AllObjects().Where(o => o.activeInHierarchy && o.name == name).Select(o => o.transform).LastOrDefault();
+		}
+		return found != null ? found.gameObject : null;
+	}
+
+	/// <summary>The current screen's name and the texts of its active labels.</summary>
+	public static string DescribeScreen()
+	{
+		MenuScreen screen = MenuManager.instance != null ? MenuManager.instance.GetCurrentScreen() : null;
+		if (screen == null)
+		{
+			return "screen: (none)";
+		}
+		IEnumerable<string> labels = screen.GetComponentsInChildren<UILabel>()
+			.Where(l => !string.IsNullOrEmpty(l.text))
+			.Select(l => l.name + "=" + l.text.Replace("\n", "\\n"));
+		return "screen: " + screen.name + (labels.Any() ? " | " + string.Join(" | ", labels) : "");
+	}
+
+	/// <summary>The player quits as Unity does at the end of the input.</summary>
+	public static void Quit()
+	{
+		if (!PlayerLoop.QuitRequested)
+		{
+			Application.Quit();
+		}
+	}
+
+	private static float Number(string text, float defaultValue)
+	{
+		float value;
+		return float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
+	}
+}
