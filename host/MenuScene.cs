@@ -9,9 +9,6 @@ public static partial class MenuScene
 	/// <summary>The UI root that holds the screens.</summary>
 	public static Transform Root;
 
-	/// <summary>Builders of the screens beside the cover screen, each in its own file.</summary>
-	public static event Action<Transform> Screens;
-
 	public static void Build()
 	{
 		// Managers
@@ -67,11 +64,15 @@ public static partial class MenuScene
 		Scene.Button("BtnClose", libao.LibaoGO.transform);
 
 		connect.FengmianTran = Fengmian().transform;
-		if (Screens != null)
-		{
-			Screens(Root);
-		}
+		BuildMenuScreens();
+		BuildGameScreen();
 	}
+
+	/// <summary>The other menu screens and dialogs (MenuScreens.cs).</summary>
+	static partial void BuildMenuScreens();
+
+	/// <summary>The battle's screen, ScreenGame, and what it holds (ScreenGameScene.cs).</summary>
+	static partial void BuildGameScreen();
 
 	/// <summary>The splash's blank placeholder textures.</summary>
 	public static void Art(ScreenSplash splash)

@@ -5,9 +5,6 @@ using UnityEngine;
 
 public static partial class Prefabs
 {
-	/// <summary>Registrations of the battle's templates, each in its own file.</summary>
-	public static event Action More;
-
 	public static void Register()
 	{
 		// 开场: the opening of a new profile, skipped by its button
@@ -17,9 +14,9 @@ public static partial class Prefabs
 		intro.m_Overlay.enabled = false;
 		intro.m_AnchorLeft = Scene.Add<UIAnchor>("AnchorLeft", kaichang.transform);
 		MenuScene.MessageButton("BtnSkip", intro.m_AnchorLeft.transform, kaichang, "BtnSkipOnclick");
-		if (More != null)
-		{
-			More();
-		}
+		RegisterBattle();
 	}
+
+	/// <summary>The battle's templates (BattlePrefabs.cs).</summary>
+	static partial void RegisterBattle();
 }

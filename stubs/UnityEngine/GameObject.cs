@@ -13,7 +13,6 @@ namespace UnityEngine
 		internal bool m_activeSelf = true;
 		internal bool m_asset;
 		private Transform m_transform;
-		public GameObject() : this("New Game Object") { }
 
 		public GameObject(string name)
 		{
