@@ -20,7 +20,7 @@ public static class GameHost
 		StaticState.Reset();
 		PlayerLoop.Reset();
 		PlayerLoop.ResourcesPath = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources");
-		PlayerLoop.PersistentDataPath = savePath ?? System.IO.Path.GetFullPath("save");
+		PlayerLoop.PersistentDataPath = savePath ?? Environment.GetEnvironmentVariable("GAME_SAVE") ?? System.IO.Path.GetFullPath("save");
 		System.IO.Directory.CreateDirectory(PlayerLoop.PersistentDataPath);
 		GameManager.DEBUG_ENABLED = debug;
 		Simulate = simulate;

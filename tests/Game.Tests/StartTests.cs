@@ -36,3 +36,64 @@ public class StartTests
 		Assert.Equal("Waves/final", battle.FinalWave);
 	}
 }
+
+public class ProfileAndSessionTests
+{
+	[Fact]
+	public void DamagedProfileIsReportedAsCorrupted()
+	{
+		string save = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid().ToString("N"));
+		System.IO.Directory.CreateDirectory(save);
+		System.IO.File.WriteAllBytes(System.IO.Path.Combine(save, "user.bin"), new byte[] { 6, 0, 0, 0, 1, 2 });
+		Play.Start(save);
+		Assert.Equal(ScreenSplash.State.CORRUPTED_PROFILE, ((ScreenSplash)UnityEngine.Object.FindObjectOfType(typeof(ScreenSplash))).m_state);
+		Assert.StartsWith("screen: (none)", Play.Output("screen"));
+	}
+
+	[Fact]
+	public void StringsOfTheProfileLanguageLoad()
+	{
+		Play.Start();
+		Assert.Equal("关卡", StringManager.Instance.GetString("BATTLE"));
+		Assert.Equal("做得好！\n现在守住城门吧。", StringManager.Instance.GetString("TUTORIAL_DONE"));
+	}
+
+	[Fact]
+	public void PauseSavesAndALongPauseEndsTheSession()
+	{
+		string save = Play.Start();
+		Assert.Contains("all", PlayerData.m_playerSegment);
+		Assert.DoesNotContain("payer", PlayerData.m_playerSegment);
+		PlayerData.m_currencyGold = 777;
+		UnityEngine.PlayerLoop.SendApplicationPause(true);
+		GameManager.instance.m_pauseTime = System.DateTime.Now.AddMinutes(-6);
+		UnityEngine.PlayerLoop.SendApplicationPause(false);
+		Assert.Equal(1, PlayerData.m_currentSession);
+
+		Play.Start(save);
+		Assert.Equal(777, PlayerData.m_currencyGold);
+		Assert.Equal(1, PlayerData.m_currentSession);
+	}
+
+	[Fact]
+	public void QuittingEndsTheSessionAndSaves()
+	{
+		string save = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid().ToString("N"));
+		System.Diagnostics.ProcessStartInfo start = new System.Diagnostics.ProcessStartInfo("dotnet", "exec Host.dll")
+		{
+			WorkingDirectory = System.AppContext.BaseDirectory,
+			RedirectStandardInput = true,
+			RedirectStandardOutput = true,
+		};
+		start.Environment["GAME_SAVE"] = save;
+		using (System.Diagnostics.Process host = System.Diagnostics.Process.Start(start))
+		{
+			host.StandardInput.WriteLine("wait 7");
+			host.StandardInput.Close();
+			host.StandardOutput.ReadToEnd();
+			host.WaitForExit();
+		}
+		Play.Start(save);
+		Assert.Equal(1, PlayerData.m_currentSession);
+	}
+}
