@@ -12,7 +12,7 @@ public static class GameHost
 	public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>
 	{
 		{ "Menu", MenuScene.Build },
-		{ "Game", GameScene.Build },
+		{ "Game", () => { GameScene.Build(); DebugScene.Build(); } },
 	};
 
 	public static void Start(bool debug = false, bool simulate = false, string savePath = null)
