@@ -129,12 +129,7 @@ namespace UnityEngine
 	{
 		public float time;
 		public float value;
-
-		public Keyframe(float time, float value)
-		{
-			this.time = time;
-			this.value = value;
-		}
+		public Keyframe(float time, float value) { this.time = time; this.value = value; }
 	}
 
 	// A curve through its keys, straight between them and flat outside them.
@@ -328,7 +323,7 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		internal byte[] m_bytes;
-		public string text { get { return System.Text.Encoding.UTF8.GetString(m_bytes); } }
+		public string text { get { return new StreamReader(new MemoryStream(m_bytes), true).ReadToEnd(); } }
 		public byte[] bytes { get { return m_bytes; } }
 	}
 
@@ -345,12 +340,7 @@ namespace UnityEngine
 	{
 		private byte[] m_png;
 		public Texture2D() { }
-
-		public Texture2D(int width, int height)
-		{
-			m_width = width;
-			m_height = height;
-		}
+		public Texture2D(int width, int height) { m_width = width; m_height = height; }
 
 		public bool LoadImage(byte[] data)
 		{

@@ -56,13 +56,7 @@ namespace UnityEngine
 			s_realtime += FrameLength;
 		}
 
-		internal static void Reset()
-		{
-			s_timeScale = 1f;
-			s_deltaTime = FrameLength;
-			s_time = s_realtime = 0f;
-			s_frameCount = 0;
-		}
+		internal static void Reset() { s_timeScale = 1f; s_deltaTime = FrameLength; s_time = s_realtime = 0f; s_frameCount = 0; }
 	}
 
 	public static class Resources
@@ -334,14 +328,7 @@ namespace UnityEngine
 	{
 		internal static string s_queuedClick, s_click;
 		internal static string s_queuedText, s_text;
-
-		internal static void BeginPass()
-		{
-			s_click = s_queuedClick;
-			s_text = s_queuedText;
-			s_queuedClick = s_queuedText = null;
-		}
-
+		internal static void BeginPass() { s_click = s_queuedClick; s_text = s_queuedText; s_queuedClick = s_queuedText = null; }
 		internal static void EndPass() { s_click = s_text = null; }
 
 		public static bool Button(Rect position, string text)

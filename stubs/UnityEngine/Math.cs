@@ -9,12 +9,7 @@ namespace UnityEngine
 	{
 		public float x;
 		public float y;
-
-		public Vector2(float x, float y)
-		{
-			this.x = x;
-			this.y = y;
-		}
+		public Vector2(float x, float y) { this.x = x; this.y = y; }
 
 		public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
 		{
@@ -39,14 +34,7 @@ namespace UnityEngine
 		public float x;
 		public float y;
 		public float z;
-
-		public Vector3(float x, float y, float z)
-		{
-			this.x = x;
-			this.y = y;
-			this.z = z;
-		}
-
+		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
 		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
 		public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
@@ -99,15 +87,7 @@ namespace UnityEngine
 		public float y;
 		public float z;
 		public float w;
-
-		public Quaternion(float x, float y, float z, float w)
-		{
-			this.x = x;
-			this.y = y;
-			this.z = z;
-			this.w = w;
-		}
-
+		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
 		public static Quaternion operator *(Quaternion a, Quaternion b)
@@ -298,15 +278,7 @@ namespace UnityEngine
 		public float g;
 		public float b;
 		public float a;
-
-		public Color(float r, float g, float b, float a)
-		{
-			this.r = r;
-			this.g = g;
-			this.b = b;
-			this.a = a;
-		}
-
+		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 		public static Color white { get { return new Color(1f, 1f, 1f); } }
 		public static Color black { get { return new Color(0f, 0f, 0f); } }
@@ -330,15 +302,7 @@ namespace UnityEngine
 		public byte g;
 		public byte b;
 		public byte a;
-
-		public Color32(byte r, byte g, byte b, byte a)
-		{
-			this.r = r;
-			this.g = g;
-			this.b = b;
-			this.a = a;
-		}
-
+		public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
 		public static implicit operator Color32(Color c) { return new Color32(Byte(c.r), Byte(c.g), Byte(c.b), Byte(c.a)); }
 		private static byte Byte(float f) { return (byte)Math.Round(Mathf.Clamp01(f) * 255f); }
@@ -350,27 +314,14 @@ namespace UnityEngine
 		public float y;
 		public float width;
 		public float height;
-
-		public Rect(float x, float y, float width, float height)
-		{
-			this.x = x;
-			this.y = y;
-			this.width = width;
-			this.height = height;
-		}
+		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 	}
 
 	public struct Bounds
 	{
 		private Vector3 m_center;
 		private Vector3 m_extents;
-
-		public Bounds(Vector3 center, Vector3 size)
-		{
-			m_center = center;
-			m_extents = size * 0.5f;
-		}
-
+		public Bounds(Vector3 center, Vector3 size) { m_center = center; m_extents = size * 0.5f; }
 		public Vector3 center { get { return m_center; } set { m_center = value; } }
 		public Vector3 extents { get { return m_extents; } set { m_extents = value; } }
 		public Vector3 size { get { return m_extents * 2f; } set { m_extents = value * 0.5f; } }
@@ -408,13 +359,7 @@ namespace UnityEngine
 	{
 		private Vector3 m_origin;
 		private Vector3 m_direction;
-
-		public Ray(Vector3 origin, Vector3 direction)
-		{
-			m_origin = origin;
-			m_direction = direction.normalized;
-		}
-
+		public Ray(Vector3 origin, Vector3 direction) { m_origin = origin; m_direction = direction.normalized; }
 		public Vector3 origin { get { return m_origin; } set { m_origin = value; } }
 		public Vector3 direction { get { return m_direction; } set { m_direction = value.normalized; } }
 		public Vector3 GetPoint(float distance) { return m_origin + m_direction * distance; }

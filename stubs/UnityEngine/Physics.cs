@@ -48,11 +48,6 @@ namespace UnityEngine
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
 
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
-		{
-			return Raycast(ray, out hitInfo, distance, DefaultRaycastLayers);
-		}
-
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
 		{
 			RaycastHit[] hits = RaycastAll(ray, distance, layerMask);
@@ -137,10 +132,9 @@ namespace UnityEngine
 
 		private static void Send(KeyValuePair<Collider, Collider> pair, string message)
 		{
-			if (pair.Key.IsLive && pair.Value.IsLive)
-				PlayerLoop.SendToAll(pair.Key.gameObject, message, pair.Value);
-			if (pair.Key.IsLive && pair.Value.IsLive)
-				PlayerLoop.SendToAll(pair.Value.gameObject, message, pair.Key);
+			for (int side = 0; side < 2; side++)
+				if (pair.Key.IsLive && pair.Value.IsLive)
+					PlayerLoop.SendToAll(side == 0 ? pair.Key.gameObject : pair.Value.gameObject, message, side == 0 ? pair.Value : pair.Key);
 		}
 	}
 }

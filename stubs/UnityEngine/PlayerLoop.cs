@@ -30,12 +30,7 @@ namespace UnityEngine
 		public static Vector3 MousePosition { get { return Input.s_mousePosition; } set { Input.s_mousePosition = value; } }
 		public static Vector3 Acceleration { get { return Input.s_acceleration; } set { Input.s_acceleration = value; } }
 		public static void SetMouseButton(int button, bool down) { Input.s_mouse[button] = down; }
-
-		public static void SetScreenSize(int width, int height)
-		{
-			Screen.s_width = width;
-			Screen.s_height = height;
-		}
+		public static void SetScreenSize(int width, int height) { Screen.s_width = width; Screen.s_height = height; }
 
 		// ---- The world ----
 
@@ -275,29 +270,19 @@ namespace UnityEngine
 
 		private static readonly Dictionary<(Type, string, bool), MethodInfo> s_methods = new Dictionary<(Type, string, bool), MethodInfo>();
 
-		// The method of that name with 0 or 1 parameter (preferring the count asked for), public or not, declared by the
-		// component's class or a base class that isn't the engine's.
+		// The method of that name, public or not, declared by the component's class or a base class that isn't the engine's:
+		// with a value, one taking one parameter (else none); without, one taking none.
 		private static MethodInfo FindMethod(Type type, string name, bool withArg)
 		{
 			(Type, string, bool) key = (type, name, withArg);
 			MethodInfo found;
 			if (s_methods.TryGetValue(key, out found))
 				return found;
-			for (int pass = 0; pass < 2 && (object)found == null; pass++)
-			{
+			for (int count = withArg ? 1 : 0; count >= 0 && (object)found == null; count--)
 				for (Type t = type; (object)t != null && t.Namespace != "UnityEngine" && (object)found == null; t = t.BaseType)
-				{
 					foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					{
-						int count = m.GetParameters().Length;
-						if (m.Name == name && !m.IsGenericMethodDefinition && (pass == 0 ? count == (withArg ? 1 : 0) : count <= 1))
-						{
+						if (m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length == count)
 							found = m;
-							break;
-						}
-					}
-				}
-			}
 			s_methods[key] = found;
 			return found;
 		}
@@ -313,7 +298,7 @@ namespace UnityEngine
 			if (ps.Length == 1)
 			{
 				Type pt = ps[0].ParameterType;
-				args = new[] { arg != null && !pt.IsInstanceOfType(arg) && arg is IConvertible && typeof(IConvertible).IsAssignableFrom(pt) ? Convert.ChangeType(arg, pt) : arg == null && pt.IsValueType ? Activator.CreateInstance(pt) : arg };
+				args = new[] { arg != null && !pt.IsInstanceOfType(arg) && arg is IConvertible && typeof(IConvertible).IsAssignableFrom(pt) ? Convert.ChangeType(arg, pt) : arg };
 			}
 			try
 			{
@@ -594,17 +579,17 @@ namespace UnityEngine
 			if (s_quit)
 				return;
 			foreach (MonoBehaviour mb in s_behaviours.ToArray())
-				if (!mb.m_destroyed && mb.gameObject.IsLive)
+				if (!mb.m_destroyed && mb.m_awoken)
 					Call(mb, "OnApplicationQuit", null, false);
 			s_quit = true;
 			PlayerPrefs.SaveIfUsed();
 		}
 
-		/// <summary>OnApplicationPause(paused) to every script on an active object.</summary>
+		/// <summary>OnApplicationPause(paused) to every script in the scene (that has had its Awake).</summary>
 		public static void SendApplicationPause(bool paused)
 		{
 			foreach (MonoBehaviour mb in s_behaviours.ToArray())
-				if (!mb.m_destroyed && mb.gameObject.IsLive)
+				if (!mb.m_destroyed && mb.m_awoken)
 					Call(mb, "OnApplicationPause", paused, true);
 		}
 
