@@ -99,7 +99,7 @@ public static class GameHost
 		PlayerLoop.RunSeconds(seconds);
 	}
 
-	/// <summary>An NGUI click on the active object of that name: first in the current screen, else anywhere; in a debug run, a console button of that label.</summary>
+	/// <summary>An NGUI click on the active object of that name (not if its collider is off, as NGUI's ray misses it): first in the current screen, else anywhere; in a debug run, a console button of that label.</summary>
 	public static bool Click(string name)
 	{
 		GameObject target = Find(name);
@@ -112,6 +112,12 @@ public static class GameHost
 				return true;
 			}
 			System.Console.WriteLine("no active object named " + name);
+			return false;
+		}
+		Collider collider = target.GetComponent<Collider>();
+		if (collider != null && !collider.enabled)
+		{
+			System.Console.WriteLine(name + " can't be clicked: its collider is off");
 			return false;
 		}
 		target.SendMessage("OnClick");

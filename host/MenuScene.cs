@@ -60,12 +60,12 @@ public static partial class MenuScene
 		Scene.Object("Shanshuo", Root, typeof(ShanshuoCtrl));
 		XingyunLibaoCtrl libao = Scene.Add<XingyunLibaoCtrl>("XingyunLibao", Root);
 		libao.LibaoGO = Scene.Object("LibaoGO", libao.transform);
-		Scene.Button("BtnLingqu", libao.LibaoGO.transform);
-		Scene.Button("BtnClose", libao.LibaoGO.transform);
+		MessageButton("BtnLingqu", libao.LibaoGO.transform, libao.gameObject, "OnClick");
+		MessageButton("BtnClose", libao.LibaoGO.transform, libao.gameObject, "OnClick");
 
 		connect.FengmianTran = Fengmian().transform;
-		BuildMenuScreens();
 		BuildGameScreen();
+		BuildMenuScreens();
 	}
 
 	/// <summary>The other menu screens and dialogs (MenuScreens.cs).</summary>
@@ -140,10 +140,10 @@ public static partial class MenuScene
 		QuerenkuangCtrl ctrl = go.AddComponent<QuerenkuangCtrl>();
 		ctrl.Labels = new UILabel[]
 		{
-			Scene.Label("Title", go.transform),
-			Scene.Label("Message", go.transform),
-			Scene.Label("Label", MessageButton("BtnQueding", go.transform, go, "OnBtnClick").transform),
-			Scene.Label("Label", MessageButton("BtnQuxiao", go.transform, go, "OnBtnClick").transform),
+			Scene.Label("Title", go.transform, "提示"),
+			Scene.Label("Message", go.transform, "黄金不足，是否前往商城？"),
+			Scene.Label("Label", MessageButton("BtnQueding", go.transform, go, "OnBtnClick").transform, "确定"),
+			Scene.Label("Label", MessageButton("BtnQuxiao", go.transform, go, "OnBtnClick").transform, "取消"),
 		};
 		return go;
 	}

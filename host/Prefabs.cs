@@ -15,6 +15,15 @@ public static partial class Prefabs
 		intro.m_AnchorLeft = Scene.Add<UIAnchor>("AnchorLeft", kaichang.transform);
 		MenuScene.MessageButton("BtnSkip", intro.m_AnchorLeft.transform, kaichang, "BtnSkipOnclick");
 		RegisterBattle();
+
+		// The sounds that audio.xml names: blank clips
+		foreach (System.Xml.Linq.XElement wavs in XMLHelper.LoadResource("GroupA/Audio/audio").Descendants("wavs"))
+		{
+			foreach (string path in wavs.Value.Split(','))
+			{
+				PlayerLoop.RegisterAsset(path, new AudioClip { name = path.Substring(path.LastIndexOf('/') + 1) });
+			}
+		}
 	}
 
 	/// <summary>The battle's templates (BattlePrefabs.cs).</summary>

@@ -14,6 +14,14 @@ public static class StaticState
 		if (s_initial == null)
 		{
 			s_initial = new List<KeyValuePair<FieldInfo, object>>();
+			// Every type initializer first: some set other classes' static fields (PropertiesManager's sets PermanentUpgradesProperties').
+			foreach (Type type in typeof(GameManager).Assembly.GetTypes())
+			{
+				if (!type.IsGenericTypeDefinition)
+				{
+					System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+				}
+			}
 			foreach (Type type in typeof(GameManager).Assembly.GetTypes())
 			{
 				if (type.IsGenericTypeDefinition)

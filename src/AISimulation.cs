@@ -81,7 +81,8 @@ public class AISimulation : MonoBehaviour
             case State.ACTIVE:
                 if (m_ballista && m_ballista.canShoot && FindTarget() && m_inputManager)
                 {
-                    m_inputManager.HandlePrimary(0, m_targetScreenPosition);
+                    m_inputManager.HandleFingerDown(0, m_targetScreenPosition);
+                    m_inputManager.HandleFingerUp(0, m_targetScreenPosition, 0.0f);
                 }
                 break;
             case State.DONE:
@@ -141,7 +142,7 @@ public class AISimulation : MonoBehaviour
     // Save basic statistics
     private void OnBattleWon(BattleManager level)
     {
-        if (m_state == State.ACTIVE && PlayerData.m_currentBattle - 1 < m_dayStats.Count)
+        if (m_state == State.ACTIVE && m_dayStats.ContainsKey(PlayerData.m_currentBattle - 1))
         {           
             m_dayStats[PlayerData.m_currentBattle - 1].gold += level.m_dayGoldGain;
             m_dayStats[PlayerData.m_currentBattle - 1].score += level.m_battleScore;
@@ -160,7 +161,7 @@ public class AISimulation : MonoBehaviour
         {
             // Enemies
             string enemyName = enemy.name.Replace("(Clone)", string.Empty);
-            DayStats dayStats = m_dayStats[m_levelManager.m_currentBattle];
+            DayStats dayStats = m_dayStats[PlayerData.m_currentBattle];
             if (!dayStats.enemies.ContainsKey(enemyName))
             {
                 dayStats.enemies.Add(enemyName, 0);

@@ -285,11 +285,12 @@ public class BattleManager : MonoBehaviour
                 m_maxCapacity = m_battles[m_currentBattle].StartMaxCapacity;
                 m_maxCapacityRiseTime = GameSettings.m_finalWaveTime / ( m_battles[m_currentBattle].EndMaxCapacity - m_battles[m_currentBattle].StartMaxCapacity );
                 m_spawnRate = m_battles[m_currentBattle].StartSpawnRate;
-                m_spawnRateRiseTime = GameSettings.m_finalWaveTime / ( m_battles[m_currentBattle].EndSpawnRate - m_battles[m_currentBattle].StartSpawnRate );
+                m_spawnRateRiseTime = GameSettings.m_finalWaveTime / ( m_battles[m_currentBattle].StartSpawnRate - m_battles[m_currentBattle].EndSpawnRate );
 
                 m_totalBattleTimer = 0f;
+                m_difficultyLastRiseTimeStamp = m_enemiesCurrentSpeedLastRiseTimeStamp = m_minCapacityLastRiseTimeStamp = m_maxCapacityLastRiseTimeStamp = m_spawnRateLastRiseTimeStamp = Time.time;
 
-                m_spawner.SetDifficulty( m_difficulty, m_spawnRate, m_battles[m_currentBattle].StartMinCapacity, m_battles[m_currentBattle].EndMinCapacity, m_enemiesCurrentSpeed );
+                m_spawner.SetDifficulty( m_difficulty, m_spawnRate, m_battles[m_currentBattle].StartMinCapacity, m_battles[m_currentBattle].StartMaxCapacity, m_enemiesCurrentSpeed );
                 m_spawner.EnableSpawning();
 
                 GameManager.instance.m_music.Play( MusicManager.Track.GAME );
@@ -427,7 +428,7 @@ public class BattleManager : MonoBehaviour
 
     private void UpdateSpeed()
     {
-        if ( Time.time > m_enemiesCurrentSpeedLastRiseTimeStamp + m_enemiesCurrentSpeedRiseTime && m_difficulty + 1 <= m_battles[m_currentBattle].MaxSpeed )
+        if ( Time.time > m_enemiesCurrentSpeedLastRiseTimeStamp + m_enemiesCurrentSpeedRiseTime && m_enemiesCurrentSpeed + 0.1f <= m_battles[m_currentBattle].MaxSpeed )
         {
             m_enemiesCurrentSpeed += 0.1f;
             m_spawner.m_enemiesSpeed = m_enemiesCurrentSpeed;
@@ -437,7 +438,7 @@ public class BattleManager : MonoBehaviour
 
     private void UpdateSpawnRate()
     {
-        if ( Time.time > m_spawnRateLastRiseTimeStamp + m_spawnRateRiseTime && m_spawnRate + 1 <= m_battles[m_currentBattle].EndSpawnRate )
+        if ( Time.time > m_spawnRateLastRiseTimeStamp + m_spawnRateRiseTime && m_spawnRate - 1 >= m_battles[m_currentBattle].EndSpawnRate )
         {
             m_spawnRate -= 1f;
             m_spawner.m_wave_spawnrate = m_spawnRate;
@@ -589,6 +590,7 @@ public class BattleManager : MonoBehaviour
         foreach ( EnemyEntity e in m_spawner.m_enemies )
         {
             NavigationGrid.FreeGrid( e.m_position, e.m_size );
+            m_spawner.RemoveEnemyCount( e.m_name );
             e.SetInactive();
         }
 

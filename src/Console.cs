@@ -516,8 +516,8 @@ public class Console : MonoBehaviour
             if (m_t_frame_skip_current == m_t_frame_skip)
             {
                 // Integer millisecond division truncates: a 16 ms frame gives 62 and a 30 ms frame
-                // gives 33.
-                m_t_frames_per_second = 1000 / interval;
+                // gives 33; a frame under 1 ms counts as 1 ms.
+                m_t_frames_per_second = 1000 / Math.Max(interval, 1);
                 // The counter resets here and is then incremented below, so a new sample is taken
                 // every 10 frames.
                 m_t_frame_skip_current = 0;

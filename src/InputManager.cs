@@ -137,7 +137,7 @@ public class InputManager : MonoBehaviour
 
 	private int m_tetriary_finger_index = -1;
 
-	private void HandleFingerDown(int fingerID, Vector2 position)
+	public void HandleFingerDown(int fingerID, Vector2 position)
 	{
 		if (Camera.main != null)
 		{
@@ -153,7 +153,7 @@ public class InputManager : MonoBehaviour
 		}
 	}
 
-	private void HandleFingerUp(int fingerID, Vector2 position, float time)
+	public void HandleFingerUp(int fingerID, Vector2 position, float time)
 	{
 		if (m_tetriary_finger_index == fingerID)
 		{

@@ -76,8 +76,9 @@ public static class NavigationGrid
 	/// <summary>
 	/// Reallocates every array for the given size, so all occupancy is cleared. Locators are laid
 	/// out by interpolating between the corners: x runs from the left corners to the right ones,
-	/// and y runs from the far edge (y = 0) to the near edge. It also creates an empty object named
-	/// Locators, which RemoveLocators later finds by name and destroys.
+	/// and y runs from the far edge (y = 0) to the near edge. It also creates an object named
+	/// Locators, which RemoveLocators later finds by name and destroys; in a debug run it holds a
+	/// hidden marker per cell, whose renderer the debug grid shows and colours.
 	/// </summary>
 	public static void InitializeGrid(Grid2 size, Vector3 far_left, Vector3 far_right, Vector3 near_left, Vector3 near_right, float ground_plane, float wall_plane)
 	{
@@ -112,7 +113,13 @@ public static class NavigationGrid
 				// edges, then lies halfway from the far point f toward the near point n.
 				m_grid_locators[i,j] = f - (f - n)*(float)j*deltax_location;
 				
-				if (GameManager.DEBUG_ENABLED) {}
+				if (GameManager.DEBUG_ENABLED) {
+					GameObject locator = new GameObject("locator_" + i + "_" + j);
+					locator.transform.parent = empty.transform;
+					locator.transform.position = m_grid_locators[i,j];
+					m_debug_locator_renderers[i,j] = locator.AddComponent<MeshRenderer>();
+					m_debug_locator_renderers[i,j].enabled = false;
+				}
 			}
 		}
 	}

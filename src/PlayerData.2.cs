@@ -1061,7 +1061,7 @@ public static class PlayerData
 			
 			save_game.Add(permanent_upgrades);
 			
-			doc.Save(Application.dataPath + "/Resources/Schemas/Save.xml");
+			doc.Save(Application.dataPath + "/Resources/GroupA/Save.xml");
 		}
 	}
 }

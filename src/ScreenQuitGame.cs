@@ -57,6 +57,7 @@ public class ScreenQuitGame : MenuScreen
 		{
             m_session.AbortBattle();
             GameManager.instance.EnterMenuScene("ScreenFengmian", String.Empty);
+            Time.timeScale = 1.0f;
 		}
 	}
 		
@@ -112,6 +113,6 @@ public class ScreenQuitGame : MenuScreen
     {
         DaJinBi.Instance.GameOver();
         PlayerData.m_TongJiGold = 0;
-        m_menuManager.SetScreen("ScreenWujiangjiemian", null, false);
+        UiCtrl.Instance.QuitGameToNewUI(m_menuManager, "ScreenWujiangjiemian");
     }
 }

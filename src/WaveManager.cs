@@ -86,7 +86,6 @@ public class WaveManager
 					return;
 
 				case ON_WAVE_ENEMY_CAP.WAIT: 
-					m_state = WAVE_STATE.WAITING_FINISHED;
 					return;
 				}
 			}

@@ -1,6 +1,6 @@
 // Stand-in for Unity's UnityEngine (not available here): the built-in components and assets the game uses (camera,
 // animation, audio, renderers, materials, textures, meshes, text assets). Nothing is drawn or heard: they keep
-// their values, the camera projects points, an animation plays for the current frame only.
+// their values, the camera projects points, an animation plays for the current frame only, audio as AudioSource says.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -167,18 +167,22 @@ namespace UnityEngine
 	{
 	}
 
-	// Plays nothing, so it is never playing.
+	// Plays nothing aloud: a clip is playing from Play until Stop or Pause, a looping one (music) till then, another (a
+	// blank clip, no length) for the current frame only, as an animation; a looping clip's start and end are printed.
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
 		public bool loop;
 		public float volume = 1f;
 		public float pitch = 1f;
-		public bool isPlaying { get { return false; } }
-		public void Play() { }
-		public void Play(ulong delay) { }
-		public void Pause() { }
-		public void Stop() { }
+		private bool m_playing;
+		private int m_playFrame = -1;
+		public bool isPlaying { get { return m_playing && (object)clip != null && (loop || m_playFrame == Time.frameCount); } }
+		public void Play() { m_playing = (object)clip != null; m_playFrame = Time.frameCount; if (m_playing && loop) Console.WriteLine("[audio] play " + clip.name + " (loop)"); }
+		public void Play(ulong delay) { Play(); }
+		public void Pause() { Halt("pause"); }
+		public void Stop() { Halt("stop"); }
+		private void Halt(string how) { if (isPlaying && loop) Console.WriteLine("[audio] " + how + " " + clip.name); m_playing = false; }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
 	}
 

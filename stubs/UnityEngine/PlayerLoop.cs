@@ -95,6 +95,9 @@ namespace UnityEngine
 		/// <summary>What Resources.Load(path) returns.</summary>
 		public static void RegisterPrefab(string path, GameObject template) { Resources.s_prefabs[path] = template; }
 
+		/// <summary>What Resources.Load(path) returns for an asset that is no prefab nor text (e.g. a sound the data files name).</summary>
+		public static void RegisterAsset(string path, Object asset) { Resources.s_loaded[path] = asset; }
+
 		/// <summary>A template object outside the scene (an asset): its components get no life cycle, it is never updated or
 		/// found; Instantiate gives a live copy. With a parent, it becomes a child (at local zero) of that template.</summary>
 		public static GameObject NewPrefab(string name, Transform parent = null)
