@@ -66,7 +66,11 @@ public static partial class MenuScene
 		connect.FengmianTran = Fengmian().transform;
 		BuildGameScreen();
 		BuildMenuScreens();
+		BuildTutorial();
 	}
+
+	/// <summary>The tutorial's hints and messages in the screens (TutorialScene.cs).</summary>
+	static partial void BuildTutorial();
 
 	/// <summary>The other menu screens and dialogs (MenuScreens.cs).</summary>
 	static partial void BuildMenuScreens();
