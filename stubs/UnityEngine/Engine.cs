@@ -30,7 +30,7 @@ namespace UnityEngine
 		// No screen exists to capture.
 		public static void CaptureScreenshot(string filename) { }
 
-		// Sends OnApplicationQuit to every script, saves the PlayerPrefs (as Unity does on quitting) and tells the host's loop to stop.
+		// Saves the PlayerPrefs (as Unity does on quitting), sends OnApplicationQuit to every script and tells the host's loop to stop.
 		public static void Quit() { PlayerLoop.Quit(); }
 	}
 

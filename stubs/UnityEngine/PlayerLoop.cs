@@ -581,11 +581,11 @@ namespace UnityEngine
 		{
 			if (s_quit)
 				return;
+			s_quit = true;
+			PlayerPrefs.SaveIfUsed();
 			foreach (MonoBehaviour mb in s_behaviours.ToArray())
 				if (!mb.m_destroyed && mb.m_awoken)
 					Call(mb, "OnApplicationQuit", null, false);
-			s_quit = true;
-			PlayerPrefs.SaveIfUsed();
 		}
 
 		/// <summary>OnApplicationPause(paused) to every script in the scene (that has had its Awake).</summary>
