@@ -140,8 +140,17 @@ public static class GameHost
 		return found != null ? found.gameObject : null;
 	}
 
-	/// <summary>The current screen's name and the texts of its active labels.</summary>
+	/// <summary>The current screen's name and the texts of its active labels; while the debug console is shown, its log lines.</summary>
 	public static string DescribeScreen()
+	{
+		if (GameManager.DEBUG_ENABLED && Console.instance != null && Console.instance.m_display_console)
+		{
+			return DescribeMenuScreen() + "\nconsole:\n" + Console.instance.ToString().TrimEnd('\n');
+		}
+		return DescribeMenuScreen();
+	}
+
+	private static string DescribeMenuScreen()
 	{
 		MenuScreen screen = MenuManager.instance != null ? MenuManager.instance.GetCurrentScreen() : null;
 		if (screen == null)

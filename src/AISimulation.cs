@@ -114,7 +114,7 @@ public class AISimulation : MonoBehaviour
             // Find references to singletons
             m_playerManager = FindObjectOfType(typeof(PlayerManager)) as PlayerManager;
             m_levelManager = FindObjectOfType(typeof(BattleManager)) as BattleManager;
-            m_ballista = FindObjectOfType(typeof(WeaponBallista)) as WeaponBallista;
+            m_ballista = m_playerManager.m_weapon_ballista[m_playerManager.m_SelectWuJiangNum];
             BattleManager battleManager = FindObjectOfType(typeof(BattleManager)) as BattleManager;
             m_spawnManager = battleManager.m_spawner;
             m_inputManager = FindObjectOfType(typeof(InputManager)) as InputManager;

@@ -438,6 +438,7 @@ public class ScreenGame : MenuScreen
 		{
 			m_nextBattleIndex = int.Parse(param.Split(',')[1]);
 			m_session.ChangeArena(m_nextBattleIndex);
+			ScreenGameCtrl.Instance.HiddenGameOver();
 		}
 		if (m_session.State == BattleManager.BattleState.IDLE)
 		{

@@ -198,6 +198,8 @@ public class TutorialAnimationChangeElementalArrow : TutorialAnimationBase
 	public override void LoadComponents()
 	{
 		base.LoadComponents();
+		m_arrow = UnityEx.FindChild(m_screen.transform, m_arrowSpriteName, true).GetComponent<UISprite>();
+		m_arrowInitialPos = m_arrow.transform.localPosition;
 	}
 
 	public override void EnableVisuals(bool state)
