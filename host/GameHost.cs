@@ -19,6 +19,8 @@ public static class GameHost
 	{
 		StaticState.Reset();
 		PlayerLoop.Reset();
+		FingerGestures.HostReset();
+		AndroidActivity.HostReset();
 		PlayerLoop.ResourcesPath = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources");
 		PlayerLoop.PersistentDataPath = savePath ?? Environment.GetEnvironmentVariable("GAME_SAVE") ?? System.IO.Path.GetFullPath("save");
 		System.IO.Directory.CreateDirectory(PlayerLoop.PersistentDataPath);
