@@ -32,8 +32,11 @@ public static partial class Prefabs
 				Scene.Object("loc_Projectile", enemy.transform).transform.localPosition = new Vector3(0f, 2f, 0.5f);
 		}
 		Entity<EnemyProjectile>("Enemies/Projectiles/Arrow").GetComponent<EnemyProjectile>().m_speed = 70f;
-		foreach (string name in new[] { "Dust", "Signal", "Hit", "BowFlash", "Die", "IceDeath", "FireDeath", "EarthDeath", "Pickup", "Explosion", "Shield", "Burning", "Frozen" })
+		foreach (string name in new[] { "Dust", "Signal", "Hit", "BowFlash", "Die", "IceDeath", "FireDeath", "EarthDeath", "Pickup", "Explosion" })
 			Entity<VFXEntity>("Enemies/Effects/" + name);
+		// The buffs' effects stay on the enemy until the buff takes them off
+		foreach (string name in new[] { "Shield", "Burning", "Frozen" })
+			Entity<GameEntity>("Enemies/Effects/" + name);
 		Entity<TimedGameEntity>("Enemies/Effects/Spawn");
 		UFOEntity ufo = Entity<UFOEntity>("Props/UFO").GetComponent<UFOEntity>();
 		ufo.m_audio_source_looping = Scene.Add<AudioSource>("AudioSourceLooping", ufo.transform);
@@ -68,13 +71,20 @@ public static partial class Prefabs
 		Entity<GameEntity>("Weapons/Ballista/Effects/Marker");
 		foreach (Type type in new[] { typeof(WeaponGroundProjectileFire), typeof(WeaponGroundProjectileWater), typeof(WeaponGroundProjectileEarth) })
 		{
+			// A strip 2 wide and 2 long from its pivot, stretched along the line; its trigger rolls in from behind
 			GameObject strip = Scene.Prefab("Weapons/Ground/" + type.Name, type, typeof(AudioSource), typeof(BoxCollider));
-			strip.GetComponent<BoxCollider>().isTrigger = true;
-			Scene.Object("Strip", strip.transform, typeof(MeshFilter), typeof(MeshRenderer)).GetComponent<MeshFilter>().mesh = new Mesh();
+			BoxCollider box = strip.GetComponent<BoxCollider>();
+			box.isTrigger = true;
+			box.center = new Vector3(0f, 0f, 1f);
+			box.size = new Vector3(2f, 2f, 2f);
+			Mesh mesh = new Mesh { vertices = new[] { new Vector3(-1f, 0f, 0f), new Vector3(1f, 0f, 2f) } };
+			Scene.Object("Strip", strip.transform, typeof(MeshFilter), typeof(MeshRenderer)).GetComponent<MeshFilter>().mesh = mesh;
 		}
 		foreach (string name in new[] { "Icicle1", "Icicle2", "Coal1", "Coal2" })
 			Entity<VFXEntity>("VFX/" + name);
-		Entity<Boulder>("VFX/Boulder1", typeof(AudioSource), typeof(BoxCollider)).GetComponent<BoxCollider>().isTrigger = true;
+		BoxCollider rock = Entity<Boulder>("VFX/Boulder1", typeof(AudioSource), typeof(BoxCollider)).GetComponent<BoxCollider>();
+		rock.isTrigger = true;
+		rock.size = new Vector3(2f, 2f, 2f);
 
 		// The wall and its level models
 		Scene.Prefab("Wall/PlayerWall", typeof(PlayerWall));
@@ -90,6 +100,16 @@ public static partial class Prefabs
 		coin.m_TP_JinBi = coin.GetComponent<TweenPosition>();
 		coin.m_TA_JinBi = coin.GetComponent<TweenAlpha>();
 		Entity<VFXEntity>("Enemies/YuanBao");
+
+		// The wind power's whirlwind, the gold mode's coins (gold by level) and the "+N" over a collected coin
+		FengMoFa wind = Entity<FengMoFa>("Enemies/FengMoFa", typeof(TweenScale)).GetComponent<FengMoFa>();
+		wind.m_TS_BianXiao = wind.GetComponent<TweenScale>();
+		int[] coinGold = { 5, 10, 20, 30, 50 };
+		for (int i = 0; i < 5; i++)
+			Entity<JinBiEntity>("Enemies/JinBi_LV" + (i + 1)).GetComponent<JinBiEntity>().m_GoldNum = coinGold[i];
+		JiZhongTeXiao plus = Entity<JiZhongTeXiao>("Enemies/JiZhongTeXiao").GetComponent<JiZhongTeXiao>();
+		plus.m_Label = Scene.Label("Label", plus.transform);
+		plus.m_TP_Label = plus.m_Label.gameObject.AddComponent<TweenPosition>();
 
 		// The banners shown at the end of a battle
 		foreach (string name in new[] { "BattleEndVictoryOsf(new)", "BattleEndDefeatOsf(new)" })

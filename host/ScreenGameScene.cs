@@ -37,6 +37,14 @@ public static partial class MenuScene
 			Scene.Object(name, t);
 		GameObject battleStart = GameOsf<BattleStartOsf>("BattleStartOsf", "BattleIndexFrontLabel");
 		Scene.Sprite("BattleStartFrontLabel", battleStart.transform);
+		// The pickups' feedback, in the always active UI: icon, backdrop, rays and vignette (the shield's also its shield)
+		foreach (Type type in new[] { typeof(PickupOSFHealth), typeof(PickupOSFShield), typeof(PickupOSFMana), typeof(PickupOSFGold) })
+		{
+			Transform osf = Scene.Object(type.Name, Root, type).transform;
+			foreach (string part in new[] { "Icon", "Backdrop", "Rays", "Vignette", "Shield" })
+				if (part != "Shield" || type == typeof(PickupOSFShield))
+					Scene.Object(part, osf, typeof(UISprite), typeof(UIAnimator));
+		}
 		screen.m_osfPrefabs = new UnityEngine.Object[] { battleStart, GameOsf<FinalWaveOsf>("FinalWaveOsf", "FrontLabel", "BackLabel"),
 			GameOsf<CriticalHitOsf>("CriticalHitOsf", "Label"), GameOsf<PickUpGoldTextOsf>("PickUpGoldTextOsf", "Label") };
 

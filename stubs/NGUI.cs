@@ -97,6 +97,7 @@ public class UISprite : UIWidget
 public class UITweener : MonoBehaviour
 {
 	public float tweenFactor;
+	public float duration = 1f;
 
 	public void Reset()
 	{
