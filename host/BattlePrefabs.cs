@@ -99,11 +99,17 @@ public static partial class Prefabs
 		coin.m_TS_JinBi = coin.GetComponent<TweenScale>();
 		coin.m_TP_JinBi = coin.GetComponent<TweenPosition>();
 		coin.m_TA_JinBi = coin.GetComponent<TweenAlpha>();
+		// The coin reaches the counter when its flight ends
+		coin.m_TP_JinBi.eventReceiver = coin.gameObject;
+		coin.m_TP_JinBi.callWhenFinished = "SetInactive";
 		Entity<VFXEntity>("Enemies/YuanBao");
 
-		// The wind power's whirlwind, the gold mode's coins (gold by level) and the "+N" over a collected coin
+		// The wind power's whirlwind (back to the pool once shrunk), the gold mode's coins (gold by level) and the "+N"
+		// over a collected coin
 		FengMoFa wind = Entity<FengMoFa>("Enemies/FengMoFa", typeof(TweenScale)).GetComponent<FengMoFa>();
 		wind.m_TS_BianXiao = wind.GetComponent<TweenScale>();
+		wind.m_TS_BianXiao.eventReceiver = wind.gameObject;
+		wind.m_TS_BianXiao.callWhenFinished = "SetInactive";
 		int[] coinGold = { 5, 10, 20, 30, 50 };
 		for (int i = 0; i < 5; i++)
 			Entity<JinBiEntity>("Enemies/JinBi_LV" + (i + 1)).GetComponent<JinBiEntity>().m_GoldNum = coinGold[i];

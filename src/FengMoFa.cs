@@ -31,7 +31,6 @@ public class FengMoFa : GameEntity
 				m_TS_BianXiao.Reset();
 				m_TS_BianXiao.enabled = true;
 			    m_Fire = false;
-				Invoke("SetInactive", m_TS_BianXiao.duration);
 			}
 	}
 
@@ -46,7 +45,6 @@ public class FengMoFa : GameEntity
 		m_TS_BianXiao.Reset();
 		m_TS_BianXiao.enabled = false;
 		m_RemainTime = 5;
-		m_Timer = 0.1f;
 		m_Fire = true;
 		SetActive();
 	}

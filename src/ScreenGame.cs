@@ -427,7 +427,10 @@ public class ScreenGame : MenuScreen
 		EventManager.RaiseOnUpdateLabel(0);
 		m_IsLightningUnLimited = false;
 		m_IsManaUnLimited = false;
-		PlayerManager.Instance.WeaponSet();
+		if (param != "pause")
+		{
+			PlayerManager.Instance.WeaponSet();
+		}
 		ScreenGameCtrl.Instance.SetHeadPhoto(PlayerManager.Instance.m_SelectWuJiangNum);
 		if (param == "pause")
 		{

@@ -1,5 +1,5 @@
 // Stand-in for the NGUI UI plug-in (not available here): only the members src/ calls.
-// Widgets and tweens keep the values they are given (nothing is drawn or animated);
+// Widgets and tweens keep the values they are given (nothing is drawn or animated; a tween only sends its finish message);
 // UIButtonMessage forwards clicks and presses to its target as NGUI does.
 // A click on a widget is SendMessage("OnClick") on its GameObject (what NGUI's UICamera does on a tap).
 using UnityEngine;
@@ -98,10 +98,27 @@ public class UITweener : MonoBehaviour
 {
 	public float tweenFactor;
 	public float duration = 1f;
+	// NGUI's "call when finished" (set in the editor): the receiver gets the message when the tween ends, `duration`
+	// seconds (real time) after it is started or reset.
+	public GameObject eventReceiver;
+	public string callWhenFinished;
+	private float m_start;
 
 	public void Reset()
 	{
 		tweenFactor = 0f;
+		m_start = Time.realtimeSinceStartup;
+	}
+
+	void OnEnable() { m_start = Time.realtimeSinceStartup; }
+
+	void Update()
+	{
+		if (eventReceiver != null && Time.realtimeSinceStartup >= m_start + duration)
+		{
+			enabled = false;
+			eventReceiver.SendMessage(callWhenFinished);
+		}
 	}
 }
 

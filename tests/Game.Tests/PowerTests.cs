@@ -130,7 +130,7 @@ public class PowerTests
 		output += Play.Output("click IceElementalButton");
 		Put(brute, 0f, 40f);
 		output += Play.Output("wait 0.2");
-		Assert.True(brute.m_is_immobilized);
+		Assert.True(brute.m_speed < 0.001f);
 		Assert.Equal(1f, brute.m_hitpoints);
 		output += Play.Output(TapAt(brute.transform.position));
 		output += Until(() => !brute.m_is_alive, 3f);
@@ -412,10 +412,12 @@ public class PowerTests
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(ScreenGame.State.IDLE, ScreenGame.Instance.m_state);
 
-		// The combo deal in the pause screen: unpaid, no deal to apply on resuming
+		// The combo deal in the pause screen: unpaid, nothing to apply on resuming, life and mana as they were
 		output += Play.Output("click PauseButton", "click BtnLingqu", "wait 0.5", "click ButtonResume", "wait 0.5");
 		Assert.Contains("[billing] 11,1,3 unpaid", output);
 		Assert.Equal(0, GlobalMethod.Instance.m_GoldModeLiBaoShu);
+		Assert.Equal(100, Hero.m_Hp);
+		Assert.Equal(10, Hero.m_Mp);
 		Assert.Equal(ScreenGame.State.IDLE, ScreenGame.Instance.m_state);
 		Assert.Equal(BattleManager.BattleState.ACTIVE, battle.State);
 		Assert.Equal(1f, Time.timeScale);
