@@ -35,23 +35,6 @@ public class BattleTests
 		return battle;
 	}
 
-	// A tap on the screen point over a world point, as the player's finger gives it.
-	private static string TapAt(Vector3 world)
-	{
-		Vector3 p = Camera.main.WorldToScreenPoint(world);
-		return string.Format(CultureInfo.InvariantCulture, "tap {0:0} {1:0}", p.x, p.y);
-	}
-
-	// Runs frames until the condition holds (at most `seconds`); what the game printed meanwhile.
-	private static string Until(Func<bool> done, float seconds = 30f)
-	{
-		string output = "";
-		for (int i = 0; i < seconds * 30 && !done(); i++)
-			output += Play.Output("wait 0.03");
-		Assert.True(done());
-		return output;
-	}
-
 	[Fact]
 	public void BattleDataLoadsAndSetsUpTheArena()
 	{
@@ -106,7 +89,7 @@ public class BattleTests
 
 		// At 75 s spawning stops; once the arena is empty the final wave comes; clearing it wins
 		List<BattleManager.BattleState> states = new List<BattleManager.BattleState>();
-		string output = Until(() =>
+		string output = Play.Until(() =>
 		{
 			if (states.Count == 0 || states[states.Count - 1] != battle.State)
 				states.Add(battle.State);
@@ -213,7 +196,7 @@ public class BattleTests
 			log.Clear();
 			battle.m_spawner.SpawnWaveByID(wave);
 			Play.Run("wait 0.1");
-			Until(() =>
+			Play.Until(() =>
 			{
 				foreach (EnemyEntity e in battle.m_spawner.m_enemies)
 				{
@@ -286,18 +269,18 @@ public class BattleTests
 		EventManager.OnInputOneVector += p => targets.Add(p);
 		int crits = 0;
 		EventManager.OnEnemyTookCriticalDamage += e => crits++;
-		string output = Play.Output(TapAt(soldier.transform.position), "wait 0.3");
+		string output = Play.Output(Play.TapAt(soldier.transform.position), "wait 0.3");
 		Assert.InRange(targets[0].z - soldier.transform.position.z, -3f, 3f);
 		Assert.NotEqual(aim, ballista.transform.rotation);
 		Assert.Equal(WeaponBallista.WEAPON_STATE.RELOADING, ballista.m_state);
-		output += Until(() => soldier.m_hitpoints < 30f, 3f);
+		output += Play.Until(() => soldier.m_hitpoints < 30f, 3f);
 		float damage = 30f - soldier.m_hitpoints;
 		Assert.InRange(damage, 16f, 30f);
 		Assert.Equal(soldier.m_hitpoints / 30f, soldier.GetComponent<xuetiao>().UI.Find("Front").GetComponent<UISprite>().fillAmount, 3);
-		output += Until(() =>
+		output += Play.Until(() =>
 		{
 			if (soldier.m_is_alive && soldier.m_hitpoints > 0f && ballista.canShoot)
-				output += Play.Output(TapAt(soldier.transform.position));
+				output += Play.Output(Play.TapAt(soldier.transform.position));
 			return !soldier.m_is_alive;
 		}, 10f);
 		Assert.DoesNotContain("Exception", output);
@@ -321,10 +304,10 @@ public class BattleTests
 		List<string> critical = new List<string>();
 		EventManager.OnEnemyTookCriticalDamage += e => critical.Add(e.GetComponent<xuetiao>().UI.Find("Baoji").Find("ShuZi").GetComponent<UILabel>().text
 			+ " " + ScreenGame.Instance.transform.Find("CriticalHitOsf(Clone)").gameObject.activeSelf);
-		Until(() =>
+		Play.Until(() =>
 		{
 			if (ballista.canShoot && target.m_is_alive && target.m_hitpoints > 0f)
-				Play.Run(TapAt(target.transform.position));
+				Play.Run(Play.TapAt(target.transform.position));
 			return critical.Count > 0 || !target.m_is_alive;
 		}, 20f);
 		string[] shown = critical[0].Split(' ');
@@ -374,7 +357,7 @@ public class BattleTests
 		BattleManager battle = Enter();
 		PlayerManager.Instance.m_is_invincible = true;
 		int gold = PlayerData.m_currencyGold, trophies = PlayerData.m_JiangBeiShu;
-		string output = Until(() =>
+		string output = Play.Until(() =>
 		{
 			foreach (EnemyEntity e in battle.m_spawner.m_enemies)
 				if (e.m_is_alive && e.m_hitpoints > 0f && e.m_position.y > 2)
@@ -413,7 +396,7 @@ public class BattleTests
 		BattleManager battle = Enter();
 		int gold = PlayerData.m_currencyGold;
 		Hero.m_Hp = 1;
-		string output = Until(() => battle.State == BattleManager.BattleState.REVIVE, 60f);
+		string output = Play.Until(() => battle.State == BattleManager.BattleState.REVIVE, 60f);
 		Assert.Contains("[dialog] 真可惜就差那么点了", output);
 		Play.Run("wait 1");
 		Assert.Equal(0f, Time.timeScale);

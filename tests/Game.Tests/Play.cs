@@ -40,4 +40,23 @@ public static class Play
 		}
 		return output.ToString();
 	}
+
+	/// <summary>A tap on the screen point over a world point, as the player's finger gives it.</summary>
+	public static string TapAt(UnityEngine.Vector3 world)
+	{
+		UnityEngine.Vector3 p = UnityEngine.Camera.main.WorldToScreenPoint(world);
+		return string.Format(System.Globalization.CultureInfo.InvariantCulture, "tap {0:0} {1:0}", p.x, p.y);
+	}
+
+	/// <summary>Runs frames until the condition holds (at most `seconds`); what the game printed meanwhile.</summary>
+	public static string Until(Func<bool> done, float seconds = 30f)
+	{
+		string output = "";
+		for (int i = 0; i < seconds * 30 && !done(); i++)
+		{
+			output += Output("wait 0.03");
+		}
+		Assert.True(done());
+		return output;
+	}
 }

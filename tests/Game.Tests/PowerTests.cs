@@ -44,7 +44,7 @@ public class PowerTests
 		SpawnManager spawner = Battle.m_spawner;
 		int before = spawner.m_enemies.Count;
 		spawner.SpawnWaveByID(wave);
-		Until(() => spawner.m_enqueued_waves.Count == 0, 10f);
+		Play.Until(() => spawner.m_enqueued_waves.Count == 0, 10f);
 		EnemyEntity[] enemies = spawner.m_enemies.Skip(before).ToArray();
 		for (int i = 0; i * 2 < xz.Length; i++)
 			Put(enemies[i], xz[i * 2], xz[i * 2 + 1]);
@@ -55,22 +55,6 @@ public class PowerTests
 	{
 		e.m_is_immobilized = true;
 		e.transform.position = new Vector3(x, 0f, z);
-	}
-
-	private static string TapAt(Vector3 world)
-	{
-		Vector3 p = Camera.main.WorldToScreenPoint(world);
-		return string.Format(CultureInfo.InvariantCulture, "tap {0:0} {1:0}", p.x, p.y);
-	}
-
-	// Runs frames until the condition holds (at most `seconds`); what the game printed meanwhile.
-	private static string Until(Func<bool> done, float seconds = 30f)
-	{
-		string output = "";
-		for (int i = 0; i < seconds * 30 && !done(); i++)
-			output += Play.Output("wait 0.03");
-		Assert.True(done());
-		return output;
 	}
 
 	private static T[] Active<T>() where T : UnityEngine.Object
@@ -132,8 +116,8 @@ public class PowerTests
 		output += Play.Output("wait 0.2");
 		Assert.True(brute.m_speed < 0.001f);
 		Assert.Equal(1f, brute.m_hitpoints);
-		output += Play.Output(TapAt(brute.transform.position));
-		output += Until(() => !brute.m_is_alive, 3f);
+		output += Play.Output(Play.TapAt(brute.transform.position));
+		output += Play.Until(() => !brute.m_is_alive, 3f);
 
 		// Fire: three strips along the field (x -8, 0, 8); the soldier on one burns 8 at once and every 0.35 s till it dies
 		Put(e[1], 8f, 45f);
@@ -143,7 +127,7 @@ public class PowerTests
 		Assert.Contains(Active<VFXEntity>(), v => v.name.StartsWith("Coal"));
 		output += Play.Output("wait 0.4");
 		Assert.Equal(14f, e[1].m_hitpoints);
-		output += Until(() => e[1].m_hitpoints <= 0f, 3f);
+		output += Play.Until(() => e[1].m_hitpoints <= 0f, 3f);
 		Assert.Equal(DamageType.ELEMENTAL_FIRE, e[1].m_last_damage_type);
 		Assert.Equal(30f, e[2].m_hitpoints);
 		Assert.DoesNotContain("Exception", output);
@@ -200,7 +184,7 @@ public class PowerTests
 		// A tap's arrow leaves it whole; the lightning kills the bearer first, then its soldier once the shield lapses
 		int hits = 0;
 		EventManager.OnPlayerProjectileHit += (p, r, d, t) => hits++;
-		string output = Play.Output(TapAt(near.transform.position), "wait 1.5");
+		string output = Play.Output(Play.TapAt(near.transform.position), "wait 1.5");
 		Assert.Equal(1, hits);
 		Assert.Equal(27f, near.m_hitpoints);
 		PlayerData.m_DaZhaoGeShu = 1;
@@ -224,7 +208,7 @@ public class PowerTests
 			EnemyEntity carrier = Spawn("Waves/carrier").Single();
 			carrier.m_pickup_probability = new Dictionary<string, float> { { pickup, 100f } };
 			carrier.TakeDamage(1000f, DamageType.SUPER);
-			output += Until(() => !carrier.m_is_alive, 2f) + Play.Output("wait 0.3");
+			output += Play.Until(() => !carrier.m_is_alive, 2f) + Play.Output("wait 0.3");
 		};
 
 		// Health: +200 (pickup_health level 0)
@@ -267,7 +251,7 @@ public class PowerTests
 
 		// A soldier's attack (10) through 刘备's defence (2); the red overlay flashes, the lowest life is kept
 		Spawn("Waves/intro");
-		string output = Until(() => hero.m_Hp < hp, 20f);
+		string output = Play.Until(() => hero.m_Hp < hp, 20f);
 		Assert.Equal(2, hero.m_Defence);
 		Assert.Equal(hp - 8, hero.m_Hp);
 		Assert.True(GameHost.Find("Overlay") != null);
@@ -276,7 +260,7 @@ public class PowerTests
 
 		// The last hit point lost: the revive offer with the game stopped; paying fails, so it comes back; given up, lost
 		hero.m_Hp = 1;
-		output += Until(() => battle.State == BattleManager.BattleState.REVIVE, 20f);
+		output += Play.Until(() => battle.State == BattleManager.BattleState.REVIVE, 20f);
 		Assert.Contains("[dialog] 真可惜就差那么点了", output);
 		string revive = Play.Output("wait 1", "answer ok", "wait 0.5");
 		Assert.Contains("[dialog] 真可惜就差那么点了", revive.Substring(revive.IndexOf("[billing] 7,1,4 unpaid")));
@@ -330,7 +314,7 @@ public class PowerTests
 		PlayerData.m_TutorialState = 5;
 		PlayerData.m_currencyGold = 1000;
 		string output = Play.Output("click Btnkaishi", "click BtnJixu", "wait 1", "click YouJianTou", "click YouJianTou", "click ZuoJianTou", "click TeShuGuan1");
-		output += Until(() => ScreenGame.Instance.m_state == ScreenGame.State.IDLE_GOLDMODE, 5f);
+		output += Play.Until(() => ScreenGame.Instance.m_state == ScreenGame.State.IDLE_GOLDMODE, 5f);
 		Assert.False(TeShuGuan1DaoJiShi.Instance.m_NengJinRu);
 		Assert.Equal(BattleManager.BattleState.GOLDMODE_ACTIVE, Battle.State);
 
@@ -350,7 +334,7 @@ public class PowerTests
 		Assert.Equal(81, Active<JinBiEntity>().Length);
 
 		// Time up: more time, then double gold are offered; unpaid, the results pay the coins once
-		output += Until(() => ScreenGame.Instance.m_state == ScreenGame.State.TIMEUP_GOLDMODE, 30f);
+		output += Play.Until(() => ScreenGame.Instance.m_state == ScreenGame.State.TIMEUP_GOLDMODE, 30f);
 		output += Play.Output("wait 0.5", "answer ok", "wait 0.5", "answer cancel", "wait 0.5", "answer ok", "wait 0.5", "answer cancel", "wait 2");
 		Assert.Contains("[billing] 8,1,2 unpaid", output);
 		Assert.Contains("[billing] 10,1,2 unpaid", output);
@@ -361,7 +345,7 @@ public class PowerTests
 
 		// Back on the map, stage 102 lays out coins of levels 3-5
 		Play.Run("click Btntingzhigundong", "wait 1", "click TeShuGuan2", "click TeShuGuan2");
-		Until(() => ScreenGame.Instance.m_state == ScreenGame.State.IDLE_GOLDMODE, 5f);
+		Play.Until(() => ScreenGame.Instance.m_state == ScreenGame.State.IDLE_GOLDMODE, 5f);
 		coins = Active<JinBiEntity>();
 		Assert.Equal(81, coins.Length);
 		Assert.All(coins, c => Assert.Matches("JinBi_LV[345]", c.name));
