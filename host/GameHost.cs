@@ -26,12 +26,7 @@ public static class GameHost
 		System.IO.Directory.CreateDirectory(PlayerLoop.PersistentDataPath);
 		GameManager.DEBUG_ENABLED = debug;
 		Simulate = simulate;
-		PlayerLoop.SceneLoader = name =>
-		{
-			PlayerLoop.BeginScene();
-			Scenes[name]();
-			PlayerLoop.EndScene();
-		};
+		PlayerLoop.SceneLoader = name => Scenes[name]();
 		Prefabs.Register();
 		PlayerLoop.BeginScene();
 		MenuScene.Art(Scene.Add<ScreenSplash>("Splash"));

@@ -37,8 +37,6 @@ public static class GameScene
 		BoxCollider box = field.AddComponent<BoxCollider>();
 		box.center = new Vector3(0f, -0.5f, 0f);
 		box.size = new Vector3(40f, 1f, 50f);
-
-		DebugScene.Build();
 	}
 
 	private static GameObject Locator(string name, float x, float y, float z)

@@ -14,20 +14,14 @@ public static class StaticState
 		if (s_initial == null)
 		{
 			s_initial = new List<KeyValuePair<FieldInfo, object>>();
+			Type[] types = Array.FindAll(typeof(GameManager).Assembly.GetTypes(), t => !t.IsGenericTypeDefinition);
 			// Every type initializer first: some set other classes' static fields (PropertiesManager's sets PermanentUpgradesProperties').
-			foreach (Type type in typeof(GameManager).Assembly.GetTypes())
+			foreach (Type type in types)
 			{
-				if (!type.IsGenericTypeDefinition)
-				{
-					System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(type.TypeHandle);
-				}
+				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(type.TypeHandle);
 			}
-			foreach (Type type in typeof(GameManager).Assembly.GetTypes())
+			foreach (Type type in types)
 			{
-				if (type.IsGenericTypeDefinition)
-				{
-					continue;
-				}
 				foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (!field.IsLiteral && !field.IsInitOnly)
