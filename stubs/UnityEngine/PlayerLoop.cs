@@ -222,12 +222,10 @@ namespace UnityEngine
 			if (go.IsAsset)
 				return;
 			List<MonoBehaviour> list = new List<MonoBehaviour>();
-			go.CollectInChildren(list, typeof(MonoBehaviour), false, false);
-			if (!active)
-			{
-				list.Clear();
+			if (active)
+				go.CollectInChildren(list, typeof(MonoBehaviour), false, false);
+			else
 				CollectWasActive(go, list);
-			}
 			foreach (MonoBehaviour mb in list)
 			{
 				if (mb.m_destroyed)
