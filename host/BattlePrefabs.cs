@@ -30,6 +30,16 @@ public static partial class Prefabs
 			Scene.Add<MeshRenderer>("Model", enemy.transform).sharedMaterial = new Material { shader = Shader.Find("Mobile/Unlit (Supports Lightmap)") };
 			if (name == "Archer")
 				Scene.Object("loc_Projectile", enemy.transform).transform.localPosition = new Vector3(0f, 2f, 0.5f);
+			if (name == "Brute")
+			{
+				// Its blow lands halfway through the 1 s attack clip, by the clip's event to AttackEvent
+				AttackEvent blow = enemy.AddComponent<AttackEvent>();
+				blow.m_Me = entity;
+				blow.m_Animation = enemy.GetComponent<Animation>();
+				AnimationClip attack = new AnimationClip { name = "attack", length = 1f };
+				attack.AddEvent(new AnimationEvent { time = 0.5f, functionName = "Attack" });
+				blow.m_Animation.AddClip(attack, "attack");
+			}
 		}
 		Entity<EnemyProjectile>("Enemies/Projectiles/Arrow").GetComponent<EnemyProjectile>().m_speed = 70f;
 		foreach (string name in new[] { "Dust", "Signal", "Hit", "BowFlash", "Die", "IceDeath", "FireDeath", "EarthDeath", "Pickup", "Explosion" })

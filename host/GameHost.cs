@@ -85,8 +85,15 @@ public static class GameHost
 			case "screen":
 				System.Console.WriteLine(DescribeScreen());
 				break;
+			case "away":
+				// The app in the background for S seconds of the wall clock, then back
+				PlayerLoop.SendApplicationPause(true);
+				System.Threading.Thread.Sleep((int)(Number(rest, 0) * 1000f));
+				PlayerLoop.SendApplicationPause(false);
+				PlayerLoop.RunFrame();
+				break;
 			default:
-				System.Console.WriteLine("unknown command: " + words[0] + " (wait S, click NAME, key NAME, tap X Y, hold X Y S, answer ok|cancel|TEXT, type TEXT, screen)");
+				System.Console.WriteLine("unknown command: " + words[0] + " (wait S, click NAME, key NAME, tap X Y, hold X Y S, answer ok|cancel|TEXT, type TEXT, screen, away S)");
 				break;
 		}
 	}
@@ -96,7 +103,7 @@ public static class GameHost
 		PlayerLoop.RunSeconds(seconds);
 	}
 
-	/// <summary>An NGUI click on the active object of that name (not if its collider is off, as NGUI's ray misses it): first in the current screen, else anywhere; in a debug run, a console button of that label.</summary>
+	/// <summary>An NGUI click on the active object of that name (not if a finger can't reach it, as NGUI's ray misses it): first in the current screen, else anywhere; in a debug run, a console button of that label.</summary>
 	public static bool Click(string name)
 	{
 		GameObject target = Find(name);
@@ -106,20 +113,59 @@ public static class GameHost
 			{
 				PlayerLoop.ClickGuiButton(name);
 				PlayerLoop.RunFrame();
-				return true;
+				if (!PlayerLoop.GuiClickMissed)
+				{
+					return true;
+				}
 			}
-			System.Console.WriteLine("no active object named " + name);
+			System.Console.WriteLine("no active object" + (GameManager.DEBUG_ENABLED ? " or console button" : "") + " named " + name);
 			return false;
 		}
-		Collider collider = target.GetComponent<Collider>();
-		if (collider != null && !collider.enabled)
+		string why = Unreachable(target);
+		if (why != null)
 		{
-			System.Console.WriteLine(name + " can't be clicked: its collider is off");
+			System.Console.WriteLine(name + " can't be clicked: " + why);
 			return false;
 		}
 		target.SendMessage("OnClick");
 		PlayerLoop.RunFrame();
 		return true;
+	}
+
+	// What keeps a finger from the button, where NGUI's ray from the UI camera would miss it (the UI root lies at the
+	// origin, a unit a pixel): its collider is off, it lies off the screen, it is scaled to nothing, or an active board of
+	// its screen (a collider nearer the camera than the screen's buttons) covers it. Null when it can be pressed.
+	private static string Unreachable(GameObject target)
+	{
+		Collider collider = target.GetComponent<Collider>();
+		if (collider != null && !collider.enabled)
+		{
+			return "its collider is off";
+		}
+		Vector3 p = target.transform.position;
+		if (Math.Abs(p.x) > Screen.width / 2f || Math.Abs(p.y) > Screen.height / 2f)
+		{
+			return "it lies off the screen";
+		}
+		if (Math.Abs(target.transform.lossyScale.x) < 1e-4f || Math.Abs(target.transform.lossyScale.y) < 1e-4f)
+		{
+			return "it is scaled to nothing";
+		}
+		Transform screen = target.transform;
+		while (screen != null && screen.GetComponent<MenuScreen>() == null)
+		{
+			screen = screen.parent;
+		}
+		foreach (BoxCollider board in screen != null ? screen.GetComponentsInChildren<BoxCollider>() : new BoxCollider[0])
+		{
+			Bounds b = board.bounds;
+			if (board.enabled && b.max.z < p.z && b.min.x <= p.x && p.x <= b.max.x && b.min.y <= p.y && p.y <= b.max.y
+				&& !board.GetComponentsInChildren<Transform>().Contains(target.transform))
+			{
+				return "it lies under " + board.name;
+			}
+		}
+		return null;
 	}
 
 	public static GameObject Find(string name)
@@ -137,7 +183,7 @@ public static class GameHost
 		return found != null ? found.gameObject : null;
 	}
 
-	/// <summary>The current screen's name and the texts of its active labels; while the debug console is shown, its log lines.</summary>
+	/// <summary>The current screen's name and the texts of its active labels (in battle, what the field shows); while the debug console is shown, its log lines.</summary>
 	public static string DescribeScreen()
 	{
 		if (GameManager.DEBUG_ENABLED && Console.instance != null && Console.instance.m_display_console)
@@ -145,6 +191,36 @@ public static class GameHost
 			return DescribeMenuScreen() + "\nconsole:\n" + Console.instance.ToString().TrimEnd('\n');
 		}
 		return DescribeMenuScreen();
+	}
+
+	// The battle's field as the main camera shows it: each live enemy (its HP, and what a carrier carries), the gold
+	// mode's coins and the UFO, each at the screen point where a tap hits it.
+	private static string DescribeField()
+	{
+		List<string> things = new List<string>();
+		foreach (EnemyEntity e in UnityEngine.Object.FindObjectsOfType(typeof(EnemyEntity)))
+		{
+			if (e.m_hitpoints > 0f)
+			{
+				things.Add(string.Format(CultureInfo.InvariantCulture, "{0} HP {1:0}/{2:0}{3}{4}", e.m_name, e.m_hitpoints, e.m_base_hitpoints,
+					e.m_has_pickup ? " carrying " + string.Join("/", e.m_pickup_probability.Keys) : "", At(e)));
+			}
+		}
+		foreach (JinBiEntity coin in UnityEngine.Object.FindObjectsOfType(typeof(JinBiEntity)))
+		{
+			things.Add("coin +" + coin.m_GoldNum + At(coin));
+		}
+		foreach (UFOEntity ufo in UnityEngine.Object.FindObjectsOfType(typeof(UFOEntity)))
+		{
+			things.Add("UFO" + At(ufo));
+		}
+		return things.Count > 0 ? "\nfield: " + string.Join(" | ", things) : "";
+	}
+
+	private static string At(Component thing)
+	{
+		Vector3 p = Camera.main.WorldToScreenPoint(thing.transform.position);
+		return string.Format(CultureInfo.InvariantCulture, " at {0:0} {1:0}", p.x, p.y);
 	}
 
 	private static string DescribeMenuScreen()
@@ -157,7 +233,7 @@ public static class GameHost
 		IEnumerable<string> labels = screen.GetComponentsInChildren<UILabel>()
 			.Where(l => !string.IsNullOrEmpty(l.text))
 			.Select(l => l.name + "=" + l.text.Replace("\n", "\\n"));
-		return "screen: " + screen.name + (labels.Any() ? " | " + string.Join(" | ", labels) : "");
+		return "screen: " + screen.name + (labels.Any() ? " | " + string.Join(" | ", labels) : "") + (screen is ScreenGame ? DescribeField() : "");
 	}
 
 	/// <summary>The player quits as Unity does at the end of the input.</summary>

@@ -64,6 +64,7 @@ public static partial class MenuScene
 		MessageButton("BtnClose", libao.LibaoGO.transform, libao.gameObject, "OnClick");
 
 		connect.FengmianTran = Fengmian().transform;
+		Pause();
 		BuildGameScreen();
 		BuildMenuScreens();
 		BuildTutorial();
@@ -152,18 +153,19 @@ public static partial class MenuScene
 		return go;
 	}
 
-	// The top bar of the menu screens: gold, trophies and the buttons that report to the screen
+	// The top bar of the menu screens: gold, trophies and the buttons that report to the screen, along the top edge
 	private static GameObject AllBg()
 	{
 		GameObject go = PlayerLoop.NewPrefab("AllBg");
 		UIBgCtrl ctrl = go.AddComponent<UIBgCtrl>();
 		Transform coins = Scene.Object("Coins", go.transform).transform;
 		ctrl.CoinLabel = Scene.Label("CoinLabel", coins);
+		coins.localPosition = new Vector3(400f, 320f, 0f);
 		MessageButton("BtnAddCoin", coins, go, "OnBtnClick");
 		ctrl.JiangbeiLabel = Scene.Label("JiangbeiLabel", go.transform);
 		ctrl.QuanAll = Scene.Object("QuanAll", go.transform).transform;
 		ctrl.YunAll = Scene.Object("YunAll", go.transform).transform;
-		MessageButton("BtnReturn", go.transform, go, "OnBtnClick");
+		MessageButton("BtnReturn", go.transform, go, "OnBtnClick").transform.localPosition = new Vector3(-580f, 320f, 0f);
 		return go;
 	}
 }

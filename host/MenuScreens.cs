@@ -17,15 +17,20 @@ public static partial class MenuScene
 		Scene.Sprite("SpriteMusic", options.transform);
 		Scene.Sprite("SpriteSound", options.transform);
 		Buttons(options.transform, "ButtonMusic", "ButtonSound", "ButtonCredits", "ButtonAbout", "ButtonShop", "ButtonRestore")[1].AddComponent<UIButtonSound>();
-		Screen<MenuScreen>("ScreenCredits"); // no class in src
-		Screen<MenuScreen>("ScreenAbout");
+		// Blank pages with a button back to the options (ScreenNew, the plain screen that goes back on ButtonBack)
+		Scene.Button("ButtonBack", Screen<ScreenNew>("ScreenCredits").transform);
+		Scene.Button("ButtonBack", Screen<ScreenNew>("ScreenAbout").transform);
 		ScreenBangzhuCtrl help = Screen<ScreenBangzhuCtrl>("ScreenBangzhu");
 		help.IconLabel = Scene.Label("IconLabel", help.transform);
 		help.BangzhuLabel = Scene.Label("BangzhuLabel", help.transform, "点击战场发射弩箭，守住城墙。").gameObject;
 		help.GuanyuLabel = Scene.Label("GuanyuLabel", help.transform, "版本 1.0").gameObject;
+		Map();
+	}
 
-		// 暂停 and its confirmation (leave to the hero screen, restart, leave a special stage), built (so updated) first: the
-		// Escape that opens it from the pause screen doesn't also confirm it in the same frame
+	// 暂停 and its confirmation (leave to the hero screen, restart, leave a special stage), built (so updated) before the
+	// screen that opens each: the Escape that opens one doesn't also reach it in the same frame.
+	private static void Pause()
+	{
 		ScreenQuitGame quit = Screen<ScreenQuitGame>("ScreenQuitGame");
 		Scene.Label("Label1", quit.transform);
 		Buttons(Scene.Object("RegularButtons", quit.transform).transform, "ButtonQuit", "ButtonResume");
@@ -34,7 +39,6 @@ public static partial class MenuScene
 		pause.m_ButtonJiXu = pauseButtons[0];
 		pause.m_ButtonWuJiang = pauseButtons[1];
 		pause.m_ButtonRestart = pauseButtons[2];
-		Map();
 	}
 
 	private static GameObject[] Buttons(Transform parent, params string[] names)
@@ -150,7 +154,11 @@ public static partial class MenuScene
 		ScreenMap map = Screen<ScreenMap>("ScreenMap");
 		Transform t = map.transform;
 		Scene.Sprite("Overlay", t);
+		// The stages fill the middle; the buttons lie beside them: continue at the bottom right, the arrows left and right
 		GameObject[] buttons = Buttons(t, "JiXuButton", "ZuoJianTou", "YouJianTou");
+		buttons[0].transform.localPosition = new Vector3(500f, -300f, 0f);
+		buttons[1].transform.localPosition = new Vector3(-600f, 0f, 0f);
+		buttons[2].transform.localPosition = new Vector3(600f, 0f, 0f);
 		Scene.Sprite("AnSpirte", buttons[0].transform);
 		map.m_JixuButtonCollider = buttons[0].GetComponent<Collider>();
 		map.m_ZuoJianTou = buttons[1];
@@ -158,13 +166,15 @@ public static partial class MenuScene
 		Scene.Sprite("Spriteguang", buttons[1].transform);
 		Scene.Sprite("Spriteguang", buttons[2].transform);
 		map.m_GXuanZhongWaiKuang = Scene.Sprite("XuanZhongWaiKuang", t).gameObject;
-		map.m_JiangBeiDangBan = Scene.Object("JiangBeiDangBan", t);
+		map.m_JiangBeiDangBan = Board("JiangBeiDangBan", t);
 		Scene.Button("YinCangAnNiu", map.m_JiangBeiDangBan.transform);
 		map.m_TiShiLabel = Scene.Label("TiShiLabel", map.m_JiangBeiDangBan.transform).gameObject;
 		map.m_JiangBeiIcon = Scene.Sprite("JiangBeiIcon", map.m_JiangBeiDangBan.transform).gameObject;
 		map.m_JiangBeiBuZuTiShi = Dialog("JiangBeiBuZuTiShi", t, "奖杯不足，无法解锁", "ButtonCancel", "ButtonBuy");
-		map.m_BuNengJinRuDangBan = Scene.Object("BuNengJinRuDangBan", t);
+		map.m_JiangBeiBuZuTiShi.transform.localPosition = new Vector3(0f, 0f, -2f);
+		map.m_BuNengJinRuDangBan = Board("BuNengJinRuDangBan", t);
 		map.m_BuNengJinRuTiShi = Dialog("BuNengJinRuTiShi", map.m_BuNengJinRuDangBan.transform, "冷却中，暂时不能进入", "ButtonQueRen");
+		map.m_BuNengJinRuTiShi.m_GenJieDian = map.m_BuNengJinRuDangBan;
 		map.m_Tab = new List<GameObject>();
 		for (int i = 0; i < 7; i++)
 		{
@@ -188,12 +198,25 @@ public static partial class MenuScene
 		Scene.Object("TeShuGuanDaoJiShi", Root, typeof(TeShuGuan1DaoJiShi), typeof(TeShuGuan2DaoJiShi));
 	}
 
-	// 弹出框: a dialog of the map with its message, whose buttons report to the screen
+	// 挡板: a board laid over the stages, nearer the camera, whose collider takes the clicks meant for what it covers
+	private static GameObject Board(string name, Transform parent)
+	{
+		GameObject board = Scene.Object(name, parent, typeof(BoxCollider));
+		board.transform.localPosition = new Vector3(0f, 0f, -1f);
+		board.GetComponent<BoxCollider>().size = new Vector3(1000f, 500f, 1f);
+		return board;
+	}
+
+	// 弹出框: a dialog of the map with its message, whose buttons report to the screen; once its hide tween has played,
+	// its root node goes
 	private static TanChuKuang Dialog(string name, Transform parent, string message, params string[] buttons)
 	{
 		TanChuKuang dialog = Scene.Add<TanChuKuang>(name, parent);
 		dialog.m_TS_Show = dialog.gameObject.AddComponent<TweenScale>();
 		dialog.m_TS_Hide = dialog.gameObject.AddComponent<TweenScale>();
+		dialog.m_TS_Hide.enabled = false;
+		dialog.m_TS_Hide.eventReceiver = dialog.gameObject;
+		dialog.m_TS_Hide.callWhenFinished = "HideGameObject";
 		dialog.m_GenJieDian = dialog.gameObject;
 		Scene.Label("Label", dialog.transform, message);
 		Buttons(dialog.transform, buttons);

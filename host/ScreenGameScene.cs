@@ -25,11 +25,15 @@ public static partial class MenuScene
 		Transform streak = Scene.Object("KillStreak", t).transform;
 		Scene.Object("KillStreakLabels", streak);
 		Scene.Label("LabelStreakCountFront", streak);
+		// The powers' buttons, anchored at the top right corner: the game slides those of the hero's powers in below it
+		// and parks the others off the screen
+		Transform corner = Scene.Object("AnchorTopRight", t).transform;
+		corner.localPosition = new Vector3(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f, 0f);
 		string[] powers = { "Ice", "Fire", "Earth", "Wind" };
 		string[] powerSkills = { "地冰", "圣剑火焰", "地刺", "卧龙吟" };
 		for (int i = 0; i < 4; i++)
 		{
-			Transform area = Scene.Object(powers[i] + "ElementalArea", t).transform;
+			Transform area = Scene.Object(powers[i] + "ElementalArea", corner).transform;
 			Scene.Object("Frontground", area, typeof(UISprite), typeof(ZhuanQuan)).GetComponent<ZhuanQuan>().m_SkillName = powerSkills[i];
 			Scene.Button(powers[i] + "ElementalButton", area);
 		}

@@ -13,9 +13,9 @@ public static partial class MenuScene
 		// Hints of the battle: state 1 (4.5 s in, until the first tap) and state 4 (3.5 s in, until the lightning button)
 		ScreenGame game = Root.Find("ScreenGame").GetComponent<ScreenGame>();
 		Transform t = game.transform;
-		TutorialScreen_1 tapHint = Hint<TutorialScreen_1>(t, 1, game.m_TutorialList, "TUTORIAL_TAP");
+		TutorialScreen_1 tapHint = Hint<TutorialScreen_1>(t, 1, game.m_TutorialList, "点击敌人，向它射出弓箭。");
 		tapHint.m_JianTou = Scene.Sprite("JianTou", tapHint.transform).gameObject;
-		TutorialScreen_4 lightning = Hint<TutorialScreen_4>(t, 4, game.m_TutorialList, "TUTORIAL_LIGHTNING");
+		TutorialScreen_4 lightning = Hint<TutorialScreen_4>(t, 4, game.m_TutorialList, "点击必杀按钮，攻击全部敌人。");
 		lightning.m_JianTou = Scene.Sprite("JianTou", lightning.transform).gameObject;
 		lightning.m_ShanDianButton = t.FindChild("BigLightningButton", true).gameObject;
 
@@ -66,15 +66,15 @@ public static partial class MenuScene
 		Next(strike, "TUTORIAL_DONE", true);
 	}
 
-	// A hint of a screen's tutorial list, hidden until its state's turn, with the tween that slides it in (and on it the
-	// text of that id, when the hint has one).
+	// A hint of a screen's tutorial list, hidden until its state's turn, with the tween that slides it in (and on it its
+	// text, when the hint has one).
 	private static T Hint<T>(Transform screen, float state, List<TutorialScreen_Main> list, string text = null) where T : TutorialScreen_Main
 	{
 		T hint = Scene.Add<T>(typeof(T).Name, screen);
 		hint.m_TutorialStateNum = state;
 		hint.m_TP_ShowTiShi = Scene.Add<TweenPosition>("TiShi", hint.transform);
 		if (text != null)
-			Scene.Label("TiShiText", hint.m_TP_ShowTiShi.transform, text).gameObject.AddComponent<MenuLocalization>();
+			Scene.Label("TiShiText", hint.m_TP_ShowTiShi.transform, text);
 		hint.gameObject.SetActive(false);
 		list.Add(hint);
 		return hint;

@@ -67,9 +67,18 @@ namespace UnityEngine
 		}
 	}
 
+	// A clip's data: its length and the events it sends at their times (otherwise it "ends after the current frame").
 	public class AnimationClip : Object
 	{
 		public float length;
+		internal readonly List<AnimationEvent> m_events = new List<AnimationEvent>();
+		public void AddEvent(AnimationEvent evt) { m_events.Add(evt); }
+	}
+
+	public class AnimationEvent
+	{
+		public float time;
+		public string functionName;
 	}
 
 	public class AnimationState
@@ -80,11 +89,13 @@ namespace UnityEngine
 		public float length;
 	}
 
-	// Clip data doesn't exist here: a clip played "ends after the current frame".
+	// Clip data doesn't exist here: a clip played "ends after the current frame", unless one with its length was added
+	// (AddClip); that plays on (not rewound by another Play) for its length, sending its events to the object's scripts.
 	public class Animation : Behaviour, IEnumerable
 	{
 		public AnimationClip clip;
 		private Dictionary<string, AnimationState> m_states = new Dictionary<string, AnimationState>();
+		private Dictionary<string, AnimationClip> m_clips = new Dictionary<string, AnimationClip>();
 		private string m_playing;
 		private int m_playFrame = -1;
 
@@ -100,12 +111,36 @@ namespace UnityEngine
 		}
 
 		public IEnumerator GetEnumerator() { return new List<AnimationState>(m_states.Values).GetEnumerator(); }
-		public bool isPlaying { get { return m_playFrame == Time.frameCount && m_playing != null; } }
+		public bool isPlaying { get { return m_playing != null && (m_playFrame == Time.frameCount || Playing(m_playing) != null); } }
+		public void AddClip(AnimationClip clip, string newName) { m_clips[newName] = clip; }
+
+		// The added clip of that name while it plays (its time within its length).
+		private AnimationClip Playing(string name)
+		{
+			AnimationClip data;
+			return m_playing == name && m_clips.TryGetValue(name, out data) && this[name].time < data.length ? data : null;
+		}
+
+		// Each frame: the playing added clip's time moves on; the events it passes are sent.
+		internal void Advance()
+		{
+			AnimationClip data = m_playing != null ? Playing(m_playing) : null;
+			if ((object)data == null)
+				return;
+			AnimationState state = this[m_playing];
+			float from = state.time;
+			state.time += Time.deltaTime * state.speed;
+			foreach (AnimationEvent evt in data.m_events.ToArray())
+				if (evt.time >= from && evt.time < state.time)
+					gameObject.SendMessage(evt.functionName);
+		}
 		public bool IsPlaying(string name) { return isPlaying && m_playing == name; }
 		public bool Play() { return (object)clip != null && Play(clip.name); }
 
 		public bool Play(string animation)
 		{
+			if (Playing(animation) != null)
+				return true;
 			this[animation].time = 0f;
 			m_playing = animation;
 			m_playFrame = Time.frameCount;

@@ -327,9 +327,10 @@ namespace UnityEngine
 	public static class GUI
 	{
 		internal static string s_queuedClick, s_click;
+		internal static bool s_missed;
 		internal static string s_queuedText, s_text;
 		internal static void BeginPass() { s_click = s_queuedClick; s_text = s_queuedText; s_queuedClick = s_queuedText = null; }
-		internal static void EndPass() { s_click = s_text = null; }
+		internal static void EndPass() { s_missed = s_click != null; s_click = s_text = null; }
 
 		public static bool Button(Rect position, string text)
 		{

@@ -38,6 +38,7 @@ namespace UnityEngine
 		private static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
 		internal static readonly List<Collider> s_colliders = new List<Collider>();
 		internal static readonly List<Camera> s_cameras = new List<Camera>();
+		private static readonly List<Animation> s_animations = new List<Animation>();
 		private static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
 		private static readonly List<Invocation> s_invokes = new List<Invocation>();
 		private static readonly List<KeyValuePair<Object, float>> s_destroys = new List<KeyValuePair<Object, float>>();
@@ -65,6 +66,8 @@ namespace UnityEngine
 				s_colliders.Add((Collider)c);
 			else if (c is Camera)
 				s_cameras.Add((Camera)c);
+			else if (c is Animation)
+				s_animations.Add((Animation)c);
 		}
 
 		/// <summary>The scene's objects (not prefab templates), inactive ones too, in creation order.</summary>
@@ -512,12 +515,14 @@ namespace UnityEngine
 				s_colliders.Remove((Collider)c);
 			else if (c is Camera)
 				s_cameras.Remove((Camera)c);
+			else if (c is Animation)
+				s_animations.Remove((Animation)c);
 		}
 
 		// ---- The frame ----
 
 		/// <summary>One frame: time advances by 1/30 s; scenes asked for load; then Start (pending), Update, coroutines,
-		/// Invoke, LateUpdate, OnGUI, trigger messages, and the Destroys due.</summary>
+		/// Invoke, the animations (and their events), LateUpdate, OnGUI, trigger messages, and the Destroys due.</summary>
 		public static void RunFrame()
 		{
 			Time.Advance();
@@ -537,6 +542,9 @@ namespace UnityEngine
 			RunScripts("Update");
 			RunCoroutines();
 			RunInvokes();
+			foreach (Animation animation in s_animations.ToArray())
+				if (animation.m_enabled && !animation.m_destroyed && animation.gameObject.IsLive)
+					animation.Advance();
 			RunScripts("LateUpdate");
 			GUI.BeginPass();
 			RunScripts("OnGUI");
@@ -568,6 +576,9 @@ namespace UnityEngine
 		/// <summary>The first GUI.Button with that label in the next OnGUI pass returns true.</summary>
 		public static void ClickGuiButton(string label) { GUI.s_queuedClick = label; }
 
+		/// <summary>Whether the last OnGUI pass drew no button of the queued click's label.</summary>
+		public static bool GuiClickMissed { get { return GUI.s_missed; } }
+
 		/// <summary>The first GUI.TextField in the next OnGUI pass returns this text.</summary>
 		public static void TypeGuiText(string text) { GUI.s_queuedText = text; }
 
@@ -586,11 +597,11 @@ namespace UnityEngine
 					Call(mb, "OnApplicationQuit", null, false);
 		}
 
-		/// <summary>OnApplicationPause(paused) to every script in the scene (that has had its Awake).</summary>
+		/// <summary>OnApplicationPause(paused) to every script of the scene's active objects (that has had its Awake).</summary>
 		public static void SendApplicationPause(bool paused)
 		{
 			foreach (MonoBehaviour mb in s_behaviours.ToArray())
-				if (!mb.m_destroyed && mb.m_awoken)
+				if (!mb.m_destroyed && mb.m_awoken && mb.gameObject.IsLive)
 					Call(mb, "OnApplicationPause", paused, true);
 		}
 
@@ -604,6 +615,7 @@ namespace UnityEngine
 			s_behaviours.Clear();
 			s_colliders.Clear();
 			s_cameras.Clear();
+			s_animations.Clear();
 			s_coroutines.Clear();
 			s_invokes.Clear();
 			s_destroys.Clear();

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -233,6 +234,10 @@ public class BattleTests
 		Assert.Contains("soldier shielded", seen);
 		Assert.Contains("wall shieldbearer", log);
 		Assert.Contains("damage 15", log);
+		// The brute comes within range 2 and strikes the wall with each swing of its attack clip (25 damage)
+		log.Clear();
+		battle.m_spawner.SpawnWaveByID("Waves/brute");
+		Play.Until(() => log.Count(l => l == "damage 25") == 2, 30f);
 	}
 
 	[Fact]
@@ -264,12 +269,13 @@ public class BattleTests
 		EnemyEntity soldier = battle.m_spawner.m_enemies[0];
 		Quaternion aim = ballista.transform.rotation;
 
-		// The tap reaches InputManager through FingerGestures and the field's raycast; the ballista turns and fires
+		// A tap where the screen shows the soldier reaches InputManager through FingerGestures and the field's raycast; the
+		// ballista turns and fires
 		List<Vector3> targets = new List<Vector3>();
 		EventManager.OnInputOneVector += p => targets.Add(p);
 		int crits = 0;
 		EventManager.OnEnemyTookCriticalDamage += e => crits++;
-		string output = Play.Output(Play.TapAt(soldier.transform.position), "wait 0.3");
+		string output = Play.Output("tap " + Regex.Match(Play.Output("screen"), "field: soldier HP 30/30 at (\\d+ \\d+)").Groups[1].Value, "wait 0.3");
 		Assert.InRange(targets[0].z - soldier.transform.position.z, -3f, 3f);
 		Assert.NotEqual(aim, ballista.transform.rotation);
 		Assert.Equal(WeaponBallista.WEAPON_STATE.RELOADING, ballista.m_state);

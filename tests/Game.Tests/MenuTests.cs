@@ -229,10 +229,11 @@ public class MenuTests
 	public void LockedStagesChaptersAndSpecialStageCooldownRefuse()
 	{
 		Start(gold: 100);
-		PlayerData.m_ZhangJieSuoDic["2"] = true;
 		Play.Run("click Btnkaishi", "click BtnJixu", "wait 1");
 		Assert.Contains("no active object named XiaoGuan2", Play.Output("click XiaoGuan2"));
-		Play.Run("click YouJianTou", "click YouJianTou");
+		Assert.Contains("TeShuGuan1 can't be clicked: it lies under JiangBeiDangBan", Play.Output("click YouJianTou", "click TeShuGuan1"));
+		PlayerData.m_ZhangJieSuoDic["2"] = true;
+		Play.Run("click YouJianTou");
 		Assert.Equal(101, ScreenMap.Instance.XuanZeGuanKa);
 		Assert.Contains("JiXuButton can't be clicked", Play.Output("click JiXuButton"));
 		Assert.Contains("Label=奖杯不足", Play.Output("click YinCangAnNiu", "screen"));
@@ -286,11 +287,12 @@ public class MenuTests
 		Assert.Contains("StoreManager: restore purchases", Play.Output("click ButtonRestore"));
 		Play.Run("click ButtonAbout");
 		Assert.Equal("ScreenAbout", Shown());
-		PlayerLoop.SendApplicationPause(true);
+		Play.Run("click ButtonBack", "away 0");
+		Assert.Equal("ScreenOptions", Shown());
 		Play.Start(save);
 		Assert.False(PlayerData.music || PlayerData.sound);
 		Assert.False(GameManager.instance.m_music.GetComponent<AudioSource>().isPlaying);
-		Play.Run("click BtnBangzhu");
+		Play.Run("click BtnGongneng", "wait 2", "click BtnBangzhu");
 		Assert.Contains("IconLabel=帮  助 | BangzhuLabel=", Play.Output("screen"));
 		Play.Run("click BtnReturn", "click BtnGuanyu");
 		Assert.Contains("IconLabel=关  于 | GuanyuLabel=", Play.Output("screen"));
@@ -304,7 +306,7 @@ public class MenuTests
 	{
 		Start();
 		Play.Run("click Btnkaishi", "click BtnJixu", "wait 1", "click XiaoGuan1", "wait 1.5", "click AnNiu_ChuangGuan", "wait 1", "click BtnJixuchuangguan", "wait 1");
-		Play.Run("click PauseButton");
+		Play.Run("key Escape");
 		Assert.Equal("ScreenPause", Shown());
 		Assert.Equal(0f, Time.timeScale);
 		Play.Run("click ButtonResume");
@@ -336,7 +338,7 @@ public class MenuTests
 		Assert.Equal("store_music", music.clip.name);
 		Play.Run("click BtnAddCoin");
 		Assert.Equal("menu_music", music.clip.name);
-		Play.Run("click BtnReturn", "click BtnReturn", "click BtnShezhi", "click ButtonMusic", "click BtnReturn", "click Btnkaishi");
+		Play.Run("click BtnReturn", "click BtnReturn", "click BtnGongneng", "wait 2", "click BtnShezhi", "click ButtonMusic", "click BtnReturn", "click Btnkaishi");
 		Assert.False(music.isPlaying);
 		Assert.Equal("menu_music", music.clip.name);
 

@@ -16,15 +16,17 @@ public class PowerTests
 
 	private static WuJiang Hero { get { return PlayerManager.Instance.m_weapon_ballista[PlayerManager.Instance.m_SelectWuJiangNum].m_WuJiang; } }
 
-	// Battle 1 for a profile past the tutorial, with that hero (the powers' skills at level 5), once ACTIVE: no enemies,
-	// no spawning, no mana regeneration.
-	private static BattleManager EmptyBattle(int hero = 0)
+	// Battle 1 for a profile past the tutorial, with that hero (the powers' skills at level 5; given one more skill), once
+	// ACTIVE: no enemies, no spawning, no mana regeneration.
+	private static BattleManager EmptyBattle(int hero = 0, string skill = null)
 	{
 		Play.Start();
 		PlayerData.m_TutorialState = 5;
 		PlayerData.m_WuJiangJieSuoDic[Heroes[hero]] = true;
-		foreach (string skill in new[] { "地冰", "地刺", "圣剑火焰", "卧龙吟" })
-			PlayerData.m_JiNengLvDic[skill] = 5;
+		foreach (string power in new[] { "地冰", "地刺", "圣剑火焰", "卧龙吟" })
+			PlayerData.m_JiNengLvDic[power] = 5;
+		if (skill != null)
+			PlayerManager.Instance.m_weapon_ballista[hero].m_WuJiang.m_WuJiangSkillList.Add(skill);
 		Play.Run("click Btnkaishi", "click BtnWujiang" + (hero + 1), "click BtnJixu", "wait 1", "click XiaoGuan1", "wait 1", "click AnNiu_ChuangGuan", "wait 1.5",
 			"click BtnJixuchuangguan", "wait 3");
 		BattleManager battle = Battle;
@@ -65,9 +67,8 @@ public class PowerTests
 	[Fact]
 	public void ElementalPowersSlowFreezeBurnCrushAndBlow()
 	{
-		// 赵云's ice (地冰) and earth (地刺); fire and wind as 关羽's 圣剑火焰 and 诸葛亮's 卧龙吟 give them
-		EmptyBattle(3);
-		Hero.m_FireDamage = 8;
+		// 赵云's ice (地冰) and earth (地刺), and wind as 诸葛亮's 卧龙吟 gives it; then 关羽's fire (圣剑火焰)
+		EmptyBattle(3, "卧龙吟");
 		Hero.m_WindDamage = 60;
 		Hero.m_Mp = Hero.m_MaxMp;
 		EnemyEntity[] e = Spawn("Waves/brute", 0f, 50f, 8f, 100f, -8f, 100f);
@@ -120,7 +121,10 @@ public class PowerTests
 		output += Play.Until(() => !brute.m_is_alive, 3f);
 
 		// Fire: three strips along the field (x -8, 0, 8); the soldier on one burns 8 at once and every 0.35 s till it dies
-		Put(e[1], 8f, 45f);
+		Assert.Contains("FireElementalButton can't be clicked: it lies off the screen", Play.Output("click FireElementalButton"));
+		EmptyBattle(2);
+		Hero.m_FireDamage = 8;
+		e = Spawn("Waves/brute", 0f, 100f, 8f, 45f, -8f, 100f);
 		output += Play.Output("click FireElementalButton", "wait 0.1");
 		Assert.Equal(new[] { -8f, 0f, 8f }, Active<WeaponGroundProjectileFire>().Select(s => s.transform.position.x).OrderBy(x => x));
 		Assert.Equal(22f, e[1].m_hitpoints);
@@ -136,7 +140,7 @@ public class PowerTests
 	[Fact]
 	public void PowersAreRefusedWithoutManaAndInCooldown()
 	{
-		EmptyBattle(3);
+		EmptyBattle(3, "卧龙吟");
 
 		// Without the mana: nothing fired; the full mana offer instead, declined
 		Hero.m_Mp = 20;
@@ -313,6 +317,7 @@ public class PowerTests
 		Play.Start();
 		PlayerData.m_TutorialState = 5;
 		PlayerData.m_currencyGold = 1000;
+		PlayerData.m_ZhangJieSuoDic["2"] = true;
 		string output = Play.Output("click Btnkaishi", "click BtnJixu", "wait 1", "click YouJianTou", "click YouJianTou", "click ZuoJianTou", "click TeShuGuan1");
 		output += Play.Until(() => ScreenGame.Instance.m_state == ScreenGame.State.IDLE_GOLDMODE, 5f);
 		Assert.False(TeShuGuan1DaoJiShi.Instance.m_NengJinRu);

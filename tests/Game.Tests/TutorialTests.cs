@@ -34,7 +34,7 @@ public class TutorialTests
 
 		// Battle 1: the hint 4.5 s in pauses the game until the first tap; the battle won, state 2
 		Assert.DoesNotContain("TiShiText", Run("wait 3", "click BtnJixuchuangguan", "wait 5", "screen"));
-		Assert.Contains("TiShiText=点击敌人，向它射出{弓箭}。", Run("wait 1", "screen"));
+		Assert.Contains("TiShiText=点击敌人，向它射出弓箭。", Run("wait 1", "screen"));
 		Assert.Equal(0f, Time.timeScale);
 		Assert.DoesNotContain("TiShiText", Run("tap 640 367", "screen"));
 		Assert.Equal(1f, Time.timeScale);
@@ -54,7 +54,7 @@ public class TutorialTests
 		Assert.Equal(4f, PlayerData.m_TutorialState);
 
 		// Battle 2: the hint 3.5 s in pauses the game until the lightning button; state 5, kept in the profile
-		Assert.Contains("TiShiText=点击{必杀}按钮，攻击全部敌人。", Run("wait 1.5", "click BtnJixuchuangguan", "wait 5", "screen"));
+		Assert.Contains("TiShiText=点击必杀按钮，攻击全部敌人。", Run("wait 1.5", "click BtnJixuchuangguan", "wait 5", "screen"));
 		Assert.Equal(0f, Time.timeScale);
 		Assert.DoesNotContain("TiShiText", Run("click BigLightningButton", "screen"));
 		Assert.Equal(1f, Time.timeScale);
