@@ -177,6 +177,17 @@ public class GlobalMethod : MonoBehaviour
 
     }
 
+    // 重置存档后（CreateDefault），武将、技能、奖杯和章节重新填入默认值
+    void OnEnable()
+    {
+        EventManager.OnResetProfile += Awake;
+    }
+
+    void OnDisable()
+    {
+        EventManager.OnResetProfile -= Awake;
+    }
+
     void Start()
     {               
         // Throws if no object named "Enemies" exists. LongJuanFeng, ShengChengJinBi and

@@ -248,6 +248,11 @@ public class ScreenSplash : MonoBehaviour {
 		
 		if ( GameManager.DEBUG_ENABLED )
 			popup.message = PlayerData.m_exception;
+
+		// The native alert answers this object's OnAndroidCorruptedSaveMessageButtonClicked / ...AlertCancelled
+		using ( AndroidJavaClass player = new AndroidJavaClass( "com.unity3d.player.UnityPlayer" ) )
+			using ( AndroidJavaObject activity = player.GetStatic<AndroidJavaObject>( "currentActivity" ) )
+				activity.Call( "ShowAlert", gameObject.name, "OnAndroidCorruptedSaveMessage", popup.title, popup.message, popup.buttonText );
 	}
 	
 	private void ResetProfile(){
@@ -255,6 +260,8 @@ public class ScreenSplash : MonoBehaviour {
 			Debug.Log( "Corrupted save game - Performing save game reset" );
 			
 		PlayerData.CreateDefault();
+		m_asyncMenuState = Application.LoadLevelAdditiveAsync( "Menu" );
+		m_loadingState = LoadingState.MENU_SCENE_LOADING;
 		SetState( State.G3 );
 	}
 	

@@ -1,6 +1,6 @@
 // Stand-in for the app's Java activity (UnityPlayer.currentActivity), reached through AndroidJavaClass/AndroidJavaObject:
 // the billing service is not rebuilt and always answers unpaid (BuyThingFail) in the next frame;
-// native dialogs print their message and wait for the host's AndroidActivity.Answer; analytics calls are printed.
+// native dialogs and alerts print their message and wait for the host's AndroidActivity.Answer; analytics calls are printed.
 using System;
 using System.Collections.Generic;
 
@@ -51,6 +51,8 @@ namespace UnityEngine
 		public static string PendingDialog;
 		static string dialogTag;
 		static bool dialogIsRedeem;
+		// The open alert's object, callback prefix and button, null when it is a dialog.
+		static string[] alert;
 
 		static readonly List<string[]> replies = new List<string[]>();
 		static AndroidReplyPump pump;
@@ -74,6 +76,11 @@ namespace UnityEngine
 			case "Duihuakuang":
 				Open(args.Length > 1 ? args[0] + ": " + args[1] : "", args.Length > 3 ? (string)args[3] : "duihuantanchu", true);
 				break;
+			case "ShowAlert":
+				// (object, callback prefix, title, message, button): the button answers <prefix>ButtonClicked(button), a cancel <prefix>AlertCancelled
+				Open(args[2] + ": " + args[3] + " [" + args[4] + "]", null, false);
+				alert = new[] { (string)args[0], (string)args[1], (string)args[4] };
+				break;
 			default:
 				Print(Array.IndexOf(analytics, methodName) >= 0 ? "[analytics]" : "[android]", methodName, args);
 				break;
@@ -85,6 +92,7 @@ namespace UnityEngine
 			PendingDialog = message;
 			dialogTag = tag;
 			dialogIsRedeem = redeem;
+			alert = null;
 			Console.WriteLine("[dialog] " + message);
 		}
 
@@ -94,7 +102,16 @@ namespace UnityEngine
 			if (PendingDialog == null)
 				return;
 			string tag = dialogTag;
-			if (text == "cancel")
+			if (alert != null && (text == "ok" || text == "cancel"))
+			{
+				PendingDialog = null;
+				GameObject target = GameObject.Find(alert[0]);
+				if (text == "ok")
+					target.SendMessage(alert[1] + "ButtonClicked", alert[2]);
+				else
+					target.SendMessage(alert[1] + "AlertCancelled");
+			}
+			else if (text == "cancel")
 				Close("AndroidDuihuakuangCallBack", "quxiao," + tag);
 			else if (dialogIsRedeem)
 				Close("AndroidDuihuakuangCallBack", tag + "," + text);

@@ -57,6 +57,9 @@ public class MenuTests
 		Play.Run("key C");
 		Assert.Equal(0, PlayerData.m_currencyGold);
 		Assert.Equal(1f, PlayerData.m_TutorialState);
+		// The reset profile has its heroes and skills again: both screens open
+		Assert.Contains("LvLabel=LV.1", Play.Output("click Btnkaishi", "screen"));
+		Assert.Contains("LvLabel01=1/5", Play.Output("click BtnReturn", "click BtnJineng", "screen"));
 		Play.Start(save);
 		Assert.Equal(0, PlayerData.m_currencyGold);
 	}

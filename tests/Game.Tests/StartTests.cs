@@ -48,6 +48,11 @@ public class ProfileAndSessionTests
 		Play.Start(save);
 		Assert.Equal(ScreenSplash.State.CORRUPTED_PROFILE, ((ScreenSplash)UnityEngine.Object.FindObjectOfType(typeof(ScreenSplash))).m_state);
 		Assert.StartsWith("screen: (none)", Play.Output("screen"));
+		// Its native alert's Reset makes a new profile, saved, and the game goes on to the cover screen
+		Assert.Equal("Save Game Corrupted: Unfortunately your save game is corrupted, reset is required to continue [Reset]", UnityEngine.AndroidActivity.PendingDialog);
+		Assert.EndsWith("screen: ScreenFengmian", Play.Output("answer ok", "wait 8", "screen").Trim());
+		Assert.Equal(1f, PlayerData.m_TutorialState);
+		Assert.True(PlayerData.Load());
 	}
 
 	[Fact]
