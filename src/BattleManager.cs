@@ -288,7 +288,11 @@ public class BattleManager : MonoBehaviour
                 m_spawnRateRiseTime = GameSettings.m_finalWaveTime / ( m_battles[m_currentBattle].StartSpawnRate - m_battles[m_currentBattle].EndSpawnRate );
 
                 m_totalBattleTimer = 0f;
-                m_difficultyLastRiseTimeStamp = m_enemiesCurrentSpeedLastRiseTimeStamp = m_minCapacityLastRiseTimeStamp = m_maxCapacityLastRiseTimeStamp = m_spawnRateLastRiseTimeStamp = Time.time;
+                m_difficultyLastRiseTimeStamp = Time.time;
+                m_enemiesCurrentSpeedLastRiseTimeStamp = Time.time;
+                m_minCapacityLastRiseTimeStamp = Time.time;
+                m_maxCapacityLastRiseTimeStamp = Time.time;
+                m_spawnRateLastRiseTimeStamp = Time.time;
 
                 m_spawner.SetDifficulty( m_difficulty, m_spawnRate, m_battles[m_currentBattle].StartMinCapacity, m_battles[m_currentBattle].StartMaxCapacity, m_enemiesCurrentSpeed );
                 m_spawner.EnableSpawning();

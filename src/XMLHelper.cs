@@ -71,24 +71,24 @@ public static class XMLHelper
 		return ParseFloat(GetAttributeString(element, name), defaultValue);
 	}
 
-	public static bool GetAttributeBool(this XElement element, string name, bool defaultValue = false)
+	public static bool GetAttributeBool(XElement element, string name, bool defaultValue = false)
 	{
 		return ParseBool(GetAttributeString(element, name), defaultValue);
 	}
 
-	public static string GetChildString(this XElement element, string childName, string defaultValue = null)
+	public static string GetChildString(XElement element, string childName, string defaultValue = null)
 	{
 		XElement child = (element != null) ? element.Element(childName) : null;
 		return (child != null) ? child.Value : defaultValue;
 	}
 
-	public static int GetChildInt(this XElement element, string childName, int defaultValue = 0)
+	public static int GetChildInt(XElement element, string childName, int defaultValue = 0)
 	{
 		int value;
 		return int.TryParse(GetChildString(element, childName), NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
 	}
 
-	public static float GetChildFloat(this XElement element, string childName, float defaultValue = 0f)
+	public static float GetChildFloat(XElement element, string childName, float defaultValue = 0f)
 	{
 		return ParseFloat(GetChildString(element, childName), defaultValue);
 	}
@@ -101,17 +101,7 @@ public static class XMLHelper
 
 	private static bool ParseBool(string text, bool defaultValue)
 	{
-		if (text == null)
-		{
-			return defaultValue;
-		}
-		switch (text.Trim().ToLowerInvariant())
-		{
-			case "true": case "yes": case "y": case "1":
-				return true;
-			case "false": case "no": case "n": case "0":
-				return false;
-		}
-		return defaultValue;
+		bool value;
+		return bool.TryParse(text, out value) ? value : defaultValue;
 	}
 }

@@ -44,9 +44,6 @@ namespace UnityEngine
 	{
 		public static readonly AndroidActivity Current = new AndroidActivity();
 
-		// Test code only: returns true to make the billing service answer paid for "icon,num,rmb". Null: unpaid.
-		public static Func<string, bool> BillingAnswersPaid;
-
 		// The open native dialog's message, null when none is open.
 		public static string PendingDialog;
 		static string dialogTag;
@@ -64,9 +61,8 @@ namespace UnityEngine
 			{
 			case "BuyThings":
 				string info = (string)args[0];
-				bool paid = BillingAnswersPaid != null && BillingAnswersPaid(info);
-				Console.WriteLine("[billing] " + info + (paid ? " paid" : " unpaid"));
-				replies.Add(new[] { paid ? "BuyThingCallBack" : "BuyThingFail", info });
+				Console.WriteLine("[billing] " + info + " unpaid");
+				replies.Add(new[] { "BuyThingFail", info });
 				if (!pump)
 					pump = new GameObject("AndroidActivity").AddComponent<AndroidReplyPump>();
 				break;
@@ -135,12 +131,11 @@ namespace UnityEngine
 				SendToGame(reply[0], reply[1]);
 		}
 
-		// Forgets the open dialog, queued replies and the test hook (for a host that starts a new game in the same process).
+		// Forgets the open dialog and queued replies (for a host that starts a new game in the same process).
 		public static void HostReset()
 		{
 			PendingDialog = null;
 			replies.Clear();
-			BillingAnswersPaid = null;
 		}
 
 		// UnitySendMessage: to the object that holds ConnectEclipseCtrl.

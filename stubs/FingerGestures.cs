@@ -1,7 +1,7 @@
 // Stand-in for the FingerGestures touch-input plug-in (not available here): the static events
 // src/InputManager.cs subscribes to, fired when the host delivers a touch on finger 0
-// (HostTap, or HostPress, frames, HostMove, HostRelease). As in the real plug-in, a FingerGestures component in the
-// scene runs the per-frame part (the long press); HostPress adds one if the scene has none.
+// (HostTap, or HostPress, frames, HostRelease). As in the real plug-in, a FingerGestures component in the
+// scene (the GestureInitializer's) runs the per-frame part (the long press).
 using UnityEngine;
 
 public class FingerGestures : MonoBehaviour
@@ -41,13 +41,6 @@ public class FingerGestures : MonoBehaviour
 	}
 
 	static readonly Finger finger0 = new Finger();
-	static FingerGestures instance;
-
-	void Awake()
-	{
-		instance = this;
-	}
-
 	// A held finger becomes a long press after LongPressDuration.
 	void Update()
 	{
@@ -81,8 +74,6 @@ public class FingerGestures : MonoBehaviour
 			HostRelease();
 		if (GlobalTouchFilter != null && !GlobalTouchFilter(0, pos))
 			return false;
-		if (!instance)
-			new GameObject("FingerGestures").AddComponent<FingerGestures>();
 		finger0.IsDown = true;
 		finger0.Position = finger0.StartPosition = pos;
 		finger0.StarTime = Time.time;
@@ -91,16 +82,6 @@ public class FingerGestures : MonoBehaviour
 		if (OnFingerDown != null)
 			OnFingerDown(0, pos);
 		return true;
-	}
-
-	// The held finger moves to a new screen point.
-	public static void HostMove(Vector2 pos)
-	{
-		if (!finger0.IsDown || pos == finger0.Position)
-			return;
-		finger0.Position = pos;
-		if (OnFingerMove != null)
-			OnFingerMove(0, pos);
 	}
 
 	// The held finger is lifted.

@@ -85,7 +85,6 @@ namespace UnityEngine
 			return routine != null ? StartCoroutine(routine) : null;
 		}
 
-		public void StopAllCoroutines() { PlayerLoop.StopCoroutines(this); }
 		public void Invoke(string methodName, float time) { PlayerLoop.AddInvoke(this, methodName, time, -1f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { PlayerLoop.AddInvoke(this, methodName, time, repeatRate); }
 		public void CancelInvoke() { PlayerLoop.CancelInvoke(this, null); }

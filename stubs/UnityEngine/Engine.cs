@@ -172,10 +172,8 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { System.Console.WriteLine(message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { Log(message); }
 		public static void LogError(object message) { Log(message); }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 	}
 
 	public enum KeyCode
@@ -250,19 +248,10 @@ namespace UnityEngine
 			return key == KeyCode.BackQuote ? "`" : s.ToLowerInvariant();
 		}
 
-		// Unity's default virtual buttons, by their keys.
+		// Unity's default virtual button "Fire1", by its key.
 		public static bool GetButtonDown(string buttonName)
 		{
-			switch (buttonName)
-			{
-				case "Fire1": return s_down.Contains(KeyCode.LeftControl);
-				case "Fire2": return s_down.Contains(KeyCode.LeftAlt);
-				case "Fire3": return s_down.Contains(KeyCode.LeftShift);
-				case "Jump": return s_down.Contains(KeyCode.Space);
-				case "Submit": return s_down.Contains(KeyCode.Return);
-				case "Cancel": return s_down.Contains(KeyCode.Escape);
-				default: return false;
-			}
+			return buttonName == "Fire1" && s_down.Contains(KeyCode.LeftControl);
 		}
 
 		// No joystick or axis device exists here.
@@ -364,7 +353,6 @@ namespace UnityEngine
 	{
 		internal readonly Type[] m_types;
 		public RequireComponent(Type requiredComponent) { m_types = new[] { requiredComponent }; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_types = new[] { requiredComponent, requiredComponent2 }; }
 	}
 }
 

@@ -14,7 +14,6 @@ namespace UnityEngine
 		private string m_name = "";
 		internal bool m_destroyed;
 		public virtual string name { get { return m_name; } set { m_name = value; } }
-		public int GetInstanceID() { return m_id; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		public override bool Equals(object other)

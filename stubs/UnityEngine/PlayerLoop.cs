@@ -27,10 +27,6 @@ namespace UnityEngine
 
 		/// <summary>Builds the scene of that name (called by Application.LoadLevelAdditiveAsync, between BeginScene and EndScene).</summary>
 		public static Action<string> SceneLoader;
-		public static Vector3 MousePosition { get { return Input.s_mousePosition; } set { Input.s_mousePosition = value; } }
-		public static Vector3 Acceleration { get { return Input.s_acceleration; } set { Input.s_acceleration = value; } }
-		public static void SetMouseButton(int button, bool down) { Input.s_mouse[button] = down; }
-		public static void SetScreenSize(int width, int height) { Screen.s_width = width; Screen.s_height = height; }
 
 		// ---- The world ----
 

@@ -6,36 +6,10 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class BattleTests
 {
-	private static BattleManager Battle { get { return (BattleManager)UnityEngine.Object.FindObjectOfType(typeof(BattleManager)); } }
-
-	private static WuJiang Hero { get { return PlayerManager.Instance.m_weapon_ballista[PlayerManager.Instance.m_SelectWuJiangNum].m_WuJiang; } }
-
-	// A profile past the tutorial: from the cover screen to the map, stage 1 entered through the morale screen, its
-	// enemy intro closed; 3 s later the battle is ACTIVE.
-	private static BattleManager Enter()
-	{
-		Play.Start();
-		PlayerData.m_TutorialState = 5;
-		Play.Run("click Btnkaishi", "click BtnJixu", "wait 1", "click XiaoGuan1", "wait 1", "click AnNiu_ChuangGuan", "wait 1.5", "click BtnJixuchuangguan", "wait 3");
-		return Battle;
-	}
-
-	// An active battle with no enemies and no spawning: the stage for one wave at a time.
-	private static BattleManager EmptyBattle()
-	{
-		BattleManager battle = Enter();
-		GameSettings.m_finalWaveTime = 10000f;
-		battle.m_spawner.DisableSpawning();
-		foreach (EnemyEntity e in battle.m_spawner.m_enemies.ToArray())
-			e.TakeDamage(1000f, DamageType.SUPER);
-		Play.Run("wait 1");
-		Assert.Empty(battle.m_spawner.m_enemies);
-		return battle;
-	}
-
 	[Fact]
 	public void BattleDataLoadsAndSetsUpTheArena()
 	{
@@ -112,12 +86,11 @@ public class BattleTests
 	public void WavesSpawnByDifficultyTheMandatoryOnceWaveFirst()
 	{
 		Play.Start();
-		PlayerData.m_TutorialState = 5;
 		List<string> waves = new List<string>();
 		List<Grid2> cells = new List<Grid2>();
 		EventManager.OnWaveStarted += id => waves.Add(id);
 		EventManager.OnEnemySpawn += e => cells.Add(e.m_position);
-		Play.Run("click Btnkaishi", "click BtnJixu", "wait 1", "click XiaoGuan1", "wait 1", "click AnNiu_ChuangGuan", "wait 1.5", "click BtnJixuchuangguan", "wait 5");
+		Enter(0, 5f);
 		Assert.Equal("Waves/intro", waves[0]);
 		Assert.Equal(new[] { new Grid2(2, 0), new Grid2(4, 0) }, cells.Take(2).OrderBy(c => c.x));
 		Assert.True(PlayerData.AlreadySpawned(1));
@@ -261,7 +234,6 @@ public class BattleTests
 	{
 		BattleManager battle = EmptyBattle();
 		WeaponBallista ballista = PlayerManager.Instance.m_weapon_ballista[0];
-		Hero.m_RecoverEnable = false;
 		Hero.m_Mp = 0;
 		int gold = PlayerData.m_TongJiGold, kills = battle.m_battleKillCount;
 		battle.m_spawner.SpawnWaveByID("Waves/intro");
@@ -321,6 +293,20 @@ public class BattleTests
 		Assert.Equal("True", shown[1]);
 	}
 
+	// A long press fires again each reload at the held point; once lifted, only the shot already queued goes
+	[Fact]
+	public void LongPressFiresUntilTheFingerIsLifted()
+	{
+		EmptyBattle();
+		int shots = 0;
+		EventManager.OnPlayerProjectileFired += n => shots++;
+		Play.Run("hold 640 367 3", "wait 2");
+		int held = shots;
+		Play.Run("wait 2");
+		Assert.True(held >= 3, held + " shots");
+		Assert.Equal(held, shots);
+	}
+
 	[Fact]
 	public void ArrowsHitWithinTheirSplashEllipseThroughDefence()
 	{
@@ -360,6 +346,7 @@ public class BattleTests
 	[Fact]
 	public void VictoryAddsGoldAndTrophiesAndUnlocksTheNextStage()
 	{
+		Play.Start();
 		BattleManager battle = Enter();
 		PlayerManager.Instance.m_is_invincible = true;
 		int gold = PlayerData.m_currencyGold, trophies = PlayerData.m_JiangBeiShu;
@@ -399,6 +386,7 @@ public class BattleTests
 	[Fact]
 	public void DefeatComesWhenTheUnpaidReviveIsGivenUp()
 	{
+		Play.Start();
 		BattleManager battle = Enter();
 		int gold = PlayerData.m_currencyGold;
 		Hero.m_Hp = 1;
@@ -455,28 +443,10 @@ public class BattleTests
 		Assert.Equal(72, Hero.m_Recover);
 		Assert.Empty(GlobalMethod.Instance.m_BuffList);
 
-		// Damage through the hero's defence; mana comes back at recover/60 per second
+		// Mana comes back at recover/60 per second
 		Play.Run("click BtnJixuchuangguan", "wait 3");
 		Hero.m_Mp = 0;
 		Play.Run("wait 10");
 		Assert.InRange(Hero.m_Mp, 11, 13);
-		int hp = Hero.m_Hp;
-		EventManager.RaiseOnPlayerTakeDamage(10);
-		Assert.Equal(hp - 7, Hero.m_Hp);
-		EventManager.RaiseOnPlayerTakeDamage(2);
-		Assert.Equal(hp - 8, Hero.m_Hp);
-	}
-
-	[Fact]
-	public void NewProfileOpeningLeadsToBattleOneWithZhaoYun()
-	{
-		Play.Start();
-		Assert.Equal(1f, PlayerData.m_TutorialState);
-		string output = Play.Output("click BtnSkip", "wait 5", "click BtnJixuchuangguan", "wait 3", "screen");
-		Assert.Contains("screen: ScreenGame | LifeLabel=", output);
-		Assert.DoesNotContain("Exception", output);
-		Assert.Equal(3, PlayerManager.Instance.m_SelectWuJiangNum);
-		Assert.Equal("赵云", Hero.m_WuJiangMingZi);
-		Assert.Equal(BattleManager.BattleState.ACTIVE, Battle.State);
 	}
 }

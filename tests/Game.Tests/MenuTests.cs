@@ -68,21 +68,7 @@ public class MenuTests
 	public void QuitDialogOkQuitsAndSaves()
 	{
 		string save = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
-		System.Diagnostics.ProcessStartInfo start = new System.Diagnostics.ProcessStartInfo("dotnet", "exec Host.dll")
-		{
-			WorkingDirectory = AppContext.BaseDirectory,
-			RedirectStandardInput = true,
-			RedirectStandardOutput = true,
-		};
-		start.Environment["GAME_SAVE"] = save;
-		string output;
-		using (System.Diagnostics.Process host = System.Diagnostics.Process.Start(start))
-		{
-			host.StandardInput.Write("wait 7\nclick BtnTuichu\nanswer ok\nscreen\n");
-			host.StandardInput.Close();
-			output = host.StandardOutput.ReadToEnd();
-			host.WaitForExit();
-		}
+		string output = Play.Host(save, "wait 7\nclick BtnTuichu\nanswer ok\nscreen\n");
 		Assert.Contains("[dialog] 是否退出游戏？", output);
 		Assert.DoesNotContain("screen:", output);
 		Assert.True(File.Exists(Path.Combine(save, "playerprefs.json")));
@@ -308,7 +294,7 @@ public class MenuTests
 	public void PauseResumeRestartLeaveAndAbort()
 	{
 		Start();
-		Play.Run("click Btnkaishi", "click BtnJixu", "wait 1", "click XiaoGuan1", "wait 1.5", "click AnNiu_ChuangGuan", "wait 1", "click BtnJixuchuangguan", "wait 1");
+		Play.Enter(0, 1f);
 		Play.Run("key Escape");
 		Assert.Equal("ScreenPause", Shown());
 		Assert.Equal(0f, Time.timeScale);

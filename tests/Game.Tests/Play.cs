@@ -16,6 +16,64 @@ public static class Play
 		return save;
 	}
 
+	public static BattleManager Battle { get { return (BattleManager)UnityEngine.Object.FindObjectOfType(typeof(BattleManager)); } }
+
+	/// <summary>The selected ballista's hero.</summary>
+	public static WuJiang Hero { get { return PlayerManager.Instance.m_weapon_ballista[PlayerManager.Instance.m_SelectWuJiangNum].m_WuJiang; } }
+
+	/// <summary>From the cover screen (a profile past the tutorial): that hero, the map, stage 1 through its morale screen, its
+	/// enemy intro closed; `wait` seconds later (3: the battle is ACTIVE).</summary>
+	public static BattleManager Enter(int hero = 0, float wait = 3f)
+	{
+		PlayerData.m_TutorialState = 5;
+		Run("click Btnkaishi", "click BtnWujiang" + (hero + 1), "click BtnJixu", "wait 1", "click XiaoGuan1", "wait 1", "click AnNiu_ChuangGuan", "wait 1.5",
+			"click BtnJixuchuangguan", string.Format(System.Globalization.CultureInfo.InvariantCulture, "wait {0}", wait));
+		return Battle;
+	}
+
+	/// <summary>A new game's battle 1 with that hero (unlocked, the powers' skills at level 5; given one more skill), once ACTIVE:
+	/// no enemies, no spawning, no mana regeneration.</summary>
+	public static BattleManager EmptyBattle(int hero = 0, string skill = null)
+	{
+		Start();
+		WuJiang chosen = PlayerManager.Instance.m_weapon_ballista[hero].m_WuJiang;
+		PlayerData.m_WuJiangJieSuoDic[chosen.m_WuJiangMingZi] = true;
+		foreach (string power in new[] { "地冰", "地刺", "圣剑火焰", "卧龙吟" })
+			PlayerData.m_JiNengLvDic[power] = 5;
+		if (skill != null)
+			chosen.m_WuJiangSkillList.Add(skill);
+		BattleManager battle = Enter(hero);
+		GameSettings.m_finalWaveTime = 10000f;
+		battle.m_spawner.DisableSpawning();
+		foreach (EnemyEntity e in battle.m_spawner.m_enemies.ToArray())
+			e.TakeDamage(1000f, DamageType.SUPER);
+		Run("wait 1");
+		Assert.Empty(battle.m_spawner.m_enemies);
+		Hero.m_RecoverEnable = false;
+		return battle;
+	}
+
+	/// <summary>The program run as a player starts it, in its own process with that save folder and typed input, until it
+	/// quits (every quit ends the process); what it printed.</summary>
+	public static string Host(string save, string input)
+	{
+		System.Diagnostics.ProcessStartInfo start = new System.Diagnostics.ProcessStartInfo("dotnet", "exec Host.dll")
+		{
+			WorkingDirectory = AppContext.BaseDirectory,
+			RedirectStandardInput = true,
+			RedirectStandardOutput = true,
+		};
+		start.Environment["GAME_SAVE"] = save;
+		using (System.Diagnostics.Process host = System.Diagnostics.Process.Start(start))
+		{
+			host.StandardInput.Write(input);
+			host.StandardInput.Close();
+			string output = host.StandardOutput.ReadToEnd();
+			host.WaitForExit();
+			return output;
+		}
+	}
+
 	public static void Run(params string[] commands)
 	{
 		foreach (string command in commands)

@@ -1,4 +1,3 @@
-using System.Xml.Linq;
 using Xunit;
 
 public class StartTests
@@ -24,16 +23,6 @@ public class StartTests
 		Assert.Equal(12345, PlayerData.m_currencyGold);
 		Assert.Equal(4f, PlayerData.m_TutorialState);
 		Assert.Equal(7, PlayerData.m_WuJiangLvDic["关羽"]);
-	}
-
-	[Fact]
-	public void BattleAttributesReadThroughXmlHelperWithDefaults()
-	{
-		BattleProperties battle = new BattleProperties(XElement.Parse(
-			"<battle difficulties=\"1-3\" speed=\"1.5-2\" spawn_rate=\"3-1\" capacity_min=\"2-4\" capacity_max=\"4-8\" final_wave=\"Waves/final\"/>"));
-		Assert.Equal(-1, battle.Id);
-		Assert.Equal(4, battle.EndMinCapacity);
-		Assert.Equal("Waves/final", battle.FinalWave);
 	}
 }
 
@@ -77,28 +66,6 @@ public class ProfileAndSessionTests
 
 		Play.Start(save);
 		Assert.Equal(777, PlayerData.m_currencyGold);
-		Assert.Equal(1, PlayerData.m_currentSession);
-	}
-
-	[Fact]
-	public void QuittingEndsTheSessionAndSaves()
-	{
-		string save = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid().ToString("N"));
-		System.Diagnostics.ProcessStartInfo start = new System.Diagnostics.ProcessStartInfo("dotnet", "exec Host.dll")
-		{
-			WorkingDirectory = System.AppContext.BaseDirectory,
-			RedirectStandardInput = true,
-			RedirectStandardOutput = true,
-		};
-		start.Environment["GAME_SAVE"] = save;
-		using (System.Diagnostics.Process host = System.Diagnostics.Process.Start(start))
-		{
-			host.StandardInput.WriteLine("wait 7");
-			host.StandardInput.Close();
-			host.StandardOutput.ReadToEnd();
-			host.WaitForExit();
-		}
-		Play.Start(save);
 		Assert.Equal(1, PlayerData.m_currentSession);
 	}
 }

@@ -32,8 +32,9 @@ public class TutorialTests
 		Assert.False(Active("KaiChang(Clone)"));
 		Assert.Equal(ScreenSplash.State.LOADING, GameHost.Find("Loading(Clone)").GetComponent<ScreenSplash>().m_state);
 
-		// Battle 1: the hint 4.5 s in pauses the game until the first tap; the battle won, state 2
+		// Battle 1, with 赵云: the hint 4.5 s in pauses the game until the first tap; the battle won, state 2
 		Assert.DoesNotContain("TiShiText", Run("wait 3", "click BtnJixuchuangguan", "wait 5", "screen"));
+		Assert.Equal("赵云", Play.Hero.m_WuJiangMingZi);
 		Assert.Contains("TiShiText=点击敌人，向它射出弓箭。", Run("wait 1", "screen"));
 		Assert.Equal(0f, Time.timeScale);
 		Assert.DoesNotContain("TiShiText", Run("tap 640 367", "screen"));
