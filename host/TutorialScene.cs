@@ -55,7 +55,8 @@ public static partial class MenuScene
 		Trigger<TutorialTriggerTotalBattle>(tap, "AbortTriggers"); // not on a replay of the battle once won
 		TutorialMessage mana = Next(tap, "TUTORIAL_MANA", true, typeof(TutorialAnimationManaGlow), typeof(TutorialAnimationManaBarArrow));
 		TutorialMessage elemental = Next(mana, "TUTORIAL_ELEMENTAL", true, typeof(TutorialAnimationElemental), typeof(TutorialAnimationShouZhi));
-		TutorialMessage change = Next(elemental, "TUTORIAL_CHANGE_ELEMENTAL", false, typeof(TutorialAnimationChangeElementalArrow));
+		// Its OK button closes it also for a hero with no power buttons on the screen (刘备's skills give none)
+		TutorialMessage change = Next(elemental, "TUTORIAL_CHANGE_ELEMENTAL", true, typeof(TutorialAnimationChangeElementalArrow));
 		change.m_animation[0].GetComponent<TutorialAnimationChangeElementalArrow>().m_arrowSpriteName = "ChangeElementalArrow";
 		Trigger<TutorialTriggerChangedElemental>(change, "HideTriggers");
 		TutorialMessage bar = Next(change, "TUTORIAL_LIGHTNING_BAR", true, typeof(TutorialAnimationLightningGlow), typeof(TutorialAnimationLightningBarArrow));

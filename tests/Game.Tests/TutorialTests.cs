@@ -1,6 +1,7 @@
 // The tutorial (jobs 34-35) through the host: the stepped hints of a new profile, states 1 → 5, and the event-driven
 // tutorial messages of battle 3.
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -21,8 +22,24 @@ public class TutorialTests
 		return GameHost.Find(name) != null;
 	}
 
+	// Taps each enemy at the point `screen` lists for it, once a second, until the battle is won and its results are shown.
+	private static void Fight()
+	{
+		BattleManager battle = Play.Battle;
+		for (int i = 0; i < 300 && battle.State != BattleManager.BattleState.IDLE; i++)
+		{
+			foreach (Match point in Regex.Matches(GameHost.DescribeScreen(), @"at (\d+) (\d+)"))
+				Run("tap " + point.Groups[1].Value + " " + point.Groups[2].Value);
+			Run("wait 1");
+		}
+		Assert.False(battle.m_isLost || battle.State != BattleManager.BattleState.IDLE);
+		Run("wait 3");
+	}
+
+	// A new player's first three battles, with typed commands only: the stepped hints (states 1 → 5) in battles 1 and 2,
+	// then the event-driven messages of battle 3, each closed by the player; no click is refused.
 	[Fact]
-	public void NewProfileStepsThroughStatesOneToFive()
+	public void NewPlayerGoesThroughBothTutorialsInTheFirstThreeBattles()
 	{
 		Printed.Clear();
 		string save = Play.Start();
@@ -39,46 +56,33 @@ public class TutorialTests
 		Assert.Equal(0f, Time.timeScale);
 		Assert.DoesNotContain("TiShiText", Run("tap 640 367", "screen"));
 		Assert.Equal(1f, Time.timeScale);
-		Run("wait 130");
+		Fight();
 		Assert.Equal(2f, PlayerData.m_TutorialState);
 
 		// Refusing the hero offer leads to the cover screen: the gift, state 3
 		Run("click Btnxiayiguan", "answer cancel");
 		Assert.Equal(3f, PlayerData.m_TutorialState);
-		Assert.Equal(2, PlayerData.m_DaZhaoGeShu);
 
 		// Stage 2's morale screen: the hint holds AnNiu_ChuangGuan until it has shown the buffs; entering, state 4
 		Run("click BtnXinshoulibao", "click BtnJixu", "wait 1", "click XiaoGuan2", "click XiaoGuan2", "wait 1");
 		Assert.True(Active("TutorialScreen_3"));
 		Assert.Contains("can't be clicked", Run("click AnNiu_ChuangGuan"));
-		Run("wait 5.5", "click AnNiu_ChuangGuan");
+		Run("wait 6", "click AnNiu_ChuangGuan");
 		Assert.Equal(4f, PlayerData.m_TutorialState);
 
-		// Battle 2: the hint 3.5 s in pauses the game until the lightning button; state 5, kept in the profile
+		// Battle 2: the hint 3.5 s in pauses the game until the lightning button; state 5
 		Assert.Contains("TiShiText=点击必杀按钮，攻击全部敌人。", Run("wait 1.5", "click BtnJixuchuangguan", "wait 5", "screen"));
 		Assert.Equal(0f, Time.timeScale);
 		Assert.DoesNotContain("TiShiText", Run("click BigLightningButton", "screen"));
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Equal(5f, PlayerData.m_TutorialState);
-		PlayerLoop.SendApplicationPause(true);
-		Play.Start(save);
-		Assert.Equal(5f, PlayerData.m_TutorialState);
-		Assert.DoesNotContain("Exception", Printed.ToString());
-	}
+		Fight();
 
-	[Fact]
-	public void MessageShowsOnItsTriggerAndHidesOnItsOwn()
-	{
-		Printed.Clear();
-		Play.Start();
-		PlayerData.m_TutorialState = 5;
-		PlayerData.m_currentBattle = 3;
-		Run("click Btnkaishi", "click BtnJixu", "wait 1", "click XiaoGuan3", "click XiaoGuan3", "wait 1", "click AnNiu_ChuangGuan", "wait 1.5", "click BtnJixuchuangguan", "wait 4");
-		BattleManager battle = (BattleManager)Object.FindObjectOfType(typeof(BattleManager));
+		// Battle 3, with 刘备: 4 s in, the first message's frame text and tapping hand, the game paused; the tap hides it
+		Run("click Btnxiayiguan", "wait 1", "click XiaoGuan3", "click XiaoGuan3", "wait 1", "click AnNiu_ChuangGuan", "wait 1.5", "click BtnJixuchuangguan", "wait 4");
+		BattleManager battle = Play.Battle;
 		UISprite hand = GameHost.Find("HandTapSolid").GetComponent<UISprite>();
 		Assert.False(battle.m_tutorial);
-
-		// 4 s into battle 3: its frame's text, the tapping hand, the game paused; the tap hides it
 		Assert.Contains("TutorialText=点击敌人，向它射出[C8FF44]弓箭[-]。", Run("wait 1", "screen"));
 		Assert.True(battle.m_tutorial && hand.enabled);
 		Assert.Equal(0f, Time.timeScale);
@@ -86,9 +90,29 @@ public class TutorialTests
 		Assert.False(battle.m_tutorial || hand.enabled);
 		Assert.Equal(1f, Time.timeScale);
 
-		// The next one shows 1 s later, and its OK button closes it
-		Assert.Contains("TutorialText=[C8FF44]法力[-]会随时间恢复。", Run("wait 2", "screen", "click TutorialButton"));
+		// Each next one shows 1 s after the one before has hidden, and its OK button closes it; the lightning bar's fills
+		// a charge, and the lightning button closes the lightning's
+		foreach (string text in new[] { "[C8FF44]法力[-]会随时间恢复。", "点击[C8FF44]技能按钮[-]，向战场施放法术。", "每位武将的[C8FF44]技能[-]都不同。", "[C8FF44]必杀[-]会在战斗中充能。" })
+		{
+			Assert.Contains("TutorialText=" + text, Run("wait 2", "screen"));
+			Assert.True(battle.m_tutorial);
+			Run("click TutorialButton");
+			Assert.False(battle.m_tutorial);
+		}
+		Assert.Equal(3, PlayerData.m_DaZhaoGeShu);
+		Assert.Contains("TutorialText=点击[C8FF44]必杀[-]按钮，攻击全部敌人。", Run("wait 2", "screen", "click BigLightningButton"));
 		Assert.False(battle.m_tutorial);
+		Assert.Contains("TutorialText=做得好！\\n现在守住城门吧。", Run("wait 2", "screen", "click TutorialButton"));
+		Assert.False(battle.m_tutorial);
+		Fight();
+		Assert.Equal(4, PlayerData.m_currentBattle);
+
+		// The state is kept in the profile
+		PlayerLoop.SendApplicationPause(true);
+		Play.Start(save);
+		Assert.Equal(5f, PlayerData.m_TutorialState);
 		Assert.DoesNotContain("Exception", Printed.ToString());
+		Assert.DoesNotContain("no active object", Printed.ToString());
+		Assert.Single(Regex.Matches(Printed.ToString(), "can't be clicked"));
 	}
 }
