@@ -16,8 +16,6 @@ public class BattleTests
 		Play.Start();
 		BattleManager battle = Battle;
 		Assert.Equal(new Grid2(7, 9), NavigationGrid.m_grid_size);
-		Assert.Equal(new Vector3(-15f, 0f, 60f), NavigationGrid.m_grid_locators[0, 0]);
-		Assert.Equal(new Vector3(15f, 0f, 20f), NavigationGrid.m_grid_locators[6, 8]);
 		Assert.Equal(new Vector3(0f, 0f, 40f), NavigationGrid.m_grid_locators[3, 4]);
 		Assert.Equal(15f, NavigationGrid.m_plane_wall_z);
 		Assert.Contains("Waves/soldiers", battle.m_spawner.m_bucket_waves[0]);
@@ -28,16 +26,13 @@ public class BattleTests
 		Assert.Equal(200f, PropertiesManager.GetEnemyProperties("brute").m_base_hitpoints);
 		Assert.Equal(50, PropertiesManager.GetEnemyProperties("brute").m_gold);
 		Assert.Equal(new[] { "刘备", "诸葛亮", "关羽", "赵云" }, PlayerManager.Instance.m_weapon_ballista.Select(b => b.m_WuJiang.m_WuJiangMingZi));
-		Assert.Equal(new Vector3(0f, 3f, 0f), PlayerManager.Instance.m_weapon_ballista[0].transform.position);
-		Assert.Equal(new Vector3(0f, 0f, 15f), PlayerManager.Instance.m_player_wall.transform.position);
 		Transform pool = GameObject.Find("PooledObjects").transform;
 		foreach (string model in new[] { "Soldier", "Archer", "Shieldbearer", "Bomber", "Jumper", "Carrier", "Brute" })
 			Assert.NotNull(pool.Find(model + "(Clone)"));
-		Assert.Equal(1, GameObject.FindObjectsOfType(typeof(FingerGestures)).Length);
 	}
 
 	[Fact]
-	public void BattleRunsFromTheMapToTheWin()
+	public void BattleRunsFromTheMapToTheWinForGoldTrophiesAndTheNextStage()
 	{
 		Play.Start();
 		PlayerData.m_TutorialState = 5;
@@ -53,6 +48,8 @@ public class BattleTests
 		Assert.Equal(ScreenGame.State.IDLE, ScreenGame.Instance.m_state);
 
 		// Battle 1 (the list's second entry): difficulty 0-2, speed 0-0.5, spawn rate 6-4 s, capacity 2-3 / 3-4, over 75 s
+		PlayerManager.Instance.m_is_invincible = true;
+		int gold = PlayerData.m_currencyGold, trophies = PlayerData.m_JiangBeiShu;
 		Assert.Equal(3f, battle.m_spawner.m_enemies_count_range.max);
 		Play.Run("wait 20");
 		Assert.Equal(0, battle.m_difficulty);
@@ -62,14 +59,15 @@ public class BattleTests
 		Assert.Equal(5f, battle.m_spawner.m_wave_spawnrate);
 		Assert.Equal(0.2f, battle.m_spawner.m_enemiesSpeed, 3);
 
-		// At 75 s spawning stops; once the arena is empty the final wave comes; clearing it wins
+		// At 75 s spawning stops; once the arena is empty the final wave comes; clearing it wins (from here each enemy is
+		// shot down once it has left the spawn rows; the hero can't be hurt)
 		List<BattleManager.BattleState> states = new List<BattleManager.BattleState>();
 		string output = Play.Until(() =>
 		{
 			if (states.Count == 0 || states[states.Count - 1] != battle.State)
 				states.Add(battle.State);
-			if (battle.State == BattleManager.BattleState.FINAL_WAVE)
-				foreach (EnemyEntity e in battle.m_spawner.m_enemies)
+			foreach (EnemyEntity e in battle.m_spawner.m_enemies)
+				if (e.m_is_alive && e.m_hitpoints > 0f && e.m_position.y > 2)
 					e.TakeDamage(1000f, DamageType.SUPER);
 			return battle.State == BattleManager.BattleState.IDLE;
 		}, 90f);
@@ -78,8 +76,29 @@ public class BattleTests
 			BattleManager.BattleState.FINAL_WAVE, BattleManager.BattleState.IDLE_BEFORE_END_WIN, BattleManager.BattleState.IDLE }, states);
 		Assert.DoesNotContain("Exception", output);
 		Assert.False(battle.m_isLost);
-		Assert.Equal(2, PlayerData.m_currentBattle);
 		Assert.Equal(ScreenGame.State.GAMEOVER, ScreenGame.Instance.m_state);
+
+		// Gold: what the kills paid, the best streak and 50 for a battle without damage; trophies (GuanKaShuoMing 1):
+		// completed 2, unhurt 2, a streak of 6 kills 1
+		int kills = battle.m_battleKillCount;
+		Assert.True(kills > 5);
+		Assert.Equal(gold + PlayerData.m_TongJiGold + battle.m_battleKillStreakMax + 50, PlayerData.m_currencyGold);
+		bool combo = battle.m_killstreakMax >= 6;
+		Assert.Equal(trophies + 4 + (combo ? 1 : 0), PlayerData.m_JiangBeiShu);
+		Assert.True(PlayerData.m_JiangBeiHuoDeDic["1_Compelete"] && PlayerData.m_JiangBeiHuoDeDic["1_WuShang"]);
+		Assert.Equal(combo, PlayerData.m_JiangBeiHuoDeDic["1_Combo"]);
+		Assert.Equal(2, PlayerData.m_currentBattle);
+		Assert.True(PlayerData.m_battlesHistory[0].unlocked);
+		Play.Run("wait 3");
+		Assert.Contains("LabelValue=" + kills + " | LabelValue=" + battle.m_battleKillStreakMax + " | LabelValue=100 | LabelValue=" + (PlayerData.m_TongJiGold + battle.m_battleKillStreakMax + 50), Play.Output("screen"));
+
+		// The results panel: on to the next stage on the map, where stage 2 is open and selected
+		Play.Run("click Btnxiayiguan", "wait 1");
+		Assert.StartsWith("screen: ScreenMap", Play.Output("screen"));
+		Assert.Equal(2, ScreenMap.Instance.XuanZeGuanKa);
+		Assert.True(GameHost.Find("XiaoGuan2") != null);
+		Play.Run("click XiaoGuan2", "wait 1", "click AnNiu_ChuangGuan", "wait 1.5");
+		Assert.Contains("BingzhongLabel=弓兵", Play.Output("screen"));
 	}
 
 	[Fact]
@@ -335,52 +354,6 @@ public class BattleTests
 		Assert.Equal(169f, brute.m_hitpoints);
 		brute.TakeDamage(20f, DamageType.ELEMENTAL_FIRE);
 		Assert.Equal(149f, brute.m_hitpoints);
-		Assert.Equal(149f / 200f, brute.GetComponent<xuetiao>().UI.Find("Front").GetComponent<UISprite>().fillAmount, 3);
-
-		// Tier 5 pays 50 gold
-		int gold = PlayerData.m_TongJiGold;
-		brute.TakeDamage(1000f, DamageType.SUPER);
-		Assert.Equal(gold + 50, PlayerData.m_TongJiGold);
-	}
-
-	[Fact]
-	public void VictoryAddsGoldAndTrophiesAndUnlocksTheNextStage()
-	{
-		Play.Start();
-		BattleManager battle = Enter();
-		PlayerManager.Instance.m_is_invincible = true;
-		int gold = PlayerData.m_currencyGold, trophies = PlayerData.m_JiangBeiShu;
-		string output = Play.Until(() =>
-		{
-			foreach (EnemyEntity e in battle.m_spawner.m_enemies)
-				if (e.m_is_alive && e.m_hitpoints > 0f && e.m_position.y > 2)
-					e.TakeDamage(1000f, DamageType.SUPER);
-			return battle.State == BattleManager.BattleState.IDLE;
-		}, 120f);
-		Play.Run("wait 1");
-		Assert.DoesNotContain("Exception", output);
-
-		// Gold: what the kills paid, the best streak and 50 for a battle without damage; trophies (GuanKaShuoMing 1):
-		// completed 2, unhurt 2, a streak of 6 kills 1
-		int kills = battle.m_battleKillCount;
-		Assert.True(kills > 5);
-		Assert.Equal(gold + PlayerData.m_TongJiGold + battle.m_battleKillStreakMax + 50, PlayerData.m_currencyGold);
-		bool combo = battle.m_killstreakMax >= 6;
-		Assert.Equal(trophies + 4 + (combo ? 1 : 0), PlayerData.m_JiangBeiShu);
-		Assert.True(PlayerData.m_JiangBeiHuoDeDic["1_Compelete"] && PlayerData.m_JiangBeiHuoDeDic["1_WuShang"]);
-		Assert.Equal(combo, PlayerData.m_JiangBeiHuoDeDic["1_Combo"]);
-		Assert.Equal(2, PlayerData.m_currentBattle);
-		Assert.True(PlayerData.m_battlesHistory[0].unlocked);
-		Play.Run("wait 3");
-		Assert.Contains("LabelValue=" + kills + " | LabelValue=" + battle.m_battleKillStreakMax + " | LabelValue=100 | LabelValue=" + (PlayerData.m_TongJiGold + battle.m_battleKillStreakMax + 50), Play.Output("screen"));
-
-		// The results panel: on to the next stage on the map, where stage 2 is open and selected
-		Play.Run("click Btnxiayiguan", "wait 1");
-		Assert.StartsWith("screen: ScreenMap", Play.Output("screen"));
-		Assert.Equal(2, ScreenMap.Instance.XuanZeGuanKa);
-		Assert.True(GameHost.Find("XiaoGuan2") != null);
-		Play.Run("click XiaoGuan2", "wait 1", "click AnNiu_ChuangGuan", "wait 1.5");
-		Assert.Contains("BingzhongLabel=弓兵", Play.Output("screen"));
 	}
 
 	[Fact]

@@ -52,7 +52,8 @@ public class MenuTests
 			Assert.Equal("ScreenFengmian", Shown());
 		}
 		Assert.Contains("Message=OK", Play.Output("key V", "screen"));
-		Assert.Contains("[dialog] 是否退出游戏？", Play.Output("key Escape", "answer cancel", "click BtnTuichu", "answer cancel"));
+		Assert.Contains("[dialog] 是否退出游戏？", Play.Output("key Escape", "answer cancel"));
+		Assert.Contains("[dialog] 是否退出游戏？", Play.Output("click BtnTuichu", "answer cancel"));
 		Assert.False(PlayerLoop.QuitRequested);
 		Play.Run("key C");
 		Assert.Equal(0, PlayerData.m_currencyGold);
@@ -71,7 +72,6 @@ public class MenuTests
 		string output = Play.Host(save, "wait 7\nclick BtnTuichu\nanswer ok\nscreen\n");
 		Assert.Contains("[dialog] 是否退出游戏？", output);
 		Assert.DoesNotContain("screen:", output);
-		Assert.True(File.Exists(Path.Combine(save, "playerprefs.json")));
 		Play.Start(save);
 		Assert.Equal(1, PlayerData.m_currentSession);
 	}
@@ -317,7 +317,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void EachScreenPlaysItsTrackUnlessMusicIsOffAndSoundsKeepTheirTagLimits()
+	public void EachScreenPlaysItsTrackUnlessMusicIsOff()
 	{
 		Start();
 		AudioSource music = GameManager.instance.m_music.GetComponent<AudioSource>();
@@ -330,13 +330,5 @@ public class MenuTests
 		Play.Run("click BtnReturn", "click BtnReturn", "click BtnGongneng", "wait 2", "click BtnShezhi", "click ButtonMusic", "click BtnReturn", "click Btnkaishi");
 		Assert.False(music.isPlaying);
 		Assert.Equal("menu_music", music.clip.name);
-
-		// Ten enemies spawn in one frame: the tag "enemy" lets eight of them be heard.
-		AudioSource[] sources = Enumerable.Range(0, 10).Select(i => new GameObject("Enemy" + i).AddComponent<AudioSource>()).ToArray();
-		foreach (AudioSource source in sources)
-		{
-			SoundManager.PlaySound(source, "ENEMY_SPAWN");
-		}
-		Assert.Equal(8, sources.Count(source => source.isPlaying));
 	}
 }

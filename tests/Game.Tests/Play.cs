@@ -31,17 +31,15 @@ public static class Play
 		return Battle;
 	}
 
-	/// <summary>A new game's battle 1 with that hero (unlocked, the powers' skills at level 5; given one more skill), once ACTIVE:
-	/// no enemies, no spawning, no mana regeneration.</summary>
-	public static BattleManager EmptyBattle(int hero = 0, string skill = null)
+	/// <summary>A new game's battle 1 with that hero (unlocked, the powers' skills at level 5), once ACTIVE: no enemies, no
+	/// spawning, no mana regeneration.</summary>
+	public static BattleManager EmptyBattle(int hero = 0)
 	{
 		Start();
 		WuJiang chosen = PlayerManager.Instance.m_weapon_ballista[hero].m_WuJiang;
 		PlayerData.m_WuJiangJieSuoDic[chosen.m_WuJiangMingZi] = true;
 		foreach (string power in new[] { "地冰", "地刺", "圣剑火焰", "卧龙吟" })
 			PlayerData.m_JiNengLvDic[power] = 5;
-		if (skill != null)
-			chosen.m_WuJiangSkillList.Add(skill);
 		BattleManager battle = Enter(hero);
 		GameSettings.m_finalWaveTime = 10000f;
 		battle.m_spawner.DisableSpawning();

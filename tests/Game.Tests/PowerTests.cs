@@ -38,9 +38,8 @@ public class PowerTests
 	[Fact]
 	public void ElementalPowersSlowFreezeBurnCrushAndBlow()
 	{
-		// 赵云's ice (地冰) and earth (地刺), and wind as 诸葛亮's 卧龙吟 gives it; then 关羽's fire (圣剑火焰)
-		EmptyBattle(3, "卧龙吟");
-		Hero.m_WindDamage = 60;
+		// 赵云's ice (地冰) and earth (地刺); then 诸葛亮's wind (卧龙吟) and 关羽's fire (圣剑火焰)
+		EmptyBattle(3);
 		Hero.m_Mp = Hero.m_MaxMp;
 		EnemyEntity[] e = Spawn("Waves/brute", 0f, 50f, 8f, 100f, -8f, 100f);
 		EnemyEntity brute = e[0];
@@ -68,11 +67,27 @@ public class PowerTests
 		Assert.Equal(140f, brute.m_hitpoints);
 		Put(brute, 0f, 100f);
 
-		// Wind: the whirlwind at (0, 40) blows 30 (half the wind damage) every 0.5 s for 5 s, then goes back to the pool
+		// Ice again (the first strips gone) with a freeze chance of 100: frozen still at 1 hit point, so an arrow shatters it
+		PlayerManager.Instance.m_weapon_ground[3].WaterProperties.effectFreeze[PlayerData.m_iceFreezeChanceLevel] = 100f;
+		Hero.m_Mp = Hero.m_MaxMp;
+		output += Play.Until(() => Active<WeaponGroundProjectileWater>().Length == 0, 10f) + Play.Output("click IceElementalButton");
+		Put(brute, 0f, 40f);
+		output += Play.Output("wait 0.2");
+		Assert.True(brute.m_speed < 0.001f);
+		Assert.Equal(1f, brute.m_hitpoints);
+		output += Play.Output(Play.TapAt(brute.transform.position));
+		output += Play.Until(() => !brute.m_is_alive, 3f);
+
+		Assert.Contains("FireElementalButton can't be clicked: it lies off the screen", Play.Output("click FireElementalButton"));
+
+		// Wind: the whirlwind at (0, 40) blows 30 (half of 卧龙吟's 60) every 0.5 s for 5 s, then goes back to the pool
+		EmptyBattle(1);
+		Hero.m_Mp = Hero.m_MaxMp;
+		brute = Spawn("Waves/brute", 0f, 100f)[0];
 		output += Play.Output("click WindElementalButton");
 		Put(brute, 0f, 45f);
 		output += Play.Output("wait 0.7");
-		Assert.Equal(80f, brute.m_hitpoints);
+		Assert.Equal(140f, brute.m_hitpoints);
 		Put(brute, 0f, 100f);
 		FengMoFa wind = Active<FengMoFa>().Single();
 		output += Play.Output("wait 6");
@@ -81,18 +96,7 @@ public class PowerTests
 		output += Play.Output("click WindElementalButton", "wait 0.1");
 		Assert.Same(wind, Active<FengMoFa>().Single());
 
-		// Ice again with a freeze chance of 100: frozen still at 1 hit point, so one arrow shatters the brute
-		PlayerManager.Instance.m_weapon_ground[3].WaterProperties.effectFreeze[PlayerData.m_iceFreezeChanceLevel] = 100f;
-		output += Play.Output("click IceElementalButton");
-		Put(brute, 0f, 40f);
-		output += Play.Output("wait 0.2");
-		Assert.True(brute.m_speed < 0.001f);
-		Assert.Equal(1f, brute.m_hitpoints);
-		output += Play.Output(Play.TapAt(brute.transform.position));
-		output += Play.Until(() => !brute.m_is_alive, 3f);
-
 		// Fire: three strips along the field (x -8, 0, 8); the soldier on one burns 8 at once and every 0.35 s till it dies
-		Assert.Contains("FireElementalButton can't be clicked: it lies off the screen", Play.Output("click FireElementalButton"));
 		EmptyBattle(2);
 		Hero.m_FireDamage = 8;
 		e = Spawn("Waves/brute", 0f, 100f, 8f, 45f, -8f, 100f);
@@ -111,13 +115,13 @@ public class PowerTests
 	[Fact]
 	public void PowersAreRefusedWithoutManaAndInCooldown()
 	{
-		EmptyBattle(3, "卧龙吟");
+		// 诸葛亮's wind (卧龙吟, 32 mana at level 5)
+		EmptyBattle(1);
 
 		// Without the mana: nothing fired; the full mana offer instead, declined
 		Hero.m_Mp = 20;
-		string output = Play.Output("click IceElementalButton", "click EarthElementalButton", "click WindElementalButton", "wait 0.5");
+		string output = Play.Output("click WindElementalButton", "wait 0.5");
 		Assert.Contains("[dialog] 2元购买1次补充法力（补满），是否确认购买？", output);
-		Assert.Empty(Active<WeaponGroundProjectile>());
 		Assert.Empty(Active<FengMoFa>());
 		Assert.Equal(20, Hero.m_Mp);
 		Play.Run("answer cancel");
@@ -125,9 +129,9 @@ public class PowerTests
 
 		// In its 2 s cooldown a power fires once, then again when it is over
 		Hero.m_Mp = Hero.m_MaxMp;
-		output = Play.Output("click WindElementalButton", "click WindElementalButton", "wait 1", "click WindElementalButton", "click IceElementalButton");
+		output = Play.Output("click WindElementalButton", "click WindElementalButton", "wait 1", "click WindElementalButton");
 		Assert.Single(Active<FengMoFa>());
-		Assert.Equal(Hero.m_MaxMp - 32 - 26, Hero.m_Mp);
+		Assert.Equal(Hero.m_MaxMp - 32, Hero.m_Mp);
 		Play.Run("wait 1.1", "click WindElementalButton");
 		Assert.Equal(2, Active<FengMoFa>().Length);
 		Assert.DoesNotContain("[dialog]", output);

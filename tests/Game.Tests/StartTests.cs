@@ -58,14 +58,22 @@ public class ProfileAndSessionTests
 		string save = Play.Start();
 		Assert.Contains("all", PlayerData.m_playerSegment);
 		Assert.DoesNotContain("payer", PlayerData.m_playerSegment);
+		// The pause's own save, loaded back at the next start
 		PlayerData.m_currencyGold = 777;
+		UnityEngine.PlayerLoop.SendApplicationPause(true);
+		Play.Start(save);
+		Assert.Equal(777, PlayerData.m_currencyGold);
+
+		// A resume within 5 minutes keeps the session; after 5 or more it ends it (count and average), saved
+		UnityEngine.PlayerLoop.SendApplicationPause(true);
+		UnityEngine.PlayerLoop.SendApplicationPause(false);
+		Assert.Equal(0, PlayerData.m_currentSession);
 		UnityEngine.PlayerLoop.SendApplicationPause(true);
 		GameManager.instance.m_pauseTime = System.DateTime.Now.AddMinutes(-6);
 		UnityEngine.PlayerLoop.SendApplicationPause(false);
 		Assert.Equal(1, PlayerData.m_currentSession);
-
+		Assert.True(PlayerData.m_averageSessionDuration > 0f);
 		Play.Start(save);
-		Assert.Equal(777, PlayerData.m_currencyGold);
 		Assert.Equal(1, PlayerData.m_currentSession);
 	}
 }
