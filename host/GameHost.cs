@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 public static class GameHost
@@ -143,7 +144,7 @@ public static class GameHost
 			return "its collider is off";
 		}
 		Vector3 p = target.transform.position;
-		if (Math.Abs(p.x) > Screen.width / 2f || Math.Abs(p.y) > Screen.height / 2f)
+		if (OffScreen(target.transform))
 		{
 			return "it lies off the screen";
 		}
@@ -168,6 +169,11 @@ public static class GameHost
 		return null;
 	}
 
+	private static bool OffScreen(Transform t)
+	{
+		return Math.Abs(t.position.x) > Screen.width / 2f || Math.Abs(t.position.y) > Screen.height / 2f;
+	}
+
 	public static GameObject Find(string name)
 	{
 		MenuScreen screen = MenuManager.instance != null ? MenuManager.instance.GetCurrentScreen() : null;
@@ -183,7 +189,7 @@ public static class GameHost
 		return found != null ? found.gameObject : null;
 	}
 
-	/// <summary>The current screen's name and the texts of its active labels (in battle, what the field shows); while the debug console is shown, its log lines.</summary>
+	/// <summary>The current screen's name and the texts of its active labels on the screen, as NGUI draws them (in battle, what the field shows); while the debug console is shown, its log lines.</summary>
 	public static string DescribeScreen()
 	{
 		if (GameManager.DEBUG_ENABLED && Console.instance != null && Console.instance.m_display_console)
@@ -231,8 +237,8 @@ public static class GameHost
 			return "screen: (none)";
 		}
 		IEnumerable<string> labels = screen.GetComponentsInChildren<UILabel>()
-			.Where(l => !string.IsNullOrEmpty(l.text))
-			.Select(l => l.name + "=" + l.text.Replace("\n", "\\n"));
+			.Where(l => !string.IsNullOrEmpty(l.text) && !OffScreen(l.transform))
+			.Select(l => l.name + "=" + Regex.Replace(l.text, @"\[([0-9A-Fa-f]{6}|-)\]", "").Replace("\n", "\\n"));
 		return "screen: " + screen.name + (labels.Any() ? " | " + string.Join(" | ", labels) : "") + (screen is ScreenGame ? DescribeField() : "");
 	}
 

@@ -32,6 +32,9 @@ public static partial class MenuScene
 		Root = Scene.Object("UI Root").transform;
 		GameObject camera2D = Scene.Object("Camera", Root, typeof(Camera), typeof(UICamera));
 		camera2D.layer = Root.gameObject.layer = LayerMask.NameToLayer("NGUI");
+		// NGUI's UI camera is orthographic: a unit of the UI root a pixel, the screen's centre at the root's origin
+		camera2D.GetComponent<Camera>().orthographic = true;
+		camera2D.GetComponent<Camera>().orthographicSize = UnityEngine.Screen.height / 2f;
 		GameObject camera3D = Scene.Object("Camera3D", Root, typeof(Camera));
 		camera3D.GetComponent<Camera>().enabled = false;
 

@@ -34,10 +34,11 @@ public static partial class MenuScene
 			morale.m_XuanZhongQuanList.Add(Scene.Sprite("XuanZhongQuan" + i, morale.m_State1.transform));
 		}
 
-		// The messages' frame (its only sprite is the background), its OK button and the animations' widgets
+		// The messages' frame (its only sprite is the background, above the point TutorialFrame moves: on the screen
+		// when shown, above it when hidden), its OK button and the animations' widgets
 		Transform frame = Scene.Object("TutorialFrame", t).transform;
-		Scene.Sprite("Background", frame);
-		Scene.Label("TutorialText", frame);
+		Scene.Sprite("Background", frame).transform.localPosition = new Vector3(0f, 200f, 0f);
+		Scene.Label("TutorialText", frame).transform.localPosition = new Vector3(0f, 200f, 0f);
 		Scene.Button("TutorialButton", t);
 		Widgets(t, "TutorialTap", "HandTapSolid", "HandTapShadow", "HandTapTarget");
 		Widgets(t, "TutorialElemental", "HandManaOneFinger", "ArrowManaOneFinger", "HandManaTarget");

@@ -37,7 +37,7 @@ public class BattleTests
 		Play.Start();
 		PlayerData.m_TutorialState = 5;
 		Play.Run("click Btnkaishi", "click BtnJixu", "wait 1", "click XiaoGuan1", "wait 1", "click AnNiu_ChuangGuan", "wait 1.5");
-		Assert.Contains("screen: ScreenGame | LifeLabel=550/550 | ManaLabel=100/100 | CoinLabel=0 | BingzhongLabel=步兵", Play.Output("screen"));
+		Assert.Contains("screen: ScreenGame | BingzhongLabel=步兵", Play.Output("screen"));
 		BattleManager battle = Battle;
 		Assert.Equal(BattleManager.BattleState.IDLE, battle.State);
 		Play.Run("click BtnJixuchuangguan", "wait 1");

@@ -36,7 +36,7 @@ public class TutorialTests
 	}
 
 	// A new player's first three battles by typed commands: the stepped hints (states 1 → 5) in battles 1 and 2, then
-	// battle 3's messages, each closed by the player; no click is refused.
+	// battle 3's messages, each closed by the player and then gone from the screen; no click is refused.
 	[Fact]
 	public void NewPlayerGoesThroughBothTutorialsInTheFirstThreeBattles()
 	{
@@ -82,7 +82,7 @@ public class TutorialTests
 		BattleManager battle = Play.Battle;
 		UISprite hand = GameHost.Find("HandTapSolid").GetComponent<UISprite>();
 		Assert.False(battle.m_tutorial);
-		Assert.Contains("TutorialText=点击敌人，向它射出[C8FF44]弓箭[-]。", Run("wait 1", "screen"));
+		Assert.Contains("TutorialText=点击敌人，向它射出弓箭。", Run("wait 1", "screen"));
 		Assert.True(battle.m_tutorial && hand.enabled);
 		Assert.Equal(0f, Time.timeScale);
 		Run("tap 640 367");
@@ -91,7 +91,7 @@ public class TutorialTests
 
 		// Each next one shows 1 s after the one before has hidden, and its OK button closes it; the lightning bar's fills
 		// a charge, and the lightning button closes the lightning's
-		foreach (string text in new[] { "[C8FF44]法力[-]会随时间恢复。", "点击[C8FF44]技能按钮[-]，向战场施放法术。", "每位武将的[C8FF44]技能[-]都不同。", "[C8FF44]必杀[-]会在战斗中充能。" })
+		foreach (string text in new[] { "法力会随时间恢复。", "点击技能按钮，向战场施放法术。", "每位武将的技能都不同。", "必杀会在战斗中充能。" })
 		{
 			Assert.Contains("TutorialText=" + text, Run("wait 2", "screen"));
 			Assert.True(battle.m_tutorial);
@@ -99,10 +99,11 @@ public class TutorialTests
 			Assert.False(battle.m_tutorial);
 		}
 		Assert.Equal(3, PlayerData.m_DaZhaoGeShu);
-		Assert.Contains("TutorialText=点击[C8FF44]必杀[-]按钮，攻击全部敌人。", Run("wait 2", "screen", "click BigLightningButton"));
+		Assert.Contains("TutorialText=点击必杀按钮，攻击全部敌人。", Run("wait 2", "screen", "click BigLightningButton"));
 		Assert.False(battle.m_tutorial);
 		Assert.Contains("TutorialText=做得好！\\n现在守住城门吧。", Run("wait 2", "screen", "click TutorialButton"));
 		Assert.False(battle.m_tutorial);
+		Assert.DoesNotContain("TutorialText", Run("wait 2", "screen"));
 		Fight();
 		Assert.Equal(4, PlayerData.m_currentBattle);
 
