@@ -733,13 +733,13 @@ public static class NavigationGrid
 					//Actualiza el bfs_map en base al kernel
 	private static void DiluteBFSMap(Grid2 kernel)
 	{
-		// Only anchors where the kernel fits are rewritten. An occupied cell marks -1 on every
+		// Every cell is scanned, the last columns and rows too. An occupied cell marks -1 on every
 		// anchor whose footprint would cover it. Those anchors lie at or before it in scan order,
 		// so a later free cell's 0 never erases a mark. With a 2 by 2 kernel, occupied (3,3)
 		// blocks (3,3), (3,2), (2,3) and (2,2).
-		for (int i = 0; i < m_grid_size.x  - kernel.x+1; i+=1)
+		for (int i = 0; i < m_grid_size.x; i+=1)
 		{
-			for (int j = 0; j < m_grid_size.y - kernel.y+1; j+=1)
+			for (int j = 0; j < m_grid_size.y; j+=1)
 			{
 				if (m_grid[i,j])
 				{
