@@ -39,7 +39,6 @@ public class BasePickup
 
 public class PickupGold : BasePickup
 {
-	public const int GOLD_GAIN = 500;
 	private const string SOUND_ID_GOLD_PICKUP = "PICKUP_GOLD";
 
 	public PickupGold(PlayerManager player) : base(player)
@@ -52,7 +51,7 @@ public class PickupGold : BasePickup
 		base.OnStateEnter();
 
 		EventManager.RaiseOnGUIShowOSF("OSFPickupGold");
-		EventManager.RaiseOnAddGold(GOLD_GAIN);
+		EventManager.RaiseOnAddGold((int)PropertiesManager.m_permanent.GetProperty("pickup_gold").GetModifier(PlayerData.m_pickupGoldLevel));
 
 		OnStateExit();
 	}

@@ -200,11 +200,11 @@ public class PowerTests
 		drop("mana");
 		Assert.Equal(30, hero.m_Mp);
 		Assert.Equal(1f, shown("PickupOSFMana"));
-		// Gold: 500 to the day's gain, 49 besides the tier's 35 to the battle's gold, with its "+" text
+		// Gold: 50 (pickup_gold level 0) to the day's gain, 49 besides the tier's 35 to the battle's gold, with its "+" text
 		int gold = PlayerData.m_TongJiGold;
 		drop("gold");
 		Assert.Equal(gold + 35 + 49, PlayerData.m_TongJiGold);
-		Assert.Equal(500, battle.m_dayGoldGain);
+		Assert.Equal(50, battle.m_dayGoldGain);
 		Assert.Equal(1f, shown("PickupOSFGold"));
 		Assert.Contains("Label=+50", Play.Output("screen"));
 		// Shield: no damage for 5 s, then its OSF goes
