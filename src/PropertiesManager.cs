@@ -63,7 +63,7 @@ public static class PropertiesManager
 
                     int level = PlayerData.m_luckLevel;
                     prob-=PropertiesManager.m_permanent.GetProperty("luck").GetModifier(level-1);
-                    w.Value.m_probability = PropertiesManager.m_permanent.GetProperty("luck").GetModifier(PlayerData.m_luckLevel);
+                    w.Value.m_probability = prob + PropertiesManager.m_permanent.GetProperty("luck").GetModifier(PlayerData.m_luckLevel);
                 }
             }
         }
