@@ -120,20 +120,20 @@ public class Easing
                 var in_amplitude = change;
                 var in_s = in_period / 4;
 
-                return -(in_amplitude * Mathf.Pow(2, 10 * (currentTime -= 1)) * Mathf.Sin(((currentTime * totalTime) - in_s) * (2 * Mathf.PI) / in_period)) + start;
+                return -(in_amplitude * Mathf.Pow(2, 10 * (currentTime = currentTime / totalTime - 1)) * Mathf.Sin(((currentTime * totalTime) - in_s) * (2 * Mathf.PI) / in_period)) + start;
 
             case EasingType.OUT_ELASTIC:
                 var out_period = totalTime * .3f;
                 var out_amplitude = change;
                 var out_s = out_period / 4;
 
-                return out_amplitude * Mathf.Pow(2, -10 * currentTime) * Mathf.Sin(((currentTime * totalTime) - out_s) * (2 * Mathf.PI) / out_period) + change + start;
+                return out_amplitude * Mathf.Pow(2, -10 * (currentTime /= totalTime)) * Mathf.Sin(((currentTime * totalTime) - out_s) * (2 * Mathf.PI) / out_period) + change + start;
  
             case EasingType.IN_OUT_ELASTIC:
                 var in_out_period = totalTime * .3f * 1.5f;
 			    var in_out_amplitude = change;
                 var in_out_s = in_out_period / 4;
-			    if (currentTime < 1)
+			    if ((currentTime /= totalTime / 2) < 1)
                 {
 				    return -0.5f * (in_out_amplitude * Mathf.Pow(2, 10 * (currentTime -= 1)) * Mathf.Sin(((currentTime * totalTime) - in_out_s) * (2 * Mathf.PI) / in_out_period)) + start;
 			    }
