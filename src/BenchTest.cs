@@ -28,7 +28,7 @@ public class BenchTest : MonoBehaviour {
 		c_frame++;
 		if(c_frame%10 == 0)
 		{
-			fps = 1000/elapsed;
+			fps = 1000f/elapsed;
 			elapsed_snapshot = elapsed;
 		}
 		last_frame = watch.ElapsedMilliseconds;

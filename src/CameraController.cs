@@ -10,7 +10,7 @@ public class CameraController : MonoBehaviour
 	public float m_shakeFrequence = 50.0f;
 	public float m_xDelta = 0.005f;
 
-	private State m_shakeState;
+	private State m_shakeState = State.IDLE;
 	private float m_shakeTimer;
 	private float m_frequencyMultiplier;
 	private float m_shakeHeight;
