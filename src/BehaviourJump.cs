@@ -336,20 +336,18 @@ public class BehaviourJump : BaseBehaviour
                 m_target.amount.min = 1;
                 m_target.amount.max = 1;
             }
-
-
-            return true;
         }
+        else
+        {
+            m_target.type = MoveTargetType.POINT;
+            if( !m_target.x.FromString(node.Attribute("x").Value) )
+                return false;
+            if( !m_target.y.FromString(node.Attribute("y").Value) )
+                return false;
 
-        m_target.type = MoveTargetType.POINT;
-        if( !m_target.x.FromString(node.Attribute("x").Value) )
-            return false;
-        if( !m_target.y.FromString(node.Attribute("y").Value) )
-            return false;
-
-        NavigationGrid.RelativeToCenter(ref m_target.x.min, ref m_target.y.min, new Grid2(1, 1));
-        NavigationGrid.RelativeToCenter(ref m_target.x.max, ref m_target.y.max, new Grid2(1, 1));
-
+            NavigationGrid.RelativeToCenter(ref m_target.x.min, ref m_target.y.min, new Grid2(1, 1));
+            NavigationGrid.RelativeToCenter(ref m_target.x.max, ref m_target.y.max, new Grid2(1, 1));
+        }
 
 
         if( node.Attribute("onfail") == null )

@@ -214,9 +214,12 @@ public class BattleTests
 		run("Waves/bombers");
 		Assert.Equal(2, log.Count(l => l == "damage 30"));
 		Assert.Equal(2, log.Count(l => l == "blast BOMB_EXPLOSION"));
-		// Jumpers: airborne while they jump
+		// Jumpers: airborne while they jump; rows 3-5 taken, each forward jump lands on the nearest free cell
+		NavigationGrid.OccupyGrid(new Grid2(0, 3), new Grid2(7, 3));
 		run("Waves/jumpers");
 		Assert.Contains("jumper airborne", seen);
+		Assert.Equal(2, log.Count(l => l == "wall jumper"));
+		NavigationGrid.FreeGrid(new Grid2(0, 3), new Grid2(7, 3));
 		// The carrier enters, walks sideways, idles and leaves without reaching the wall
 		run("Waves/carrier");
 		Assert.Equal(new[] { "exit carrier" }, log);
