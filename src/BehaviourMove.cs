@@ -394,10 +394,8 @@ public class BehaviourMove : BaseBehaviour
                 m_target.amount.min = 1;
                 m_target.amount.max = 1;
             }
-            return true;
         }
-
-        if (node.Attribute("x") != null && node.Attribute("y") != null)
+        else if (node.Attribute("x") != null && node.Attribute("y") != null)
         {
             m_target.type = MoveTargetType.POINT;
             if (!m_target.x.FromString(node.Attribute("x").Value))
