@@ -19,6 +19,7 @@ public class BaseBehaviour
 	{
 		m_repeat_count = 0;
 		m_repeat_count_iterator = 0;
+		m_vfx = new Dictionary<String, List<GameEntity>>();
 		m_vfxNames = new List<String>();
 	}
 
@@ -160,10 +161,13 @@ public class BaseBehaviour
 	{
 		foreach(KeyValuePair< string, List<GameEntity> > kvp in m_vfx)
 		{
-			foreach(GameEntity entity in kvp.Value)
+			if(vfxName == kvp.Key)
 			{
-				entity.SetInactive();
-				entity.m_animation.Stop();
+				foreach(GameEntity entity in kvp.Value)
+				{
+					entity.SetInactive();
+					entity.m_animation.Stop();
+				}
 			}
 		}
 	}
