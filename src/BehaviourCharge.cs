@@ -80,7 +80,6 @@ public class BehaviourCharge : BaseBehaviour
 
                         float distance = (m_current_target3d - m_current_origin3d).magnitude;
                         m_step_start_time = Time.time;
-                        m_step_total_time = distance / me.m_speed;
 
 
                         NavigationGrid.FreeGrid(me.m_position, me.m_size);
@@ -92,6 +91,7 @@ public class BehaviourCharge : BaseBehaviour
                             me.m_speed = me.m_base_speed * Constants.zMoveCompensation;
                         if( next_grid.y != me.m_position.y && next_grid.x != me.m_position.x )
                             me.m_speed = me.m_base_speed * Constants.xzMoveCompensation;
+                        m_step_total_time = distance / me.m_speed;
 
                         me.m_move_interrupted = false;
                         me.m_position = next_grid;

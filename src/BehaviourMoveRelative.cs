@@ -158,7 +158,6 @@ public class BehaviourMoveRelative : BaseBehaviour
                 m_current_target3d = NavigationGrid.GetLocator(next_waypoint, me.m_size);
                 float dist = (m_current_target3d - m_current_origin3d).magnitude;
                 m_step_start_time = Time.time;
-                m_step_total_time = dist / me.m_speed;
 
                 NavigationGrid.FreeGrid(me.m_position, me.m_size);
                 NavigationGrid.OccupyGrid(next_waypoint, me.m_size);
@@ -175,7 +174,7 @@ public class BehaviourMoveRelative : BaseBehaviour
                 {
                     me.m_speed = me.m_base_speed * Constants.xzMoveCompensation;
                 }
-
+                m_step_total_time = dist / me.m_speed;
 
                 me.m_move_interrupted = false;
                 me.m_position = next_waypoint;

@@ -171,8 +171,6 @@ public class BehaviourMoveTo : BaseBehaviour
                 m_current_target3d = NavigationGrid.GetLocator(next_waypoint, me.m_size);
                 float dist = (m_current_target3d - m_current_origin3d).magnitude;
                 m_step_start_time = Time.time;
-                m_step_total_time = dist / me.m_speed; 
-                Debug.Log("m_step_total_time:  " + m_step_total_time);
 
                 NavigationGrid.FreeGrid(me.m_position, me.m_size);
                 NavigationGrid.OccupyGrid(next_waypoint, me.m_size);
@@ -191,6 +189,8 @@ public class BehaviourMoveTo : BaseBehaviour
                 {
                     me.m_speed = me.m_base_speed * Constants.xzMoveCompensation;
                 }
+                m_step_total_time = dist / me.m_speed; 
+                Debug.Log("m_step_total_time:  " + m_step_total_time);
 
                 me.m_move_interrupted = false;
                 me.m_position = next_waypoint;
