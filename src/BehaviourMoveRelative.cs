@@ -73,7 +73,7 @@ public class BehaviourMoveRelative : BaseBehaviour
                 m_move_waypoints.Enqueue(postion);
             }
             moved++;
-        } while (isInGrid && moved < m_move_amount);
+        } while (isInGrid && moved <= m_move_amount);
 
         m_is_moving = false;
         m_is_blocked = false;
