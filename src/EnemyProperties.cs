@@ -83,9 +83,9 @@ public class EnemyProperties
 
 	private		Dictionary<string, List<Effect>>	m_effects;
 
-	public		string			m_effect_shield;
-	public		string			m_effect_fire;
-	public		string			m_effect_ice;
+	public		string			m_effect_shield = string.Empty;
+	public		string			m_effect_fire = string.Empty;
+	public		string			m_effect_ice = string.Empty;
 
 	public		string[]		m_animation_die;
 
@@ -499,12 +499,15 @@ public class EnemyProperties
 		}
 
 		node = XMLHelper.GetElement("visual/effects/shield", xml);
+		if (node != null)
 			m_effect_shield = node.Value;
 
 		node = XMLHelper.GetElement("visual/effects/fire", xml);
+		if (node != null)
 			m_effect_fire = node.Value;
 
 		node = XMLHelper.GetElement("visual/effects/ice", xml);
+		if (node != null)
 			m_effect_ice = node.Value;
 			
 		node = XMLHelper.GetElement("visual/animation/die", xml);
