@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml.Linq;
 
 /// <summary>
@@ -41,7 +42,7 @@ public class EnemyInstanceProperties
 		_node = XMLHelper.GetElement("delay", xml);
 		if (_node != null)
 		{
-			if (float.TryParse(_node.Value, out float t))
+			if (float.TryParse(_node.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out float t))
 				m_spawn_delay = t;
 			else
 				m_spawn_delay = default_spawn_delay;
@@ -78,7 +79,7 @@ public class EnemyInstanceProperties
 		_node = XMLHelper.GetElement("probability", xml);
 		if (_node != null)
 		{
-			if (!float.TryParse(_node.Value, out m_spawn_probability))
+			if (!float.TryParse(_node.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out m_spawn_probability))
 				m_spawn_probability = default_spawn_probability;
 		}
 		else
