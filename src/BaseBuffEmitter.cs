@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using System.Xml.Linq;
 //----------------------
@@ -30,7 +31,7 @@ public class BaseBuffEmitter {
 	{
 		if ( node.Attribute("radius") != null )
 		{
-			if ( !float.TryParse(node.Attribute("radius").Value, out m_radius) )
+			if ( !float.TryParse(node.Attribute("radius").Value, NumberStyles.Float, CultureInfo.InvariantCulture, out m_radius) )
 			{
 				return false;
 			}
@@ -42,7 +43,7 @@ public class BaseBuffEmitter {
 
 		if (node.Attribute( "frequency") != null) 
 		{
-			if ( !float.TryParse(node.Attribute( "frequency").Value, out m_frequency) )
+			if ( !float.TryParse(node.Attribute( "frequency").Value, NumberStyles.Float, CultureInfo.InvariantCulture, out m_frequency) )
 			{
 				m_frequency = DEFAULT_FREQUENCY;
 			}

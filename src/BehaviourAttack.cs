@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml.Linq;
 using UnityEngine;
 
@@ -271,7 +272,7 @@ public class BehaviourAttack : BaseBehaviour
 		}
 		if (node.Attribute ("time") != null)
 		{
-			if (!float.TryParse (node.Attribute ("time").Value, out this.m_attack_time))
+			if (!float.TryParse (node.Attribute ("time").Value, NumberStyles.Float, CultureInfo.InvariantCulture, out this.m_attack_time))
 			{
 				this.m_attack_time = 1f;
 				EventManager.RaiseOnDebugLog ("Could not parse attack tune value");
@@ -297,7 +298,7 @@ public class BehaviourAttack : BaseBehaviour
 			
 		if(node.Attribute("stun") != null)
 		{
-			if( !float.TryParse (node.Attribute("stun").Value, out m_stunned_timeout) )
+			if( !float.TryParse (node.Attribute("stun").Value, NumberStyles.Float, CultureInfo.InvariantCulture, out m_stunned_timeout) )
 				m_stunned_timeout = 0.5f;
 		}
 		else

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml.Linq;
 using UnityEngine;
 
@@ -146,7 +147,7 @@ public class BehaviourAttackShort : BaseBehaviour
 		}
 		if (node.Attribute ("time") != null)
 		{
-			if (!float.TryParse (node.Attribute ("time").Value, out this.m_attack_time))
+			if (!float.TryParse (node.Attribute ("time").Value, NumberStyles.Float, CultureInfo.InvariantCulture, out this.m_attack_time))
 			{
 				this.m_attack_time = 1f;
 				EventManager.RaiseOnDebugLog ("Could not parse attack tune value");

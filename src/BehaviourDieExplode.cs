@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using System.Xml.Linq;
 
@@ -39,7 +40,7 @@ public class BehaviourDieExplode : BehaviourDie
 
         if( node.Attribute("damage") != null )
         {
-            if( !float.TryParse(node.Attribute("damage").Value, out m_damage) )
+            if( !float.TryParse(node.Attribute("damage").Value, NumberStyles.Float, CultureInfo.InvariantCulture, out m_damage) )
                 return false;
         }
         else
@@ -47,7 +48,7 @@ public class BehaviourDieExplode : BehaviourDie
 
         if( node.Attribute("radius") != null )
         {
-            if( !float.TryParse(node.Attribute("radius").Value, out m_radius) )
+            if( !float.TryParse(node.Attribute("radius").Value, NumberStyles.Float, CultureInfo.InvariantCulture, out m_radius) )
                 return false;
         }
         else

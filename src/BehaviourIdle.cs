@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using System.Xml.Linq;
 
@@ -55,7 +56,7 @@ public class BehaviourIdle : BaseBehaviour
 
         float val;
 
-        if( !float.TryParse(node.Attribute("time").Value, out val) )
+        if( !float.TryParse(node.Attribute("time").Value, NumberStyles.Float, CultureInfo.InvariantCulture, out val) )
             return false;
 
         m_idle_time = val;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Xml.Linq;
 using System;
+using System.Globalization;
 
 public class BehaviourJump : BaseBehaviour
 {
@@ -269,7 +270,7 @@ public class BehaviourJump : BaseBehaviour
 
         if( node.Attribute("speed") != null )
         {
-            if( !float.TryParse(node.Attribute("speed").Value, out m_node_speed) )
+            if( !float.TryParse(node.Attribute("speed").Value, NumberStyles.Float, CultureInfo.InvariantCulture, out m_node_speed) )
                 m_node_speed = 0;
         }
         else

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml.Linq;
 using UnityEngine;
 
@@ -321,7 +322,7 @@ public class BehaviourMove : BaseBehaviour
 
         if (node.Attribute("speed") != null)
         {
-            if (!float.TryParse(node.Attribute("speed").Value, out m_node_speed))
+            if (!float.TryParse(node.Attribute("speed").Value, NumberStyles.Float, CultureInfo.InvariantCulture, out m_node_speed))
             {
                 m_node_speed = 0.0f;
             }

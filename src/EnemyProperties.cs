@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 using UnityEngine;
@@ -187,7 +188,7 @@ public class EnemyProperties
 		_node = XMLHelper.GetElement("enemy/hitpoints", xml);
 		if (_node != null)
 		{
-			if (float.TryParse(_node.Value, out float result))
+			if (float.TryParse(_node.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out float result))
 				m_base_hitpoints = result;
 			else
 			{
@@ -205,7 +206,7 @@ public class EnemyProperties
 		_node = XMLHelper.GetElement("enemy/defence", xml);
 		if (_node != null)
 		{
-			if (float.TryParse(_node.Value, out float result))
+			if (float.TryParse(_node.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out float result))
 				m_base_defence = result;
 			else
 			{
@@ -223,7 +224,7 @@ public class EnemyProperties
 		_node = XMLHelper.GetElement("enemy/attack_speed", xml);
 		if (_node != null)
 		{
-			if (float.TryParse(_node.Value, out float result))
+			if (float.TryParse(_node.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out float result))
 				m_base_attack_speed = result;
 			else
 			{
@@ -241,7 +242,7 @@ public class EnemyProperties
 		_node = XMLHelper.GetElement("enemy/speed", xml);
 		if (_node != null)
 		{
-			if (float.TryParse(_node.Value, out float result))
+			if (float.TryParse(_node.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out float result))
 				m_base_speed = result;
 			else
 			{
@@ -260,7 +261,7 @@ public class EnemyProperties
 		_node = XMLHelper.GetElement("enemy/rotate", xml);
 		if (_node != null)
 		{
-			if (float.TryParse(_node.Value, out float result))
+			if (float.TryParse(_node.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out float result))
 				m_base_rotate_speed = result;
 			else
 			{
@@ -387,7 +388,7 @@ public class EnemyProperties
 				if (_item.Attribute("name") != null && _item.Attribute("probability") != null)
 				{
 					string name = _item.Attribute("name").Value;
-					if (!float.TryParse(_item.Attribute("probability").Value, out float probability))
+					if (!float.TryParse(_item.Attribute("probability").Value, NumberStyles.Float, CultureInfo.InvariantCulture, out float probability))
 						probability = 0;
 
 					m_pickup_probability[name] = probability;
@@ -433,7 +434,7 @@ public class EnemyProperties
 		_node = XMLHelper.GetElement("enemy/spawn_effect_time", xml);
 		if (_node != null)
 		{
-			if (!float.TryParse(_node.Value, out m_spawnEffectTime))
+			if (!float.TryParse(_node.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out m_spawnEffectTime))
 				m_spawnEffectTime = 1.0f;
 		}
 

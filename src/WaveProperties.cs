@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Xml.Linq;
@@ -50,7 +51,7 @@ public class WaveProperties
 		// probability
 		XElement node = XMLHelper.GetElement("wave/probability", xml);
 		if (node != null) {
-			if (!float.TryParse(node.Value, out m_probability)) {
+			if (!float.TryParse(node.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out m_probability)) {
 				if (GameManager.DEBUG_ENABLED)
 					EventManager.RaiseOnDebugLog("Could not parse wave probability, using default");
 				m_probability = default_probability;
@@ -325,7 +326,7 @@ public class WaveProperties
 				NavigationGrid.RelativeToCenter(ref actionNode.position.x, ref actionNode.position.y, new Grid2(1,1));
 
 				if (action.Attribute("time") != null) {
-					if (!float.TryParse(action.Attribute("time").Value, out actionNode.time)) {
+					if (!float.TryParse(action.Attribute("time").Value, NumberStyles.Float, CultureInfo.InvariantCulture, out actionNode.time)) {
 						valid = false;
 					}
 				}

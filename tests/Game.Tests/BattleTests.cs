@@ -104,11 +104,12 @@ public class BattleTests
 	[Fact]
 	public void WavesSpawnByDifficultyTheMandatoryOnceWaveFirst()
 	{
-		// The data read on a machine whose decimal separator is a comma: the second soldier still comes 1.5 s in
+		// The data read on a machine whose decimal separator is a comma: the archer's speed stays 3.5, the second soldier still comes 1.5 s in
 		CultureInfo culture = CultureInfo.CurrentCulture;
 		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		Play.Start();
 		CultureInfo.CurrentCulture = culture;
+		Assert.Equal(3.5f, PropertiesManager.GetEnemyProperties("archer").m_base_speed);
 		List<string> waves = new List<string>();
 		List<Grid2> cells = new List<Grid2>();
 		EventManager.OnWaveStarted += id => waves.Add(id);
