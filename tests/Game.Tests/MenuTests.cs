@@ -308,7 +308,10 @@ public class MenuTests
 		Play.Run("click BtnJixuchuangguan", "wait 1", "click PauseButton", "click ButtonOptions", "click ButtonQuit");
 		Assert.Equal("ScreenWujiangjiemian", Shown());
 		Assert.Equal(1f, Time.timeScale);
-		Play.Run("click BtnJixu", "wait 1", "click XiaoGuan1", "wait 1.5", "click AnNiu_ChuangGuan", "wait 1", "click BtnJixuchuangguan", "wait 1");
+		// Back on the map, each stage (locked too) holds its enemy's model once, none left over from before the battle
+		Play.Run("click BtnJixu", "wait 1");
+		Assert.Single(ScreenMap.Instance.m_Tab[0].transform.Find("XiaoGuan2").GetComponentsInChildren<Transform>(true), t => t.name == "Archer(Clone)");
+		Play.Run("click XiaoGuan1", "wait 1.5", "click AnNiu_ChuangGuan", "wait 1", "click BtnJixuchuangguan", "wait 1");
 		Play.Run("click PauseButton", "key Escape");
 		Assert.Equal("ScreenQuitGame", Shown());
 		Play.Run("key Escape");

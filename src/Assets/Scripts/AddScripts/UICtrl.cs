@@ -204,7 +204,10 @@ namespace Assets.Scripts.AddScripts
                 if (_oldDibingGOList.Count > 0)
                 {
                     m_Camera3D.enabled = false;
-                    Destroy(_oldDibingGOList[0]);
+                    foreach (var oldDibingGO in _oldDibingGOList)
+                    {
+                        Destroy(oldDibingGO);
+                    }
                     _oldDibingGOList.Clear();
                 }
             }
