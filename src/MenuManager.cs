@@ -151,9 +151,9 @@ public class MenuManager : MonoBehaviour
 		if(m_navigationStack.Count > 0)
 		{
 			string[] returnArray = m_navigationStack.ToArray ();
-			if (returnArray.Length - 2 > 0)
+			if (returnArray.Length > 1)
 			{
-				return returnArray[returnArray.Length - 2];
+				return returnArray[1];
 			}
 			else
 			{

@@ -30,6 +30,7 @@ public class MenuTests
 		Start();
 		Play.Run("click Btnkaishi", "click BtnJineng", "click BtnAddCoin");
 		Assert.Equal("ScreenShangdian", Shown());
+		Assert.Equal("ScreenJinengjiemian", MenuManager.instance.GetPreviousScreenName());
 		Play.Run("click BtnReturn");
 		Assert.Equal("ScreenJinengjiemian", Shown());
 		Play.Run("click BtnReturn");
