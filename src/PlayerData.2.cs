@@ -430,6 +430,13 @@ public static class PlayerData
 		m_realMoneyPurchasesCount = reader.ReadInt32 ();
 		m_realMoneyPurchasesAmount = (float)reader.ReadDecimal ();
 		
+		// Dates and birth date an old profile doesn't hold (a missing one can't be saved)
+		m_LastPlayDate = DateTime.Now.ToString ();
+		m_TeShu1ShiYongDate = DateTime.MinValue.ToString ();
+		m_TeShu2ShiYongDate = DateTime.MinValue.ToString ();
+		m_lastScratchCardDate = DateTime.MinValue.ToString ("yyyy-MM-d HH:mm");
+		m_birthDate = string.Empty;
+		
 		if (version == 2) 
 		{
 			// Skip the stored product history

@@ -23,6 +23,26 @@ public class StartTests
 		Assert.Equal(12345, PlayerData.m_currencyGold);
 		Assert.Equal(4f, PlayerData.m_TutorialState);
 		Assert.Equal(7, PlayerData.m_WuJiangLvDic["关羽"]);
+
+		// A profile of format 2 (gold 321) loads, and the pause saves it in the current format
+		save = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid().ToString("N"));
+		System.IO.Directory.CreateDirectory(save);
+		using (System.IO.BinaryWriter w = new System.IO.BinaryWriter(System.IO.File.Create(System.IO.Path.Combine(save, "user.bin"))))
+		{
+			w.Write(2); w.Write(0); w.Write(0); w.Write(321); w.Write(true); w.Write(true); w.Write(false);
+			for (int i = 0; i < 23; i++) w.Write(i == 21 ? 1 : 0); // show-once waves, upgrades, current and total battles
+			w.Write("id");
+			for (int i = 0; i < 11; i++) w.Write(i == 1 ? 1 : 0); // xp, level, session, promotions, segments, notifications, tables
+			w.Write(0m); w.Write(5m);
+			foreach (string text in new[] { "2014-1-1", "1.0", "0", "2014-1-1 10:00" }) w.Write(text);
+			w.Write(0); w.Write(0m); w.Write(false); w.Write("");
+		}
+		Play.Start(save);
+		Assert.Equal(321, PlayerData.m_currencyGold);
+		UnityEngine.PlayerLoop.SendApplicationPause(true);
+		Play.Start(save);
+		Assert.Equal(321, PlayerData.m_currencyGold);
+		Assert.StartsWith("screen: ScreenFengmian", Play.Output("screen"));
 	}
 }
 
