@@ -16,10 +16,9 @@ public class ScreenHuodongCtrl : MenuScreen
 
         Instance = this;
 
-        PlayerPrefs.SetInt("Xinshoulibao", 0);
-
         if (PlayerPrefs.GetInt("Xinshoulibao") == 1)
         {
+            Destroy(XinshoulibaoGO);
         }
         else
         {
