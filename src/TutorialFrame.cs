@@ -179,26 +179,29 @@ public class TutorialFrame : MonoBehaviour
                 SetAnimationHeight(0f);
             }
 
-            if(!m_showBackground)
+            if(!m_showBackground && m_containter != null)
             {
                 NGUITools.SetActive(m_background.gameObject, false);
             }
 
-            if(!m_showButton)
+            if(!m_showButton && m_containter != null)
             {
                 NGUITools.SetActive(m_okButton.gameObject, false);
             }
             break;
         
         case State.VISIBLE:
-            if(m_showButton)
+            if(m_showButton && m_containter != null)
             {
                 NGUITools.SetActive(m_okButton.gameObject, true);
             }
             break;
         
         case State.DISAPPEARING:
-            NGUITools.SetActive(m_okButton.gameObject, false);
+            if (m_containter != null)
+            {
+                NGUITools.SetActive(m_okButton.gameObject, false);
+            }
             break;
 
         case State.DONE:
