@@ -44,7 +44,7 @@ public class TutorialTriggerMessageShown : TutorialTriggerBase
 	/// <param name="message">TutorialMessage reference that has been shown.</param>
 	private void OnMessageShown(TutorialMessage message)
 	{
-		if (m_state == State.ACTIVE)			//if the trigger is active
+		if (m_state == State.ACTIVE && m_message != null && m_message == message)	//if the trigger is active and its message was shown
 		{
 			if (m_delay > 0)						//and we have a delay set
 			{
