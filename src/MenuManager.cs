@@ -140,9 +140,11 @@ public class MenuManager : MonoBehaviour
 			m_menuScreens[m_navigationStack.Peek()].Show(param);
 		}
 		
-		if (resetNavigation)
+		if (resetNavigation && m_navigationStack.Count > 0)
 		{
+			string currentScreenName = m_navigationStack.Pop();
 			m_navigationStack.Clear();
+			m_navigationStack.Push(currentScreenName);
 		}
 	}
 	

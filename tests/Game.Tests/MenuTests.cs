@@ -37,6 +37,12 @@ public class MenuTests
 		Assert.Equal("ScreenWujiangjiemian", Shown());
 		Play.Run("click BtnReturn");
 		Assert.Equal("ScreenFengmian", Shown());
+		// Back with a reset keeps the screen it shows as the only one in the history, so the next screen hides it
+		Play.Run("click Btnkaishi", "click BtnJineng");
+		MenuManager.instance.Back(null, true);
+		Assert.Equal("ScreenWujiangjiemian", Shown());
+		Play.Run("click BtnJineng");
+		Assert.Null(GameHost.Find("ScreenWujiangjiemian"));
 	}
 
 	[Fact]
