@@ -135,7 +135,7 @@ namespace Assets.Scripts.AddScripts
             {
                 Destroy(xueTiaoCom);
             }
-            var teGOui = teGO.transform.FindChild("UI").gameObject;
+            var teGOui = teGO.transform.FindChild("UI");
             var te = teGO.GetComponent<Collider>();
             if (te != null)
             {
@@ -152,7 +152,7 @@ namespace Assets.Scripts.AddScripts
 
             if (teGOui != null)
             {
-                Destroy(teGOui);
+                Destroy(teGOui.gameObject);
             }
 
             ChangeLayers(teGO.transform, "NGUI");
