@@ -77,7 +77,7 @@ public class TutorialTriggerWaveOver : TutorialTriggerBase
 	/// <param name="id">ID of the wave.</param>
 	private void OnWaveEnded(String id)
 	{
-		if (m_state == State.ACTIVE)						//if the trigger is on
+		if (m_state == State.ACTIVE && id == m_waveId)		//if the trigger is on and it's the wave we're expecting
 		{
 			if (m_battle.m_currentBattle == m_battleIndex || m_battleIndex == 0)	//and we're on the battle we're expected to be in
 			{
