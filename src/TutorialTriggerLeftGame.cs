@@ -53,6 +53,7 @@ public class TutorialTriggerLeftGame : TutorialTriggerBase
 			else									//if there is no delay, just fire away.
 			{
 				RaiseEvent();				
+				m_state = State.DONE;						
 			}
 		}
 	}
