@@ -88,7 +88,7 @@ public class EnemyProperties
 	public		string			m_effect_fire = string.Empty;
 	public		string			m_effect_ice = string.Empty;
 
-	public		string[]		m_animation_die;
+	public		string[]		m_animation_die = new string[] { string.Empty };
 
 	public		string			m_sound_spawn;
 	public		string			m_sound_die;
@@ -512,7 +512,8 @@ public class EnemyProperties
 			m_effect_ice = node.Value;
 			
 		node = XMLHelper.GetElement("visual/animation/die", xml);
-		m_animation_die = node.Value.Split(',');
+		if (node != null)
+			m_animation_die = node.Value.Split(',');
 	}
 
 	private void ParseSounds(XDocument xml)
