@@ -1,5 +1,6 @@
 using System.Xml.Linq;
 using System;
+using System.Globalization;
 
 public class GameSettings
 {
@@ -58,7 +59,7 @@ public class GameSettings
         if (el != null)
         {
             float fTemp;
-            if (float.TryParse(el.Value, out fTemp))
+            if (float.TryParse(el.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out fTemp))
             {
                 m_killstreak_time = fTemp;
             }
@@ -77,7 +78,7 @@ public class GameSettings
         if (el != null)
         {
             float fTemp;
-            if (float.TryParse(el.Value, out fTemp))
+            if (float.TryParse(el.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out fTemp))
             {
                 m_killstreak_gain = fTemp;
             }
@@ -96,7 +97,7 @@ public class GameSettings
         if (el != null)
         {
             float fTemp;
-            if (float.TryParse(el.Value, out fTemp))
+            if (float.TryParse(el.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out fTemp))
             {
                 m_killstreak_diminish = fTemp;
             }
@@ -133,7 +134,7 @@ public class GameSettings
         el = XMLHelper.GetElement("game/awards/crystals", doc);
         if (el != null)
         {
-            if (!float.TryParse(el.Value, out m_crystal_gain))
+            if (!float.TryParse(el.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out m_crystal_gain))
             {
                 m_crystal_gain = default_crystal_gain;
             }
@@ -190,7 +191,7 @@ public class GameSettings
 
             for (int i = 0; i < values.Length; ++i)
             {
-                if (!float.TryParse(values[i], out m_gold_gain[i]))
+                if (!float.TryParse(values[i], NumberStyles.Float, CultureInfo.InvariantCulture, out m_gold_gain[i]))
                 {
                     m_gold_gain[i] = default_gold_gain[i];
                 }
@@ -204,7 +205,7 @@ public class GameSettings
         // constants
         el = XMLHelper.GetElement("game/constants/gravity", doc);
         float fTemp2;
-        if (el != null && float.TryParse(el.Value, out fTemp2))
+        if (el != null && float.TryParse(el.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out fTemp2))
         {
             MathEx.fGravity = fTemp2;
         }

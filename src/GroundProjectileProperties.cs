@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml.Linq;
 using UnityEngine;
 
@@ -32,7 +33,7 @@ public class GroundProjectileFireProperties : GroundProjectileProperties
 		string[] arr = XMLHelper.GetChildString(xml, "timeeffect", "2.0,3.0,4.0,5.0,6.0").Split(',');
 		m_effectTime = new float[arr.Length];
 		for (int i = 0; i < m_effectTime.Length; i++) {
-			m_effectTime[i] = float.Parse(arr[i]);
+			m_effectTime[i] = float.Parse(arr[i], NumberStyles.Float, CultureInfo.InvariantCulture);
 		}
 
 		// pulse
@@ -101,7 +102,7 @@ public class GroundProjectileProperties : BasePermanentUpgradeProperties
         m_time = new float[arr.Length];
         for (int i = 0; i < m_time.Length; i++)
         {
-            m_time[i] = float.Parse(arr[i]);
+            m_time[i] = float.Parse(arr[i], NumberStyles.Float, CultureInfo.InvariantCulture);
         }
 
 		// Preloading icicle models
@@ -139,7 +140,7 @@ public class GroundProjectileWaterProperties : GroundProjectileProperties
 		string[] arr = XMLHelper.GetChildString(xml, "timeeffect", "2,4,6,8,10").Split(',');
 		m_effectTime = new float[arr.Length];
 		for (int i = 0; i < m_effectTime.Length; i++) {
-			m_effectTime[i] = float.Parse(arr[i]);
+			m_effectTime[i] = float.Parse(arr[i], NumberStyles.Float, CultureInfo.InvariantCulture);
 		}
 
 		// Slow
@@ -148,7 +149,7 @@ public class GroundProjectileWaterProperties : GroundProjectileProperties
 		arr = XMLHelper.GetChildString(xml, "freeze", "0.0,5.0,10.0,15.0,25.0").Split(',');
 		m_effectFreeze = new float[arr.Length];
 		for (int i = 0; i < m_effectFreeze.Length; i++) {
-			m_effectFreeze[i] = float.Parse(arr[i]);
+			m_effectFreeze[i] = float.Parse(arr[i], NumberStyles.Float, CultureInfo.InvariantCulture);
 		}
 
 		m_effectShatter = XMLHelper.GetChildFloat(xml, "shatter", DEFAULT_SHATTER);

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml.Linq;
 using System.Collections.Generic;
 using UnityEngine;
@@ -32,7 +33,7 @@ public class PlayerPermanentUpgradeLuckProperties : BasePermanentUpgradeProperti
 			string[] arr = xml.Value.Split(',');
 			m_upgradeModifiers = new float[arr.Length];
 			for (int i = 0; i < arr.Length; i++) {
-				m_upgradeModifiers[i] = float.Parse(arr[i]);
+				m_upgradeModifiers[i] = float.Parse(arr[i], NumberStyles.Float, CultureInfo.InvariantCulture);
 			}
 			m_levelsNum = m_upgradeModifiers.Length;
 		}
@@ -56,7 +57,7 @@ public class PlayerPermanentUpgradePickupGoldProperties : BasePermanentUpgradePr
 			string[] arr = xml.Value.Split(',');
 			m_upgradeModifiers = new float[arr.Length];
 			for (int i = 0; i < arr.Length; i++) {
-				m_upgradeModifiers[i] = float.Parse(arr[i]);
+				m_upgradeModifiers[i] = float.Parse(arr[i], NumberStyles.Float, CultureInfo.InvariantCulture);
 			}
 			m_levelsNum = m_upgradeModifiers.Length;
 		}
@@ -80,7 +81,7 @@ public class PlayerPermanentUpgradePickupHealthProperties : BasePermanentUpgrade
 			string[] arr = xml.Value.Split(',');
 			m_upgradeModifiers = new float[arr.Length];
 			for (int i = 0; i < arr.Length; i++) {
-				m_upgradeModifiers[i] = float.Parse(arr[i]);
+				m_upgradeModifiers[i] = float.Parse(arr[i], NumberStyles.Float, CultureInfo.InvariantCulture);
 			}
 			m_levelsNum = m_upgradeModifiers.Length;
 		}
@@ -104,7 +105,7 @@ public class PlayerPermanentUpgradePickupManaProperties : BasePermanentUpgradePr
 			string[] arr = xml.Value.Split(',');
 			m_upgradeModifiers = new float[arr.Length];
 			for (int i = 0; i < arr.Length; i++) {
-				m_upgradeModifiers[i] = float.Parse(arr[i]);
+				m_upgradeModifiers[i] = float.Parse(arr[i], NumberStyles.Float, CultureInfo.InvariantCulture);
 			}
 			m_levelsNum = m_upgradeModifiers.Length;
 		}
@@ -128,7 +129,7 @@ public class PlayerPermanentUpgradePickupShieldProperties : BasePermanentUpgrade
 			string[] arr = xml.Value.Split(',');
 			m_upgradeModifiers = new float[arr.Length];
 			for (int i = 0; i < arr.Length; i++) {
-				m_upgradeModifiers[i] = float.Parse(arr[i]);
+				m_upgradeModifiers[i] = float.Parse(arr[i], NumberStyles.Float, CultureInfo.InvariantCulture);
 			}
 			m_levelsNum = m_upgradeModifiers.Length;
 		}
@@ -152,7 +153,7 @@ public class PlayerPermanentUpgradeScavengeProperties : BasePermanentUpgradeProp
 			string[] arr = xml.Value.Split(',');
 			m_upgradeModifiers = new float[arr.Length];
 			for (int i = 0; i < arr.Length; i++) {
-				m_upgradeModifiers[i] = float.Parse(arr[i]);
+				m_upgradeModifiers[i] = float.Parse(arr[i], NumberStyles.Float, CultureInfo.InvariantCulture);
 			}
 			m_levelsNum = m_upgradeModifiers.Length;
 		}

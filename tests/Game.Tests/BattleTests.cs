@@ -104,12 +104,16 @@ public class BattleTests
 	[Fact]
 	public void WavesSpawnByDifficultyTheMandatoryOnceWaveFirst()
 	{
-		// The data read on a machine whose decimal separator is a comma: the archer's speed stays 3.5, the second soldier still comes 1.5 s in
+		// The data read on a machine whose decimal separator is a comma: the archer's speed stays 3.5, the fire's second
+		// linger time 3.5, the first mana pickup 0.5, the killstreak time 2; the second soldier still comes 1.5 s in
 		CultureInfo culture = CultureInfo.CurrentCulture;
 		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		Play.Start();
 		CultureInfo.CurrentCulture = culture;
 		Assert.Equal(3.5f, PropertiesManager.GetEnemyProperties("archer").m_base_speed);
+		Assert.Equal(3.5f, ((GroundProjectileProperties)PropertiesManager.m_permanent.GetProperty("fire")).time[1]);
+		Assert.Equal(0.5f, PropertiesManager.m_permanent.GetProperty("pickup_mana").GetModifier(0));
+		Assert.Equal(2f, GameSettings.m_killstreak_time);
 		List<string> waves = new List<string>();
 		List<Grid2> cells = new List<Grid2>();
 		EventManager.OnWaveStarted += id => waves.Add(id);
