@@ -257,7 +257,7 @@ public class GameSettings
             m_rateusWinOnly = XMLHelper.GetAttributeBool(el, "only_win", true);
 
             // battles
-            string[] split = XMLHelper.GetAttributeString(el, "battles", string.Empty).Split(new char[] { ',' });
+            string[] split = XMLHelper.GetAttributeString(el, "battles", string.Empty).Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             m_rateusBattles = new int[split.Length];
             for (int i = 0; i < split.Length; ++i)
             {
