@@ -36,9 +36,10 @@ public static class NavigationGrid
 
 	private static bool[,] m_grid;                             //la variable principal .. el grid con espacio libre/ocupado
 	/// <summary>
-	/// Per-cell scratch: -1 marks an anchor whose footprint would hit an occupied cell, 0 a free
-	/// anchor, 1 a cell already visited by a nearest-free search, and during GetPath the distance
-	/// to the target, with Int16.MaxValue for blocked or already-walked cells.
+	/// Per-cell scratch: -1 marks an anchor whose footprint would hit an occupied cell or run past
+	/// the grid edge, 0 a free anchor, 1 a cell already visited by a nearest-free search, and
+	/// during GetPath the distance to the target, with Int16.MaxValue for blocked or already-walked
+	/// cells.
 	/// </summary>
 	private static short[,] m_bfs_map;
 	private static System.Collections.Generic.Queue<Grid2> m_bfs_nodes = new Queue<Grid2>();
@@ -264,13 +265,18 @@ public static class NavigationGrid
 	/// <summary>
 	/// Breadth-first search over four-way neighbours of pos, so the first accepted cell is the
 	/// fewest orthogonal moves away; pos is overwritten only on success. The IsGridEmpty call first
-	/// rebuilds m_bfs_map for this size, and IsGridEmptyFast then reads that map.
+	/// rebuilds m_bfs_map for a larger size, a one-cell search clears it of earlier stamps, and
+	/// IsGridEmptyFast then reads that map.
 	/// </summary>
 	public static bool GetNearestFree(ref Grid2 pos, Grid2 size)
 	{
 		if (IsGridEmpty(pos, size))  //Verifica si la posición ya está libre
 		{
 			return true;
+		}
+		if (size.x <= 1 && size.y <= 1)
+		{
+			ClearBFSMap();
 		}
 		//Búsqueda en anchura del espacio libre más cercano
 		m_bfs_nodes = new System.Collections.Generic.Queue<Grid2>();
@@ -318,6 +324,10 @@ public static class NavigationGrid
 		if (IsGridEmpty(pos, size))
 		{
 			return true;
+		}
+		if (size.x <= 1 && size.y <= 1)
+		{
+			ClearBFSMap();
 		}
 		m_bfs_nodes = new Queue<Grid2>();
 		m_bfs_nodes.Enqueue(pos);
@@ -736,7 +746,8 @@ public static class NavigationGrid
 		// Every cell is scanned, the last columns and rows too. An occupied cell marks -1 on every
 		// anchor whose footprint would cover it. Those anchors lie at or before it in scan order,
 		// so a later free cell's 0 never erases a mark. With a 2 by 2 kernel, occupied (3,3)
-		// blocks (3,3), (3,2), (2,3) and (2,2).
+		// blocks (3,3), (3,2), (2,3) and (2,2). A free anchor whose footprint runs past the grid
+		// edge is marked -1 too.
 		for (int i = 0; i < m_grid_size.x; i+=1)
 		{
 			for (int j = 0; j < m_grid_size.y; j+=1)
@@ -753,7 +764,7 @@ public static class NavigationGrid
 				}
 				else
 				{
-					m_bfs_map[i,j] = 0;
+					m_bfs_map[i,j] = (short)((i + kernel.x > m_grid_size.x || j + kernel.y > m_grid_size.y) ? -1 : 0);
 				}
 			}
 		}

@@ -258,6 +258,16 @@ public class BattleTests
 		Assert.DoesNotContain(steps, s => s.y == 4 && s.x >= 1 && s.x <= 5);
 		for (int i = 1; i < steps.Length; i++)
 			Assert.True(Math.Abs(steps[i].x - steps[i - 1].x) <= 1 && Math.Abs(steps[i].y - steps[i - 1].y) <= 1);
+
+		// A one-cell unit walled in at (1,1): a second nearest-free search finds (0,0) as the first did
+		NavigationGrid.OccupyGrid(new Grid2(0, 1), new Grid2(3, 1));
+		NavigationGrid.OccupyGrid(new Grid2(1, 0), new Grid2(1, 3));
+		for (int i = 0; i < 2; i++)
+		{
+			Grid2 cell = new Grid2(1, 1);
+			Assert.True(NavigationGrid.GetNearestFree(ref cell, one));
+			Assert.Equal(new Grid2(0, 0), cell);
+		}
 	}
 
 	[Fact]

@@ -71,11 +71,11 @@ public class DebugTests
 	{
 		Play.Start(null, debug: true);
 		Play.Run("click Logs", "type clear", "click Enter");
-		foreach (string command in new[] { "is_empty 2,3", "set 2,3", "is_empty 2,3", "nearest 2,3", "free 2,3", "nearest 2,3", "set 6,8", "is_empty 5,7", "free 6,8", "grid on" })
+		foreach (string command in new[] { "is_empty 2,3", "set 2,3", "is_empty 2,3", "nearest 2,3", "free 2,3", "nearest 2,3", "set 6,8", "is_empty 5,7", "free 6,8", "nearest 6,8", "grid on" })
 		{
 			Play.Run("type " + command, "click Enter");
 		}
-		Assert.Matches(@"^\[[0-9.]+\] True\n\[[0-9.]+\] False\n\[[0-9.]+\] Nearest: 3,3\n\[[0-9.]+\] Nearest: 2,3\n\[[0-9.]+\] False\n$", Console.instance.ToString());
+		Assert.Matches(@"^\[[0-9.]+\] True\n\[[0-9.]+\] False\n\[[0-9.]+\] Nearest: 3,3\n\[[0-9.]+\] Nearest: 2,3\n\[[0-9.]+\] False\n\[[0-9.]+\] Nearest: 5,7\n$", Console.instance.ToString());
 		Assert.True(NavigationGrid.m_debug_locator_renderers[6, 8].enabled);
 		Play.Run("type grid off", "click Enter", "click Logs");
 		Assert.False(NavigationGrid.m_debug_locator_renderers[6, 8].enabled);
