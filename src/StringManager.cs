@@ -157,14 +157,13 @@ public sealed class StringManager
                     string value = XMLHelper.GetAttributeString(element, "text").Replace("\\n", "\n");
                     if (!defaultLanguage)
                     {
-                        // Add throws ArgumentException for an id already present, and the catch
-                        // handles only XmlException, so a duplicate ends this load and reaches the
-                        // caller.
-                        m_strings.Add(id, value);
+                        // As in Load, an id already present is overwritten, so a repeated id or a
+                        // second load of the same file keeps the later text.
+                        m_strings[id] = value;
                     }
                     else
                     {
-                        m_default.Add(id, value);
+                        m_default[id] = value;
                     }
                 }
             }

@@ -70,6 +70,9 @@ public class ProfileAndSessionTests
 		Play.Start();
 		Assert.Equal("关卡", StringManager.Instance.GetString("BATTLE"));
 		Assert.Equal("做得好！\n现在守住城门吧。", StringManager.Instance.GetString("TUTORIAL_DONE"));
+		// Loading the language again keeps every string
+		GameManager.instance.LoadLanguages();
+		Assert.Equal("关卡", StringManager.Instance.GetString("BATTLE"));
 	}
 
 	[Fact]
