@@ -82,7 +82,7 @@ public class SoundClip
             {
                 if( track != string.Empty && track != " " )
                 {
-                    m_tracks.Add( ResourceManager.GetResource ( track ) as AudioClip );
+                    m_tracks.Add( ResourceManager.GetResource ( track.Trim() ) as AudioClip );
                 }
                 else
                 {
@@ -97,7 +97,7 @@ public class SoundClip
         val = XMLHelper.GetElement("tags", xml);
         if (val != null) 
         {
-            m_tags = val.Value.Split (',');
+            m_tags = Array.ConvertAll(val.Value.Split (','), t => t.Trim());
         }
         else
         {

@@ -41,8 +41,7 @@ public static class SoundManager
         foreach (XElement element in elements)
         {
             SoundClip sound = new SoundClip();
-            sound.FromXML(element);
-            if (m_clips.ContainsKey(sound.m_clip_id) == false)
+            if (sound.FromXML(element) && m_clips.ContainsKey(sound.m_clip_id) == false)
             {
                 m_clips[sound.m_clip_id] = sound;
             }
@@ -108,7 +107,10 @@ public static class SoundManager
     {
         foreach (string s in sound.m_tags)
         {
-            m_tag_count[s] += 1;
+            if (m_tag_count.ContainsKey(s))
+            {
+                m_tag_count[s] += 1;
+            }
         }
     }
 
@@ -117,7 +119,10 @@ public static class SoundManager
     {
         foreach (string s in sound.m_tags)
         {
-            m_tag_count[s] -= 1;
+            if (m_tag_count.ContainsKey(s))
+            {
+                m_tag_count[s] -= 1;
+            }
         }
     }
 
@@ -152,7 +157,8 @@ public static class SoundManager
             {
                 foreach (string s in sound.m_tags)
                 {
-                    if (m_tag_count[s] >= m_tag_limits[s])
+                    // a tag without a limit entry does not limit the clip
+                    if (m_tag_limits.ContainsKey(s) && m_tag_count[s] >= m_tag_limits[s])
                     {
                         limitsPassed = false;
                         break;
