@@ -1,6 +1,6 @@
 /*
  * Click-to-move test character. Right-clicking a Terrain-tagged collider sets a target, and the
- * character walks forward toward it until it is within 0.5 on both x and y. Fire1 switches to
+ * character walks forward toward it until it is within 0.5 on both x and z. Fire1 switches to
  * Attack, and a later right-click that starts a move leaves Attack.
  */
 using UnityEngine;
@@ -31,9 +31,9 @@ public class Move : MonoBehaviour {
 				if(hit.collider.gameObject.tag=="Terrain")
 				{
 					mTargetPos=hit.point;
-					// Only x and y are compared, using localPosition against the world-space hit
-					// point. A click within 0.5 on both axes leaves the state unchanged.
-					if(Mathf.Abs(m_Me.localPosition.x-mTargetPos.x)>0.5||Mathf.Abs(m_Me.localPosition.y-mTargetPos.y)>0.5)
+					// Only the ground axes x and z are compared, using localPosition against the
+					// world-space hit point. A click within 0.5 on both leaves the state unchanged.
+					if(Mathf.Abs(m_Me.localPosition.x-mTargetPos.x)>0.5||Mathf.Abs(m_Me.localPosition.z-mTargetPos.z)>0.5)
 					{
 						m_State=State.Move;
 					}
@@ -49,7 +49,7 @@ public class Move : MonoBehaviour {
 			// rate.
 			m_Me.Translate(new Vector3(0,0,0.1f));
 			if(Mathf.Abs(m_Me.localPosition.x-mTargetPos.x)<0.5){
-				if(Mathf.Abs(m_Me.localPosition.y-mTargetPos.y)<0.5){
+				if(Mathf.Abs(m_Me.localPosition.z-mTargetPos.z)<0.5){
 					m_State=State.Idle;
 				}
 			}
