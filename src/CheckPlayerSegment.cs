@@ -37,12 +37,13 @@ public class Segment
         m_minSeniority = XMLHelper.GetAttributeInt(node, "min_seniority", 0); //antigüedad mínima en días desde la instalación
         m_minAverageSessionDuration = XMLHelper.GetAttributeFloat(node, "min_average_session_time", 0f); //duración promedio mínima de sesión
         //rango de días desde la última sesión, separado con el signo(-)
-        string[] array = XMLHelper.GetAttributeString(node, "time_from_last_session_range", string.Empty).Split(new char[]
+        string[] array = XMLHelper.GetAttributeString(node, "time_from_last_session_range", "0-" + int.MaxValue).Split(new char[]
         {
             '-'
         });
         // The range must be written as two integers joined by a dash, so "3-30" gives 3 and 30.
-        // Without a dash, Split returns a single element and reading array[1] throws.
+        // Without a dash, Split returns a single element and reading array[1] throws. A segment
+        // without the attribute takes any time since the last session.
         m_minTimeSinceLastSession = Convert.ToInt32(array[0]);            //Aqui se convierte el minimo a integer
         m_maxTimeSinceLastSession = Convert.ToInt32(array[1]);            //aqui se convierte el máximo a integer
         
