@@ -94,13 +94,13 @@ public class AISimulation : MonoBehaviour
     public bool simulating
     {
         get { return m_state == State.ACTIVE; }
-        set { SetState(State.ACTIVE); }
+        set { SetState(value ? State.ACTIVE : State.DONE); }
     }
 
     // Executed when the application is about to quit
     public void OnApplicationQuit()
     {
-        if (m_state == State.ACTIVE)
+        if (m_state == State.ACTIVE && m_dayStats.Count > 0)
         {
             SaveStats();
         }
@@ -222,7 +222,7 @@ public class AISimulation : MonoBehaviour
 
         // Determine iteration with max number of enemy groups
         int enemyIteration = 0;
-        int maxEnemyGroups = 0;
+        int maxEnemyGroups = -1;
         foreach (int iteration in m_dayStats.Keys)
         {
             DayStats stat = m_dayStats[iteration];
