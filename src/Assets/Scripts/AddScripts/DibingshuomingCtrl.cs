@@ -72,7 +72,7 @@ namespace Assets.Scripts.AddScripts
 
 
 
-			SetDibingshuoming (bgsm.m_Name, bgsm.m_Detail, "攻击："+bgsm.m_Attack, "防御："+bgsm.m_Defence, "速度："+bgsm.m_Speed,gks.m_NewEnemy,localPos,localRot,localSca);
+			SetDibingshuoming (bgsm.m_Name, bgsm.m_Detail, "攻击："+bgsm.m_Attack, "速度："+bgsm.m_Speed, "防御："+bgsm.m_Defence,gks.m_NewEnemy,localPos,localRot,localSca);
 
 		}
 
