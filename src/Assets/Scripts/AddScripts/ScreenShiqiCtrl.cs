@@ -161,7 +161,7 @@ public class ScreenShiqiCtrl : MenuScreen {
         else if (_shiqiNum < _shiqilanNum)
         {
             int xiaohaoqian = _shiqiGoldChushi;
-            if (xiaohaoqian > xiaohaoGold)
+            if (xiaohaoqian >= xiaohaoGold)
             {
                 _shiqiNum++;
                 int xiaohaohou = xiaohaoqian - xiaohaoGold;
