@@ -141,7 +141,7 @@ public class BattleStartOsf : Osf
 			m_battleStartFront.alpha = Easing.Apply(0.0f, 1.0f, m_timer, STATE_DURATION[(int)m_state], EasingType.LINEAR);
 
 			//Check timer
-			if (m_timer >= STATE_DURATION[(int)State.SHOWING])
+			if (m_timer >= STATE_DURATION[(int)State.FADE_IN])
 			{
 				SetState(State.SHOWING);
 			}
@@ -161,7 +161,7 @@ public class BattleStartOsf : Osf
 			m_battleStartFront.alpha = Easing.Apply(1.0f, 0.0f, m_timer, STATE_DURATION[(int)m_state], EasingType.LINEAR);
 			
 			//Check timer
-			if (m_timer >= STATE_DURATION[(int)State.SHOWING])
+			if (m_timer >= STATE_DURATION[(int)State.FADE_OUT])
 			{
 				// Hide deactivates the object, which stops Update, and enters DONE.
 				Hide();

@@ -140,7 +140,7 @@ public class FinalWaveOsf : Osf
 			m_labelBack.alpha	= Easing.Apply(0.0f, 1.0f, m_timer, STATE_DURATION[(int)m_state], EasingType.LINEAR);
 			
 			//Check timer
-			if (m_timer >= STATE_DURATION[(int)State.SHOWING])
+			if (m_timer >= STATE_DURATION[(int)State.FADE_IN])
 			{
 				SetState(State.SHOWING);
 			}
@@ -163,7 +163,7 @@ public class FinalWaveOsf : Osf
 			m_labelBack.alpha	= Easing.Apply(1.0f, 0.0f, m_timer, STATE_DURATION[(int)m_state], EasingType.LINEAR);
 			
 			//Check timer
-			if (m_timer >= STATE_DURATION[(int)State.SHOWING])
+			if (m_timer >= STATE_DURATION[(int)State.FADE_OUT])
 			{
 				// Hide deactivates the object, which stops Update, and enters DONE. DONE resets
 				// nothing, so the labels keep their last faded alpha until the next FADE_IN writes
