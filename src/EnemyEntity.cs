@@ -413,6 +413,7 @@ public class EnemyEntity : GameEntity
 		{
 			buff.OnStateExit();
 		}
+		m_active_buffs.Clear();
 	}
 
 	private void OnEnable()
