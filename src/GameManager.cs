@@ -21,7 +21,7 @@ public class GameManager : MonoBehaviour
 
 	public static bool			DEBUG_ENABLED				= false;
 
-	public DateTime				m_pauseTime;
+	public DateTime				m_pauseTime					= DateTime.Now;
 	public float				m_sessionTime				= 0.0f;
 
 	private void Awake()
