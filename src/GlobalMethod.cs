@@ -294,7 +294,7 @@ public class GlobalMethod : MonoBehaviour
 
             // Fraction elapsed = (total - left) / total. Example: 0 to 100 over 2 seconds, after
             // 0.5 seconds left is 1.5, the fraction is 0.25 and the label shows 25.
-            long tempNum = (long)Mathf.Lerp(m_FromNumList[i], m_ToNumList[i], (m_GunDongTimer2[i] - m_GunDongTimer[i]) / m_GunDongTimer2[i]);
+            long tempNum = (long)Mathf.Lerp(m_FromNumList[i], m_ToNumList[i], m_GunDongTimer2[i] > 0 ? (m_GunDongTimer2[i] - m_GunDongTimer[i]) / m_GunDongTimer2[i] : 1f);
 
             m_GunDongObj[i].text = tempNum.ToString();
 
