@@ -116,9 +116,9 @@ public class PickupOSFShield : BasePickupOSF
 			//Fade in shield and pulse its scale
 			m_osf_components["Shield"].Fade(SHIELD_ENTER_ALPHA_START, SHIELD_ENTER_ALPHA_END, SHIELD_ENTER_ALPHA_TIME, SHIELD_ENTER_ALPHA_DELAY, SHIELD_ENTER_EASING);
 			// The scale runs from the component's start scale to 1.1 times that value over 0.75 s
-			// with a sine ease, so a start scale of 2 reaches 2.2. The scale starts with no delay,
-			// while the fade waits 0.15 s.
-			m_osf_components["Shield"].Scale(m_osf_components["Shield"].m_start_scale, m_osf_components["Shield"].m_start_scale * SHIELD_PULSE_SCALE, SHIELD_PULSE_TIME, 0.0f, SHIELD_PULSE_EASING, 0, true);
+			// with a sine ease, so a start scale of 2 reaches 2.2. The scale waits 0.15 s, as the
+			// fade does.
+			m_osf_components["Shield"].Scale(m_osf_components["Shield"].m_start_scale, m_osf_components["Shield"].m_start_scale * SHIELD_PULSE_SCALE, SHIELD_PULSE_TIME, SHIELD_PULSE_DELAY, SHIELD_PULSE_EASING, 0, true);
 		}
 	}
 
