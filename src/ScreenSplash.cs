@@ -148,7 +148,7 @@ public class ScreenSplash : MonoBehaviour {
 			m_loadingProgress = LOADING_PROGRESS_WEIGHT[ 0 ] + m_asyncMenuState.progress * LOADING_PROGRESS_WEIGHT[ (int)m_loadingState ];
 			break;
 		case LoadingState.GAME_SCENE_LOADING:
-			m_loadingProgress = LOADING_PROGRESS_WEIGHT[ 0 ] + LOADING_PROGRESS_WEIGHT[ 1 ] +	m_asyncMenuState.progress * LOADING_PROGRESS_WEIGHT[ (int)m_loadingState ];
+			m_loadingProgress = LOADING_PROGRESS_WEIGHT[ 0 ] + LOADING_PROGRESS_WEIGHT[ 1 ] +	m_asyncGameState.progress * LOADING_PROGRESS_WEIGHT[ (int)m_loadingState ];
 			break;
 		case LoadingState.WAITING_FINISH:
 			m_loadingProgress = 1f;
