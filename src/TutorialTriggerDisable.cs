@@ -49,6 +49,7 @@ public class TutorialTriggerDisable : TutorialTriggerBase
 			else									//if there is no delay, just fire away.
 			{
 				RaiseEvent();									
+				m_state = State.DONE;
 			}
 		}
 	}
