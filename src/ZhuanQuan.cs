@@ -53,7 +53,7 @@ public class ZhuanQuan : MonoBehaviour
     /// </summary>
     public void CDShiJian()
     {
-        if (PlayerData.m_TutorialState < 2)
+        if (PlayerData.m_TutorialState < 3)
         {
             m_XiaoHaoMoFa = GlobalMethod.Instance.GetWuJiangSkill(m_SkillName, 5).m_ManaCost;
         }
