@@ -387,6 +387,7 @@ namespace Assets.Scripts.AddScripts
         private void SetTishiKuang(string str)
         {
             CancelInvoke("Tishikuang");
+            CancelInvoke("HiddenTishikuang");
             TishikuangGO.transform.FindChild("TishiLabel").GetComponent<UILabel>().text = str;
             _tishikuangScale = 0.1f;
             TishikuangGO.transform.localScale = new Vector3(_tishikuangScale, _tishikuangScale, _tishikuangScale);
