@@ -214,6 +214,7 @@ public class BehaviourMove : BaseBehaviour
             }
 
             // handling free waypoint 
+            m_is_blocked = false;
             m_next_waypoint = m_waypoints.Dequeue();
             NavigationGrid.FreeGrid(me.m_position, me.m_size);
             NavigationGrid.OccupyGrid(m_next_waypoint, me.m_size);

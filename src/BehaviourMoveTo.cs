@@ -108,7 +108,7 @@ public class BehaviourMoveTo : BaseBehaviour
                     if (m_move_waypoints.Count>0 && NavigationGrid.IsGridEmptyExclusive(m_move_waypoints.Peek(), me.m_size, me.m_position))
                     {
                         m_is_blocked = false;
-                        me.m_animation.CrossFade("idle");
+                        me.m_animation.CrossFade("run");
                     }
 
                     m_block_retries++;
