@@ -60,7 +60,7 @@ public class BenchTest : MonoBehaviour {
 		foreach(MeshFilter mf in mfs)
 		{
 			verts += mf.mesh.vertexCount;
-			tris += mf.mesh.triangles.Length;
+			tris += mf.mesh.triangles.Length / 3;
 		}
 		units++;
 	}

@@ -87,6 +87,10 @@ public class CameraController : MonoBehaviour
 	
 	private void OnPlayerDied ()
 	{
+		if(m_shakeState == State.SHAKING)
+		{
+			gameObject.transform.position = m_originalCameraPos;
+		}
 		m_shakeState = State.IDLE;
 	}
 
