@@ -171,7 +171,7 @@ public class PickupShield : BasePickup
 	{
 		if (xml != null)
 		{
-			m_blinkTime = Convert.ToInt32(xml.Value);
+			m_blinkTime = Convert.ToSingle(xml.Value, System.Globalization.CultureInfo.InvariantCulture);
 			return true;
 		}
 		return false;
