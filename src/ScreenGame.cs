@@ -1093,7 +1093,7 @@ public class ScreenGame : MenuScreen
 			m_TS_BigLightningButton.enabled = true;
 			ShiFangDaZhao();
 		}
-		if (PlayerData.m_DaZhaoGeShu > 0)
+		else if (PlayerData.m_DaZhaoGeShu > 0)
 		{
 			PlayerData.m_DaZhaoGeShu--;
 			m_DaZhaoShuLabel.text = PlayerData.m_DaZhaoGeShu.ToString();
