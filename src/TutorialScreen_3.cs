@@ -70,6 +70,7 @@ public class TutorialScreen_3 : TutorialScreen_Main {
 
     public override void Hide()
     {
+        CancelInvoke();
         base.Hide();
     }
 }
