@@ -601,6 +601,10 @@ public class WeaponBallista : GameEntity
 		}
 		
 		Initialize();
+		if(m_arrow == null)
+		{
+			HookProjectile();
+		}
 	}
 
 	public float GetReloadTime()
