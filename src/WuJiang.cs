@@ -162,8 +162,8 @@ public class WuJiang : MonoBehaviour
             if (GlobalMethod.Instance.m_BuffList[i] == 0)
             {//攻击
                 m_Extra_Attack += (int)((m_Base_Attack + m_Extra_Attack) * 0.1f);
-                m_Extra_FireDamage += (int)((m_FireDamage + m_Extra_FireDamage) * 0.1f);
-                m_Extra_EarthDamage += (int)((m_EarthDamage + m_Extra_EarthDamage) * 0.1f);
+                m_Extra_FireDamage += (int)(m_Extra_FireDamage * 0.1f);
+                m_Extra_EarthDamage += (int)(m_Extra_EarthDamage * 0.1f);
             }
             else if (GlobalMethod.Instance.m_BuffList[i] == 1)
             {//暴击
