@@ -36,6 +36,7 @@ public class PlayerPermanentUpgradeLuckProperties : BasePermanentUpgradeProperti
 				m_upgradeModifiers[i] = float.Parse(arr[i], NumberStyles.Float, CultureInfo.InvariantCulture);
 			}
 			m_levelsNum = m_upgradeModifiers.Length;
+			au = m_upgradeModifiers;
 		}
 	}
 	public override float GetModifier(int place)
@@ -60,6 +61,7 @@ public class PlayerPermanentUpgradePickupGoldProperties : BasePermanentUpgradePr
 				m_upgradeModifiers[i] = float.Parse(arr[i], NumberStyles.Float, CultureInfo.InvariantCulture);
 			}
 			m_levelsNum = m_upgradeModifiers.Length;
+			au = m_upgradeModifiers;
 		}
 	}
 	public override float GetModifier(int place)
@@ -84,6 +86,7 @@ public class PlayerPermanentUpgradePickupHealthProperties : BasePermanentUpgrade
 				m_upgradeModifiers[i] = float.Parse(arr[i], NumberStyles.Float, CultureInfo.InvariantCulture);
 			}
 			m_levelsNum = m_upgradeModifiers.Length;
+			au = m_upgradeModifiers;
 		}
 	}
 	public override float GetModifier(int place)
@@ -108,6 +111,7 @@ public class PlayerPermanentUpgradePickupManaProperties : BasePermanentUpgradePr
 				m_upgradeModifiers[i] = float.Parse(arr[i], NumberStyles.Float, CultureInfo.InvariantCulture);
 			}
 			m_levelsNum = m_upgradeModifiers.Length;
+			au = m_upgradeModifiers;
 		}
 	}
 	public override float GetModifier(int place)
@@ -132,6 +136,7 @@ public class PlayerPermanentUpgradePickupShieldProperties : BasePermanentUpgrade
 				m_upgradeModifiers[i] = float.Parse(arr[i], NumberStyles.Float, CultureInfo.InvariantCulture);
 			}
 			m_levelsNum = m_upgradeModifiers.Length;
+			au = m_upgradeModifiers;
 		}
 	}
 	public override float GetModifier(int place)
@@ -156,6 +161,7 @@ public class PlayerPermanentUpgradeScavengeProperties : BasePermanentUpgradeProp
 				m_upgradeModifiers[i] = float.Parse(arr[i], NumberStyles.Float, CultureInfo.InvariantCulture);
 			}
 			m_levelsNum = m_upgradeModifiers.Length;
+			au = m_upgradeModifiers;
 		}
 	}
 	public override float GetModifier(int place)
