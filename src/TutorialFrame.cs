@@ -177,16 +177,16 @@ public class TutorialFrame : MonoBehaviour
                 m_label.text = m_text;
                 I18NManager.instance.LocalizeLabel(m_label);
                 SetAnimationHeight(0f);
-            }
 
-            if(!m_showBackground && m_containter != null)
-            {
-                NGUITools.SetActive(m_background.gameObject, false);
-            }
+                if(!m_showBackground)
+                {
+                    NGUITools.SetActive(m_background.gameObject, false);
+                }
 
-            if(!m_showButton && m_containter != null)
-            {
-                NGUITools.SetActive(m_okButton.gameObject, false);
+                if(!m_showButton)
+                {
+                    NGUITools.SetActive(m_okButton.gameObject, false);
+                }
             }
             break;
         
