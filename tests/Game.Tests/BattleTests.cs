@@ -1,4 +1,4 @@
-// The battle (jobs 18-23, 29, 31) through the host: the map, taps on the field, the native dialogs and the results.
+// The battle through the host: the map, taps on the field, the native dialogs and the results.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

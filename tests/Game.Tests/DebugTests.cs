@@ -1,4 +1,4 @@
-// The debug console (job 36) and the AI simulation (job 37), driven as a player at the screen would: the Logs
+// The debug console and the AI simulation, driven as a player at the screen would: the Logs
 // button or the backquote key shows the console, typed text goes to its field, Enter or Return runs it; the Tools
 // button opens the toolbox.
 using System.IO;

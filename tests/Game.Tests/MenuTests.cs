@@ -1,4 +1,4 @@
-// The menus (jobs 5-17), played through the host as a player does: clicks on named buttons, keys, answers to the
+// The menus, played through the host as a player does: clicks on named buttons, keys, answers to the
 // native dialogs. Billing always answers unpaid.
 using System;
 using System.IO;

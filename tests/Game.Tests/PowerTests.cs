@@ -1,5 +1,5 @@
 // The battle's powers, buffs, pickups, the hero's death, the lightning, the gold mode, the UFO and the in-battle
-// purchases (jobs 24-28, 30, 32, 33) through the host: the game screen's buttons, taps on the field, the native
+// purchases through the host: the game screen's buttons, taps on the field, the native
 // dialogs. Billing answers unpaid.
 using System;
 using System.Collections.Generic;

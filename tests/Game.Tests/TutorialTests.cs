@@ -1,4 +1,4 @@
-// The tutorial (jobs 34-35) through the host: the stepped hints of a new profile, states 1 → 5, and the event-driven
+// The tutorial through the host: the stepped hints of a new profile, states 1 → 5, and the event-driven
 // tutorial messages of battle 3.
 using System.Text;
 using System.Text.RegularExpressions;
