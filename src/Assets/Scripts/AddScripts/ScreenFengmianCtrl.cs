@@ -28,9 +28,9 @@ namespace Assets.Scripts.AddScripts
             base.Start();
 
             _zhekouTran = ShanshuoUi.transform.parent.FindChild("Backgroundzhekou");
-            foreach (GameObject obj in GongnengBtnGOs)
+            foreach (GameObject btnGO in GongnengBtnGOs)
             {
-                obj.transform.localScale = new Vector3(0, 0, 1);
+                btnGO.transform.localScale = new Vector3(0, 0, 1);
             }
         }
 
