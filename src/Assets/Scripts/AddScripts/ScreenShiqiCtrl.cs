@@ -134,8 +134,8 @@ public class ScreenShiqiCtrl : MenuScreen {
             bool state = (bool)value[1];
             StateSprites[index].spriteName = state == true ? "UI_sanguo_wancheng01" : "UI_sanguo_weiwan01";
             JiangbeiSprites[index].spriteName = state == true ? "UI_sanguo_qiangbei01" : "UI_sanguo_jiangbei02";
-            int num = (int)value[2];
-            JiangbeiShuLabels[index].text = "x"+num;
+            int jiangbeiShu = (int)value[2];
+            JiangbeiShuLabels[index].text = "x"+jiangbeiShu;
         }
     }
 
@@ -199,7 +199,7 @@ public class ScreenShiqiCtrl : MenuScreen {
     /// <summary>
     /// 显示教程事件
     /// </summary>
-    private void ShowTutorial(float num)
+    private void ShowTutorial(float stateNum)
     {
         //首先锁定士气界面背景元素
         GlobalMethod.Instance.m_JiaoChengZhong = true;
@@ -208,7 +208,7 @@ public class ScreenShiqiCtrl : MenuScreen {
             collider.enabled = false;
         }
         for (int i = 0; i < m_TutorialList.Count; i++) {
-            if (m_TutorialList[i].m_TutorialStateNum == num) {
+            if (m_TutorialList[i].m_TutorialStateNum == stateNum) {
                 m_TutorialList[i].Show();
             }
         }
@@ -226,14 +226,14 @@ public class ScreenShiqiCtrl : MenuScreen {
     /// <summary>
     /// 隐藏教程事件
     /// </summary>
-    private void HideTutorial(float num) {
+    private void HideTutorial(float stateNum) {
         GlobalMethod.Instance.m_JiaoChengZhong = false;
         BoxCollider[] columnCollider = gameObject.GetComponentsInChildren<BoxCollider>();
         foreach (Collider collider in columnCollider) {
             collider.enabled = true;
         }
         for (int i = 0; i < m_TutorialList.Count; i++) {
-            if (m_TutorialList[i].m_TutorialStateNum == num) {
+            if (m_TutorialList[i].m_TutorialStateNum == stateNum) {
                 m_TutorialList[i].Hide();
 
             }
