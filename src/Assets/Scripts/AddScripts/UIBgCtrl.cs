@@ -58,13 +58,13 @@ public class UIBgCtrl : MonoBehaviour {
 
 	private List<Transform> GetChilds(Transform target)
 	{
-		List<Transform> list = new List<Transform>();
+		List<Transform> children = new List<Transform>();
 		int childCount = target.childCount;
 		for (int i = 0; i < childCount; i++)
 		{
-			list.Add(target.GetChild(i));
+			children.Add(target.GetChild(i));
 		}
-		return list;
+		return children;
 	}
 	
 	// Update is called once per frame
