@@ -305,7 +305,7 @@ namespace Assets.Scripts.AddScripts
             }
         }
 
-        public void QuitGameToNewUI( MenuManager m_menuManager, string newUI, bool isGameOver = false)
+        public void QuitGameToNewUI( MenuManager menuManager, string newUI, bool isGameOver = false)
         {
             var battleManager = FindObjectOfType(typeof(BattleManager)) as BattleManager;
             var mainCamera = GameObject.Find("Main Camera");
@@ -332,7 +332,7 @@ namespace Assets.Scripts.AddScripts
                 Time.timeScale = 1.0f;
             }
 
-            m_menuManager.SetScreen(newUI, string.Empty, true);
+            menuManager.SetScreen(newUI, string.Empty, true);
         }
 
         public void EnterGameByGuanqia(bool isNext)
