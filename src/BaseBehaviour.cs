@@ -59,9 +59,9 @@ public class BaseBehaviour
 			seq.vfx.Add(kvp.Key, kvp.Value);
 		}
 		seq.vfxNames = new List<string>();
-		foreach(string kvp in this.m_vfxNames)
+		foreach(string vfxName in this.m_vfxNames)
 		{
-			seq.vfxNames.Add(kvp);
+			seq.vfxNames.Add(vfxName);
 		}
 
 		seq.me = instance;
@@ -82,19 +82,19 @@ public class BaseBehaviour
 		{
 			if(me.effects.ContainsKey(vfxName))
 			{ 	
-				foreach(Effect effects in me.effects[vfxName])
+				foreach(Effect effect in me.effects[vfxName])
 				{
 					// Initialize
-					GameEntity vfx_e = ResourcePool.GetResource(effects.model);
+					GameEntity vfx_e = ResourcePool.GetResource(effect.model);
 					vfx_e.Initialize();
 
 					// Parent effect to locator
 					Transform locator = null;
-					if(effects.locator != null)
+					if(effect.locator != null)
 					{						
 						Debug.Log ("me.transform :" + me.transform.name);
-						Debug.Log ("e.locator :" + effects.locator);
-						locator = UnityEx.FindChild(me.transform, effects.locator, false).transform;
+						Debug.Log ("e.locator :" + effect.locator);
+						locator = UnityEx.FindChild(me.transform, effect.locator, false).transform;
 					}
 
 					// Dont forget! The model has to be rotated
@@ -112,7 +112,7 @@ public class BaseBehaviour
 					}
 					
 					// activate / hide
-					if(effects.autoDestroy)
+					if(effect.autoDestroy)
 					{
 						(vfx_e as VFXEntity).autoDestroy = true;
 					}
@@ -121,7 +121,7 @@ public class BaseBehaviour
 						(vfx_e as VFXEntity).autoDestroy = false;
 					}
 
-					if(effects.timed)
+					if(effect.timed)
 					{
 						(vfx_e as TimedGameEntity).Initialize();
 						(vfx_e as TimedGameEntity).SetActive();
