@@ -215,12 +215,12 @@ public class BasePickupOSF : BaseOSF
 
 		if ( m_osf_components.ContainsKey( "Rays" ) )
 		{
-			m_osf_components[ "Rays" ].Fade( 0.5f, 0.0f, 0.25f, 0.0f, EasingType.LINEAR, 1, false, false );
+			m_osf_components[ "Rays" ].Fade( 0.5f, 0.0f, ALL_HIDE_ALPHA_TIME, 0.0f, EasingType.LINEAR, 1, false, false );
 		}
 
 		if ( m_osf_components.ContainsKey( "Rays2" ) )
 		{
-			m_osf_components[ "Rays2" ].Fade( 0.5f, 0.0f, 0.25f, 0.0f, EasingType.LINEAR, 1, false, false );
+			m_osf_components[ "Rays2" ].Fade( 0.5f, 0.0f, ALL_HIDE_ALPHA_TIME, 0.0f, EasingType.LINEAR, 1, false, false );
 		}
 
 		m_state = PickupOSFState.EXIT;
