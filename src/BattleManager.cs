@@ -727,11 +727,11 @@ public class BattleManager : MonoBehaviour
     }
     private void OnPlayerTakeDamage( PlayerWall tempPlayerWall )
     {
-        float _Hp = (float)m_player.m_weapon_ballista[ PlayerManager.Instance.m_SelectWuJiangNum ].m_WuJiang.m_Hp / (float)m_player.m_weapon_ballista[ PlayerManager.Instance.m_SelectWuJiangNum ].m_WuJiang.m_MaxHp;
+        float hpRatio = (float)m_player.m_weapon_ballista[ PlayerManager.Instance.m_SelectWuJiangNum ].m_WuJiang.m_Hp / (float)m_player.m_weapon_ballista[ PlayerManager.Instance.m_SelectWuJiangNum ].m_WuJiang.m_MaxHp;
 
-        if ( m_ZuiDiXueLiang > (int)( _Hp * 100 ) )
+        if ( m_ZuiDiXueLiang > (int)( hpRatio * 100 ) )
         {
-            m_ZuiDiXueLiang = (int)( _Hp * 100 );
+            m_ZuiDiXueLiang = (int)( hpRatio * 100 );
         }
     }
 
