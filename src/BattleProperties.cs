@@ -27,25 +27,25 @@ public class BattleProperties
 	public void FromXML(XElement node)
 	{
 		m_id = XMLHelper.GetAttributeInt(node, "id", -1);
-		string[] s = XMLHelper.GetAttributeString(node, "difficulties", string.Empty).Split('-');
-		m_minDifficulty = int.Parse(s[0]);
-		m_maxDifficulty = int.Parse(s[1]);
+		string[] range = XMLHelper.GetAttributeString(node, "difficulties", string.Empty).Split('-');
+		m_minDifficulty = int.Parse(range[0]);
+		m_maxDifficulty = int.Parse(range[1]);
 
-		s = XMLHelper.GetAttributeString(node, "speed", string.Empty).Split('-');
-		m_minSpeed = float.Parse(s[0]);
-		m_maxSpeed = float.Parse(s[1]);
+		range = XMLHelper.GetAttributeString(node, "speed", string.Empty).Split('-');
+		m_minSpeed = float.Parse(range[0]);
+		m_maxSpeed = float.Parse(range[1]);
 
-		s = XMLHelper.GetAttributeString(node, "spawn_rate", string.Empty).Split('-');
-		m_startSpawnRate = float.Parse(s[0]);
-		m_endSpawnRate = float.Parse(s[1]);
+		range = XMLHelper.GetAttributeString(node, "spawn_rate", string.Empty).Split('-');
+		m_startSpawnRate = float.Parse(range[0]);
+		m_endSpawnRate = float.Parse(range[1]);
 
-		s = XMLHelper.GetAttributeString(node, "capacity_min", string.Empty).Split('-');
-		m_startMinCapacity = int.Parse(s[0]);
-		m_endMinCapacity = int.Parse(s[1]);
+		range = XMLHelper.GetAttributeString(node, "capacity_min", string.Empty).Split('-');
+		m_startMinCapacity = int.Parse(range[0]);
+		m_endMinCapacity = int.Parse(range[1]);
 
-		s = XMLHelper.GetAttributeString(node, "capacity_max", string.Empty).Split('-');
-		m_startMaxCapacity = int.Parse(s[0]);
-		m_endMaxCapacity = int.Parse(s[1]);
+		range = XMLHelper.GetAttributeString(node, "capacity_max", string.Empty).Split('-');
+		m_startMaxCapacity = int.Parse(range[0]);
+		m_endMaxCapacity = int.Parse(range[1]);
 
 		m_finalWave = XMLHelper.GetAttributeString(node, "final_wave", string.Empty);
     }
