@@ -37,21 +37,16 @@ public class Segment
         m_minSeniority = XMLHelper.GetAttributeInt(node, "min_seniority", 0); //antigüedad mínima en días desde la instalación
         m_minAverageSessionDuration = XMLHelper.GetAttributeFloat(node, "min_average_session_time", 0f); //duración promedio mínima de sesión
         //rango de días desde la última sesión, separado con el signo(-)
-        string[] array = XMLHelper.GetAttributeString(node, "time_from_last_session_range", "0-" + int.MaxValue).Split(new char[]
-        {
-            '-'
-        });
+        string[] rangeEnds = XMLHelper.GetAttributeString(node, "time_from_last_session_range", "0-" + int.MaxValue).Split('-');
         // The range must be written as two integers joined by a dash, so "3-30" gives 3 and 30.
-        // Without a dash, Split returns a single element and reading array[1] throws. A segment
+        // Without a dash, Split returns a single element and reading rangeEnds[1] throws. A segment
         // without the attribute takes any time since the last session.
-        m_minTimeSinceLastSession = Convert.ToInt32(array[0]);            //Aqui se convierte el minimo a integer
-        m_maxTimeSinceLastSession = Convert.ToInt32(array[1]);            //aqui se convierte el máximo a integer
+        m_minTimeSinceLastSession = Convert.ToInt32(rangeEnds[0]);            //Aqui se convierte el minimo a integer
+        m_maxTimeSinceLastSession = Convert.ToInt32(rangeEnds[1]);            //aqui se convierte el máximo a integer
         
         // An empty attribute splits into one empty string, not an empty array.
-        m_itemsBoughtIdsAndroid = XMLHelper.GetAttributeString(node, "item_bought_ids_android", string.Empty).Split(new char[]
-        { ','		});		//comas 
-        m_itemsBoughtIdsIOS = XMLHelper.GetAttributeString(node, "item_bought_ids_ios", string.Empty).Split(new char[]
-        { ',' });         //comas
+        m_itemsBoughtIdsAndroid = XMLHelper.GetAttributeString(node, "item_bought_ids_android", string.Empty).Split(',');		//comas 
+        m_itemsBoughtIdsIOS = XMLHelper.GetAttributeString(node, "item_bought_ids_ios", string.Empty).Split(',');         //comas
     }
 
     //Verifica si el jugador pertenece al segmento
@@ -80,8 +75,8 @@ public class Segment
         }
         // Both range ends are inclusive: with 3-30, players last seen 3 or 30 whole days ago pass,
         // and 31 fails.
-        int num = DateTime.Now.Subtract(DateTime.Parse(PlayerData.m_lastOpeningDate)).Days; //días desde la última sesión
-        if (num < m_minTimeSinceLastSession || num > m_maxTimeSinceLastSession)
+        int daysSinceLastSession = DateTime.Now.Subtract(DateTime.Parse(PlayerData.m_lastOpeningDate)).Days; //días desde la última sesión
+        if (daysSinceLastSession < m_minTimeSinceLastSession || daysSinceLastSession > m_maxTimeSinceLastSession)
         {
             return false;
         }
@@ -114,9 +109,9 @@ public class SegmentsManager : MonoBehaviour
     {				//Path estatico relativo
         XDocument xdocument = XMLHelper.LoadResource("ZenmeRix/Player/Segmentation");
         IEnumerable<XElement> elements = XMLHelper.GetElements("segments/segment", xdocument);
-        foreach (XElement current in elements)
+        foreach (XElement segmentNode in elements)
         {
-            Segment segment = new Segment(current);
+            Segment segment = new Segment(segmentNode);
             // Dictionary.Add throws on a repeated key, so segment ids must be unique and Init must
             // run only once after Awake.
             m_segments.Add(segment.id, segment);        //**añade el ID al diccionario**
@@ -130,11 +125,11 @@ public class SegmentsManager : MonoBehaviour
         PlayerData.m_playerSegmentsCount = 0;
 
 		//Recuerda que están guardados en un diccionario
-        foreach (KeyValuePair<string, Segment> current in m_segments)            //rellena la lista de Ids y suma el CONTADOR
+        foreach (KeyValuePair<string, Segment> entry in m_segments)            //rellena la lista de Ids y suma el CONTADOR
         {
-            if (current.Value.CheckSegment())           //está en Segment.CheckSegment
+            if (entry.Value.CheckSegment())           //está en Segment.CheckSegment
             {
-                PlayerData.m_playerSegment.Add(current.Key);
+                PlayerData.m_playerSegment.Add(entry.Key);
                 PlayerData.m_playerSegmentsCount++;     //INCREMENTA CONTADOR
             }
         }
