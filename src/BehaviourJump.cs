@@ -172,39 +172,39 @@ public class BehaviourJump : BaseBehaviour
         }
         else
         {
-            int num = UnityEngine.Random.Range(m_target.amount.min, m_target.amount.max);
+            int amount = UnityEngine.Random.Range(m_target.amount.min, m_target.amount.max);
 
             m_actual_target = me.m_position;
 
             switch( m_target.dir )
             {
                 case RelativeDirection.FORWARD:
-                    m_actual_target.y += num;
+                    m_actual_target.y += amount;
                     break;
                 case RelativeDirection.FORWARD_RIGHT:
-                    m_actual_target.y += num;
-                    m_actual_target.x -= num;
+                    m_actual_target.y += amount;
+                    m_actual_target.x -= amount;
                     break;
                 case RelativeDirection.FORWARD_LEFT:
-                    m_actual_target.y += num;
-                    m_actual_target.x += num;
+                    m_actual_target.y += amount;
+                    m_actual_target.x += amount;
                     break;
                 case RelativeDirection.BACKWARD:
-                    m_actual_target.y -= num;
+                    m_actual_target.y -= amount;
                     break;
                 case RelativeDirection.BACKWARD_RIGHT:
-                    m_actual_target.y -= num;
-                    m_actual_target.x -= num;
+                    m_actual_target.y -= amount;
+                    m_actual_target.x -= amount;
                     break;
                 case RelativeDirection.BACKWARD_LEFT:
-                    m_actual_target.y -= num;
-                    m_actual_target.x += num;
+                    m_actual_target.y -= amount;
+                    m_actual_target.x += amount;
                     break;
                 case RelativeDirection.LEFT:
-                    m_actual_target.x += num;
+                    m_actual_target.x += amount;
                     break;
                 case RelativeDirection.RIGHT:
-                    m_actual_target.x -= num;
+                    m_actual_target.x -= amount;
                     break;
             }
 
@@ -286,7 +286,7 @@ public class BehaviourJump : BaseBehaviour
         if( node.Attribute("dir") != null )
         {
             m_target.type = MoveTargetType.RELATIVE;
-            string[] split = node.Attribute("dir").Value.Split(new char[] { ' ' });
+            string[] split = node.Attribute("dir").Value.Split(' ');
 
             switch( split[0] )
             {
