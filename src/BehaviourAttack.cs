@@ -27,8 +27,8 @@ public class BehaviourAttack : BaseBehaviour
 	public BehaviourAttack ()
 	{
 		this.m_move_in_range = new BehaviourMove ();
-		base.m_vfxNames.Add(BehaviourAttack.EFFECT_SIGNAL_NAME);
-		base.m_vfxNames.Add(BehaviourAttack.EFFECT_ATTACK_NAME);
+		m_vfxNames.Add(BehaviourAttack.EFFECT_SIGNAL_NAME);
+		m_vfxNames.Add(BehaviourAttack.EFFECT_ATTACK_NAME);
 	}
 	
 	public override void OnStateEnter ()
@@ -38,11 +38,11 @@ public class BehaviourAttack : BaseBehaviour
 		// Projectile 
 		if(m_has_projectile) HookProjectile();
 		
-		this.m_move_in_range.me = base.me;
-		if (base.me.m_position.y < NavigationGrid.m_grid_size.y - this.m_attack_range)
+		this.m_move_in_range.me = me;
+		if (me.m_position.y < NavigationGrid.m_grid_size.y - this.m_attack_range)
 		{
-			this.m_move_in_range.m_target.x.min = base.me.m_position.x;
-			this.m_move_in_range.m_target.x.max = base.me.m_position.x;
+			this.m_move_in_range.m_target.x.min = me.m_position.x;
+			this.m_move_in_range.m_target.x.max = me.m_position.x;
 			this.m_move_in_range.m_target.y.min = (NavigationGrid.m_grid_size.y - this.m_attack_range);
 			this.m_move_in_range.m_target.y.max = (NavigationGrid.m_grid_size.y - this.m_attack_range);
 			this.m_move_in_range.m_target.type = MoveTargetType.UNDEFINED;
@@ -52,13 +52,13 @@ public class BehaviourAttack : BaseBehaviour
 		}
 		else
 		{
-			base.me.m_attack_interrupted = false;
+			me.m_attack_interrupted = false;
 			this.m_state = ATTACK_STATE.WAIT_TO_FIRE;
-			base.m_state_start_time = Time.time;
-			base.me.m_animation.CrossFade("attack_idle");
-			base.ActivateEffects(BehaviourAttack.EFFECT_SIGNAL_NAME);
-			SoundManager.StopSound(base.me.audio);
-			SoundManager.PlaySound(base.me.audio, this.me.m_sound_attack_charge, false, false, 0f);
+			m_state_start_time = Time.time;
+			me.m_animation.CrossFade("attack_idle");
+			ActivateEffects(BehaviourAttack.EFFECT_SIGNAL_NAME);
+			SoundManager.StopSound(me.audio);
+			SoundManager.PlaySound(me.audio, this.me.m_sound_attack_charge, false, false, 0f);
 		}
 	}	
 	
@@ -79,7 +79,7 @@ public class BehaviourAttack : BaseBehaviour
 		// make sure we always look to the wall
 		if(this.m_state != ATTACK_STATE.MOVE_IN_RANGE)
 		{
-			base.me.transform.rotation = Quaternion.RotateTowards (base.me.transform.rotation, Quaternion.LookRotation(Vector3.forward), 7.5f);
+			me.transform.rotation = Quaternion.RotateTowards (me.transform.rotation, Quaternion.LookRotation(Vector3.forward), 7.5f);
 		}
 		
 		switch (this.m_state)
@@ -120,25 +120,25 @@ public class BehaviourAttack : BaseBehaviour
 	
 	private void HookProjectile ()
 	{
-		Transform projectile_loc = UnityEx.FindChild(base.me.transform, "loc_Projectile", false);
+		Transform projectile_loc = UnityEx.FindChild(me.transform, "loc_Projectile", false);
 		m_projectile = ResourcePool.GetResource(this.m_projectile_id) as EnemyProjectile;
 		this.m_projectile.transform.parent = projectile_loc;
 		this.m_projectile.transform.localPosition = Vector3.zero;
-		this.m_projectile.m_damage = base.me.m_damage;
+		this.m_projectile.m_damage = me.m_damage;
 	}
 	
 	private void StateUpdateMoveInRange ()
 	{
-		if (base.me.m_position.y >= NavigationGrid.m_grid_size.y - this.m_attack_range && !this.m_move_in_range.m_is_moving)
+		if (me.m_position.y >= NavigationGrid.m_grid_size.y - this.m_attack_range && !this.m_move_in_range.m_is_moving)
 		{
 			this.m_move_in_range.OnStateExit ();
-			base.me.m_attack_interrupted = false;
+			me.m_attack_interrupted = false;
 			this.m_state = ATTACK_STATE.WAIT_TO_FIRE;
-			base.m_state_start_time = Time.time;
-			base.me.m_animation.CrossFade("attack_idle");
-			base.ActivateEffects(BehaviourAttack.EFFECT_SIGNAL_NAME);
-			SoundManager.StopSound(base.me.audio);
-			SoundManager.PlaySound(base.me.audio, this.me.m_sound_attack_charge, false, false, 0f);
+			m_state_start_time = Time.time;
+			me.m_animation.CrossFade("attack_idle");
+			ActivateEffects(BehaviourAttack.EFFECT_SIGNAL_NAME);
+			SoundManager.StopSound(me.audio);
+			SoundManager.PlaySound(me.audio, this.me.m_sound_attack_charge, false, false, 0f);
 		}
 		else
 		{
@@ -148,45 +148,45 @@ public class BehaviourAttack : BaseBehaviour
 	
 	private void StateUpdateWaitToFire ()
 	{
-		if (base.me.m_attack_interrupted)
+		if (me.m_attack_interrupted)
 		{
-			base.me.m_animation.CrossFade("stunned");
-			base.m_state_start_time = Time.time;
+			me.m_animation.CrossFade("stunned");
+			m_state_start_time = Time.time;
 			this.m_state = ATTACK_STATE.STUNNED;
 		}	
 		
 		Debug.Log("Time.time is : " + Time.time);
-		Debug.Log("m_state_start_time is : "+base.m_state_start_time);
+		Debug.Log("m_state_start_time is : "+m_state_start_time);
 		Debug.Log("m_attack_time is : "+m_attack_time);
 		
-		if (Time.time > base.m_state_start_time + this.m_attack_time)
+		if (Time.time > m_state_start_time + this.m_attack_time)
 		{
 			this.m_state = ATTACK_STATE.FIRE;
-			base.me.m_animation.CrossFade("shoot");
+			me.m_animation.CrossFade("shoot");
 		}
 	}
 	
 	private void StateUpdateFire ()
 	{
-		if (base.me.m_attack_interrupted)
+		if (me.m_attack_interrupted)
 		{
-			base.me.m_animation.CrossFade("stunned");
-			base.m_state_start_time = Time.time;
+			me.m_animation.CrossFade("stunned");
+			m_state_start_time = Time.time;
 			this.m_state = ATTACK_STATE.STUNNED;
 		}	
 		
-		if (!base.me.m_animation.isPlaying)
+		if (!me.m_animation.isPlaying)
 		{
-			base.me.m_animation.CrossFade("shoot_release", 0f);
+			me.m_animation.CrossFade("shoot_release", 0f);
 			this.m_state = ATTACK_STATE.FIRE_PROJECTILE;
 			
 			// Projectile wants to be a child of the worldspace - so I change it every time
 			if(this.m_has_projectile)
 			{
 				this.m_projectile.transform.parent = null;
-				Grid2 targetLoc = base.me.m_position;
+				Grid2 targetLoc = me.m_position;
 				targetLoc.y = NavigationGrid.m_grid_size.y - 1;
-				Grid2 targetSize = base.me.m_size;
+				Grid2 targetSize = me.m_size;
 				targetSize.y = 1;
 				Vector3 targetPos = NavigationGrid.GetLocator (targetLoc, targetSize);
 
@@ -197,28 +197,28 @@ public class BehaviourAttack : BaseBehaviour
 			}
 			else
 			{
-				base.ActivateEffects(BehaviourAttack.EFFECT_ATTACK_NAME);
+				ActivateEffects(BehaviourAttack.EFFECT_ATTACK_NAME);
 				
-				if(!m_has_projectile) EventManager.RaiseOnPlayerTakeDamage( base.me.m_damage);
+				if(!m_has_projectile) EventManager.RaiseOnPlayerTakeDamage( me.m_damage);
 				
-				SoundManager.StopSound(base.me.audio);
-				SoundManager.PlaySound(base.me.audio, this.me.m_sound_attack_fire, false, false, 0f);
+				SoundManager.StopSound(me.audio);
+				SoundManager.PlaySound(me.audio, this.me.m_sound_attack_fire, false, false, 0f);
 			}
 		}
 	}
 	
 	private void StateUpdateFireProjectile ()
 	{
-		if (!base.me.m_animation.isPlaying)
+		if (!me.m_animation.isPlaying)
 		{
-			base.me.m_animation.CrossFade("reload");
+			me.m_animation.CrossFade("reload");
 			this.m_state = ATTACK_STATE.RELOAD;
 		}
 	}
 	
 	private void StateUpdateReload ()
 	{
-		if (!base.me.m_animation.isPlaying)
+		if (!me.m_animation.isPlaying)
 		{
 			OnStateExit ();
 			return;
@@ -227,7 +227,7 @@ public class BehaviourAttack : BaseBehaviour
 	
 	private void StateUpdateStunned ()
 	{
-		if (Time.time > base.m_state_start_time + this.m_stunned_timeout)
+		if (Time.time > m_state_start_time + this.m_stunned_timeout)
 		{
 			OnStateExit ();
 		}
