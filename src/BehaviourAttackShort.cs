@@ -24,19 +24,19 @@ public class BehaviourAttackShort : BaseBehaviour
 	public BehaviourAttackShort ()
 	{
 		this.m_move_in_range = new BehaviourMove ();
-		base.m_vfxNames.Add(BehaviourAttackShort.EFFECT_SIGNAL_NAME);
-		base.m_vfxNames.Add(BehaviourAttackShort.EFFECT_ATTACK_NAME);
+		m_vfxNames.Add(BehaviourAttackShort.EFFECT_SIGNAL_NAME);
+		m_vfxNames.Add(BehaviourAttackShort.EFFECT_ATTACK_NAME);
 	}
 	
 	public override void OnStateEnter ()
 	{
 		base.OnStateEnter ();
 
-		this.m_move_in_range.me = base.me;
-		if (base.me.m_position.y < NavigationGrid.m_grid_size.y - this.m_attack_range)
+		this.m_move_in_range.me = me;
+		if (me.m_position.y < NavigationGrid.m_grid_size.y - this.m_attack_range)
 		{
-			this.m_move_in_range.m_target.x.min = base.me.m_position.x;
-			this.m_move_in_range.m_target.x.max = base.me.m_position.x;
+			this.m_move_in_range.m_target.x.min = me.m_position.x;
+			this.m_move_in_range.m_target.x.max = me.m_position.x;
 			this.m_move_in_range.m_target.y.min = (NavigationGrid.m_grid_size.y - this.m_attack_range);
 			this.m_move_in_range.m_target.y.max = (NavigationGrid.m_grid_size.y - this.m_attack_range);
 			this.m_move_in_range.m_target.type = MoveTargetType.UNDEFINED;
@@ -46,12 +46,12 @@ public class BehaviourAttackShort : BaseBehaviour
 		}
 		else
 		{
-			base.me.m_attack_interrupted = false;
+			me.m_attack_interrupted = false;
 			this.m_state = ATTACK_STATE.ATTACK;
-			base.m_state_start_time = Time.time;
-			base.me.m_animation.CrossFade(BehaviourAttackShort.EFFECT_ATTACK_NAME);
-			base.ActivateEffects(BehaviourAttackShort.EFFECT_SIGNAL_NAME);
-			SoundManager.StopSound(base.me.audio);
+			m_state_start_time = Time.time;
+			me.m_animation.CrossFade(BehaviourAttackShort.EFFECT_ATTACK_NAME);
+			ActivateEffects(BehaviourAttackShort.EFFECT_SIGNAL_NAME);
+			SoundManager.StopSound(me.audio);
 		}
 	}	
 	
@@ -66,7 +66,7 @@ public class BehaviourAttackShort : BaseBehaviour
 		// make sure we always look to the wall
 		if(this.m_state != ATTACK_STATE.MOVE_IN_RANGE)
 		{
-			base.me.transform.rotation = Quaternion.RotateTowards (base.me.transform.rotation, Quaternion.LookRotation(Vector3.forward), 7.5f);
+			me.transform.rotation = Quaternion.RotateTowards (me.transform.rotation, Quaternion.LookRotation(Vector3.forward), 7.5f);
 		}
 		
 		switch (this.m_state)
@@ -90,14 +90,14 @@ public class BehaviourAttackShort : BaseBehaviour
 	
 	private void StateUpdateMoveInRange ()
 	{
-		if (base.me.m_position.y >= NavigationGrid.m_grid_size.y - this.m_attack_range && !this.m_move_in_range.m_is_moving)
+		if (me.m_position.y >= NavigationGrid.m_grid_size.y - this.m_attack_range && !this.m_move_in_range.m_is_moving)
 		{
 			this.m_move_in_range.OnStateExit ();
-			base.me.m_attack_interrupted = false;
+			me.m_attack_interrupted = false;
 			this.m_state = ATTACK_STATE.ATTACK;
-			base.m_state_start_time = Time.time;
-			base.me.m_animation.CrossFade(BehaviourAttackShort.EFFECT_ATTACK_NAME);
-			base.ActivateEffects(BehaviourAttackShort.EFFECT_SIGNAL_NAME);
+			m_state_start_time = Time.time;
+			me.m_animation.CrossFade(BehaviourAttackShort.EFFECT_ATTACK_NAME);
+			ActivateEffects(BehaviourAttackShort.EFFECT_SIGNAL_NAME);
 			SoundManager.StopSound(this.me.audio);
 			
 		}
@@ -109,7 +109,7 @@ public class BehaviourAttackShort : BaseBehaviour
 
 	private void StateUpdateAttack ()
 	{
-		base.me.m_animation.CrossFade(BehaviourAttackShort.EFFECT_ATTACK_NAME);
+		me.m_animation.CrossFade(BehaviourAttackShort.EFFECT_ATTACK_NAME);
 	}
 
 	public override BaseBehaviour Clone (EnemyEntity instance)
