@@ -114,12 +114,12 @@ public class BehaviourAttackShort : BaseBehaviour
 
 	public override BaseBehaviour Clone (EnemyEntity instance)
 	{
-		BehaviourAttackShort behaviourAttack = new BehaviourAttackShort ();
-		behaviourAttack.CopyBaseMembers (this);
-		behaviourAttack.m_attack_range = this.m_attack_range;
-		behaviourAttack.m_attack_time = this.m_attack_time;
-		behaviourAttack.me = instance;
-		return behaviourAttack;
+		BehaviourAttackShort clone = new BehaviourAttackShort ();
+		clone.CopyBaseMembers (this);
+		clone.m_attack_range = this.m_attack_range;
+		clone.m_attack_time = this.m_attack_time;
+		clone.me = instance;
+		return clone;
 	}
 	
 	public override bool FromXML (XElement node)
