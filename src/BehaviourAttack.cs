@@ -235,15 +235,15 @@ public class BehaviourAttack : BaseBehaviour
 	
 	public override BaseBehaviour Clone (EnemyEntity instance)
 	{
-		BehaviourAttack behaviourAttack = new BehaviourAttack ();
-		behaviourAttack.CopyBaseMembers (this);
-		behaviourAttack.m_attack_range = this.m_attack_range;
-		behaviourAttack.m_attack_time = this.m_attack_time;
-		behaviourAttack.m_has_projectile = this.m_has_projectile;
-		behaviourAttack.m_projectile_id = this.m_projectile_id;
-		behaviourAttack.m_stunned_timeout = this.m_stunned_timeout;
-		behaviourAttack.me = instance;
-		return behaviourAttack;
+		BehaviourAttack clone = new BehaviourAttack ();
+		clone.CopyBaseMembers (this);
+		clone.m_attack_range = this.m_attack_range;
+		clone.m_attack_time = this.m_attack_time;
+		clone.m_has_projectile = this.m_has_projectile;
+		clone.m_projectile_id = this.m_projectile_id;
+		clone.m_stunned_timeout = this.m_stunned_timeout;
+		clone.me = instance;
+		return clone;
 	}
 	
 	
