@@ -17,13 +17,13 @@ public class GameEntity : MonoBehaviour
 	
 	public void ResolveReferences ()
 	{
-		this.m_animation = base.GetComponentInChildren<Animation>();
+		this.m_animation = GetComponentInChildren<Animation>();
 	}
 	
 	public virtual void SetActive ()
 	{
 		this.m_is_alive = true;
-		base.transform.gameObject.SetActiveRecursively(true);
+		transform.gameObject.SetActiveRecursively(true);
 	}
 	
 	public virtual void SetInactive ()
@@ -34,7 +34,7 @@ public class GameEntity : MonoBehaviour
 		// move this off screen so the camera doesnt try to draw this thing
 		transform.position = new Vector3(-999f,-999f,-999f);
 		
-		base.transform.gameObject.SetActiveRecursively(false);
+		transform.gameObject.SetActiveRecursively(false);
 		if (this.m_attachToParent)
 		{
 			ResourcePool.AttachToPoolParent (this);
@@ -47,7 +47,7 @@ public class GameEntity : MonoBehaviour
 	
 	public virtual void Hide ()
 	{
-		base.transform.gameObject.SetActiveRecursively(false);
+		transform.gameObject.SetActiveRecursively(false);
 	}
 
 }
