@@ -186,7 +186,7 @@ public class GameSettings
         el = XMLHelper.GetElement("game/awards/gold", doc);
         if (el != null)
         {
-            string[] values = el.Value.Split(new char[]{','});
+            string[] values = el.Value.Split(',');
             m_gold_gain = new float[values.Length];
 
             for (int i = 0; i < values.Length; ++i)
@@ -229,15 +229,14 @@ public class GameSettings
         el = XMLHelper.GetElement("game/battle_settings", doc);
         if (el != null)
         {
-            m_battleDuration = (float)XMLHelper.GetAttributeFloat(el, "duration", 90.0f);
-            m_finalWaveTime = (float)XMLHelper.GetAttributeFloat(el, "final_wave", 75.0f);
+            m_battleDuration = XMLHelper.GetAttributeFloat(el, "duration", 90.0f);
+            m_finalWaveTime = XMLHelper.GetAttributeFloat(el, "final_wave", 75.0f);
 
             m_startBattle = XMLHelper.GetAttributeInt(el, "start_battle", 0);
         }
 
         // notifications
-        System.Collections.Generic.IEnumerable<XElement> elements2 = XMLHelper.GetElements("game/notifications/notification", doc);
-        foreach (XElement e in elements2)
+        foreach (XElement e in XMLHelper.GetElements("game/notifications/notification", doc))
         {
             string name = XMLHelper.GetAttributeString(e, "name", string.Empty);
         }
