@@ -261,13 +261,13 @@ public class GlobalMethod : MonoBehaviour
     /// Queues a count-up that takes effect on the next Update. The same label can be queued more
     /// than once, and the entry with the higher index writes last each frame.
     /// </summary>
-    public void GunDong(long fromNum, long toNum, float useTime, UILabel obj)
+    public void GunDong(long fromNum, long toNum, float useTime, UILabel label)
     {
         m_FromNumList.Add(fromNum);
         m_ToNumList.Add(toNum);
         m_GunDongTimer.Add(useTime);
         m_GunDongTimer2.Add(useTime);
-        m_GunDongObj.Add(obj);
+        m_GunDongObj.Add(label);
     }
 
     /// <summary>
@@ -381,30 +381,30 @@ public class GlobalMethod : MonoBehaviour
             {
                 IEnumerable<XElement> skillLevels = XMLHelper.GetElements("level", item);
 
-                foreach (XElement level2 in skillLevels)
+                foreach (XElement skillLevel in skillLevels)
                 {
                     // int.Parse throws FormatException if any level element under a matching skill
                     // has a non-numeric level, even one that is not being looked for.
-                    if (int.Parse(XMLHelper.GetAttributeString(level2, "level", string.Empty)) == level)
+                    if (int.Parse(XMLHelper.GetAttributeString(skillLevel, "level", string.Empty)) == level)
                     {
                         WuJiangSkill newSkill = new WuJiangSkill();
 
-                        int.TryParse(XMLHelper.GetAttributeString(level2, "life", string.Empty), out newSkill.m_Life);
-                        int.TryParse(XMLHelper.GetAttributeString(level2, "mana", string.Empty), out newSkill.m_Mana);
-                        int.TryParse(XMLHelper.GetAttributeString(level2, "attack", string.Empty), out newSkill.m_Attack);
-                        int.TryParse(XMLHelper.GetAttributeString(level2, "defence", string.Empty), out newSkill.m_Defence);
-                        int.TryParse(XMLHelper.GetAttributeString(level2, "critical", string.Empty), out newSkill.m_Critical);
-                        int.TryParse(XMLHelper.GetAttributeString(level2, "recover", string.Empty), out newSkill.m_Recover);
-                        int.TryParse(XMLHelper.GetAttributeString(level2, "windDamage", string.Empty), out newSkill.m_WindDamage);
-                        int.TryParse(XMLHelper.GetAttributeString(level2, "fireDamage", string.Empty), out newSkill.m_FireDamage);
-                        int.TryParse(XMLHelper.GetAttributeString(level2, "iceTime", string.Empty), out newSkill.m_IceTime);
-                        int.TryParse(XMLHelper.GetAttributeString(level2, "earthTime", string.Empty), out newSkill.m_EarthTime);
-                        int.TryParse(XMLHelper.GetAttributeString(level2, "earthDamage", string.Empty), out newSkill.m_EarthDamage);
-                        int.TryParse(XMLHelper.GetAttributeString(level2, "manaCost", string.Empty), out newSkill.m_ManaCost);
-                        int.TryParse(XMLHelper.GetAttributeString(level2, "upgradeCost", string.Empty), out newSkill.m_UpgradeCost);
+                        int.TryParse(XMLHelper.GetAttributeString(skillLevel, "life", string.Empty), out newSkill.m_Life);
+                        int.TryParse(XMLHelper.GetAttributeString(skillLevel, "mana", string.Empty), out newSkill.m_Mana);
+                        int.TryParse(XMLHelper.GetAttributeString(skillLevel, "attack", string.Empty), out newSkill.m_Attack);
+                        int.TryParse(XMLHelper.GetAttributeString(skillLevel, "defence", string.Empty), out newSkill.m_Defence);
+                        int.TryParse(XMLHelper.GetAttributeString(skillLevel, "critical", string.Empty), out newSkill.m_Critical);
+                        int.TryParse(XMLHelper.GetAttributeString(skillLevel, "recover", string.Empty), out newSkill.m_Recover);
+                        int.TryParse(XMLHelper.GetAttributeString(skillLevel, "windDamage", string.Empty), out newSkill.m_WindDamage);
+                        int.TryParse(XMLHelper.GetAttributeString(skillLevel, "fireDamage", string.Empty), out newSkill.m_FireDamage);
+                        int.TryParse(XMLHelper.GetAttributeString(skillLevel, "iceTime", string.Empty), out newSkill.m_IceTime);
+                        int.TryParse(XMLHelper.GetAttributeString(skillLevel, "earthTime", string.Empty), out newSkill.m_EarthTime);
+                        int.TryParse(XMLHelper.GetAttributeString(skillLevel, "earthDamage", string.Empty), out newSkill.m_EarthDamage);
+                        int.TryParse(XMLHelper.GetAttributeString(skillLevel, "manaCost", string.Empty), out newSkill.m_ManaCost);
+                        int.TryParse(XMLHelper.GetAttributeString(skillLevel, "upgradeCost", string.Empty), out newSkill.m_UpgradeCost);
 
                         newSkill.m_Level = level;
-                        newSkill.m_Detail = XMLHelper.GetAttributeString(level2, "detail", string.Empty);
+                        newSkill.m_Detail = XMLHelper.GetAttributeString(skillLevel, "detail", string.Empty);
 
                         string key = skillName + "Lv" + level.ToString();
 
@@ -570,11 +570,11 @@ public class GlobalMethod : MonoBehaviour
     {
         // Calls a Java method taking one string on UnityPlayer.currentActivity; the using blocks
         // release both JNI references after the call.
-        using (AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         {
-            using (AndroidJavaObject androidJavaObject = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity"))
+            using (AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
             {                
-                androidJavaObject.Call(method, message);
+                currentActivity.Call(method, message);
             }
         }
     }
