@@ -41,8 +41,7 @@ public class I18NManager : MonoBehaviour {
 	{
 		if (LANGUAGES.Contains(PlayerData.m_language))
 		{
-			UILabel[] language = FindObjectsOfType(typeof(UILabel)) as UILabel[];
-			LocalizeLabels(language);
+			LocalizeLabels(FindObjectsOfType(typeof(UILabel)) as UILabel[]);
 		}
 	}
 	
