@@ -22,7 +22,7 @@ public class TutorialAnimationLightning : TutorialAnimationBase
 	private float m_downTimer = 0f;
 	private float m_stayDownTimer = 0f;
 	private float m_stayUpTimer = 0f;
-	private float m_stayEnm_dtimer = 0f;
+	private float m_stayEndTimer = 0f;
 
 	private float m_lastUpdate = 0f;
 	private float m_dt;
@@ -147,9 +147,9 @@ public class TutorialAnimationLightning : TutorialAnimationBase
 		case State.STAY_END:
 			{
 				UpdateShared();
-				m_stayEnm_dtimer += m_dt;
+				m_stayEndTimer += m_dt;
 
-				if (m_stayEnm_dtimer > m_stayEndDuration)
+				if (m_stayEndTimer > m_stayEndDuration)
 				{
 					SetState(TutorialAnimationLightning.State.WAIT);
 				}
@@ -230,7 +230,7 @@ public class TutorialAnimationLightning : TutorialAnimationBase
 
 		case State.STAY_END:
 			{
-				m_stayEnm_dtimer = 0f;
+				m_stayEndTimer = 0f;
 				break;
 			}
 
@@ -308,7 +308,7 @@ public class TutorialAnimationLightning : TutorialAnimationBase
 
 		m_movementTimer = 0;
 		m_stayUpTimer = 0f;
-		m_stayEnm_dtimer = 0f;
+		m_stayEndTimer = 0f;
 		m_totalMovementTimer = 0;
 		m_downTimer = 0f;
 		m_stayDownTimer = 0f;
