@@ -320,34 +320,34 @@ public class ScreenJinengjiemianCtrl : MenuScreen
     private void SetjinengAllshuxings(WuJiangSkill skill, string jinengName, int lv)
     {
         int shuxingshu = 0;
-        int[] xxx1 = new int[11];
-        int[] xxx2 = new int[11];
-        xxx1[0] = skill.m_Life;
-        xxx1[1] = skill.m_Mana;
-        xxx1[2] = skill.m_Attack;
-        xxx1[3] = skill.m_Defence;
-        xxx1[4] = skill.m_Critical;
-        xxx1[5] = skill.m_Recover;
-        xxx1[6] = skill.m_WindDamage;
-        xxx1[7] = skill.m_FireDamage;
-        xxx1[8] = skill.m_IceTime;
-        xxx1[9] = skill.m_EarthTime;
-        xxx1[10] = skill.m_EarthDamage;
+        int[] currentValues = new int[11];
+        int[] nextValues = new int[11];
+        currentValues[0] = skill.m_Life;
+        currentValues[1] = skill.m_Mana;
+        currentValues[2] = skill.m_Attack;
+        currentValues[3] = skill.m_Defence;
+        currentValues[4] = skill.m_Critical;
+        currentValues[5] = skill.m_Recover;
+        currentValues[6] = skill.m_WindDamage;
+        currentValues[7] = skill.m_FireDamage;
+        currentValues[8] = skill.m_IceTime;
+        currentValues[9] = skill.m_EarthTime;
+        currentValues[10] = skill.m_EarthDamage;
 
         if (lv < _jinengLvMax)
         {
             WuJiangSkill skill2 = GlobalMethod.Instance.GetWuJiangSkill(jinengName, lv + 1);
-            xxx2[0] = skill2.m_Life;
-            xxx2[1] = skill2.m_Mana;
-            xxx2[2] = skill2.m_Attack;
-            xxx2[3] = skill2.m_Defence;
-            xxx2[4] = skill2.m_Critical;
-            xxx2[5] = skill2.m_Recover;
-            xxx2[6] = skill2.m_WindDamage;
-            xxx2[7] = skill2.m_FireDamage;
-            xxx2[8] = skill2.m_IceTime;
-            xxx2[9] = skill2.m_EarthTime;
-            xxx2[10] = skill2.m_EarthDamage;
+            nextValues[0] = skill2.m_Life;
+            nextValues[1] = skill2.m_Mana;
+            nextValues[2] = skill2.m_Attack;
+            nextValues[3] = skill2.m_Defence;
+            nextValues[4] = skill2.m_Critical;
+            nextValues[5] = skill2.m_Recover;
+            nextValues[6] = skill2.m_WindDamage;
+            nextValues[7] = skill2.m_FireDamage;
+            nextValues[8] = skill2.m_IceTime;
+            nextValues[9] = skill2.m_EarthTime;
+            nextValues[10] = skill2.m_EarthDamage;
         }
 
         int typeindex = 0;
@@ -369,7 +369,7 @@ public class ScreenJinengjiemianCtrl : MenuScreen
                 typeindex = 1;
                 suffixstr = string.Empty;
             }
-            SetJinengshuxing1(_jinengshuxingjiacheng[typeindex], lv, ref shuxingshu, xxx1[i], xxx2[i], suffixstr);
+            SetJinengshuxing1(_jinengshuxingjiacheng[typeindex], lv, ref shuxingshu, currentValues[i], nextValues[i], suffixstr);
         }
 
         //设置价格
