@@ -213,17 +213,17 @@ public class ScreenJinengjiemianCtrl : MenuScreen
     /// 根据目标选择技能
     /// </summary>
     /// <param name="jinengIndex">技能的数组索引</param>
-    private void SelectJineng(Transform string_JinengGO, int jinengIndex)
+    private void SelectJineng(Transform jinengGO, int jinengIndex)
     {
         if (_oldJinengGO != null)
         {
             _oldJinengGO.FindChild("SelectBg").gameObject.SetActive(false);
         }
         HiddenQianghuaLable();
-        string_JinengGO.FindChild("SelectBg").gameObject.SetActive(true);
-        JinengIcon.spriteName = string_JinengGO.FindChild("Background").GetComponent<UISprite>().spriteName;
+        jinengGO.FindChild("SelectBg").gameObject.SetActive(true);
+        JinengIcon.spriteName = jinengGO.FindChild("Background").GetComponent<UISprite>().spriteName;
         SetJinengmiaoshu(jinengIndex);
-        _oldJinengGO = string_JinengGO;
+        _oldJinengGO = jinengGO;
     }
 
     /// <summary>
