@@ -496,11 +496,11 @@ public class SpawnManager
 		}
 	}
 
-	public void SetDifficulty(int difficulty, float m_spawnRate, int minCapacity, int maxCapacity, float speed)
+	public void SetDifficulty(int difficulty, float spawnRate, int minCapacity, int maxCapacity, float speed)
 	{
 		m_difficulty = 		difficulty;
 		
-		m_wave_spawnrate		= 	m_spawnRate;
+		m_wave_spawnrate		= 	spawnRate;
 		m_enemies_count_range.min	= 	minCapacity;
 		m_enemies_count_range.max 	= 	maxCapacity;
 		m_enemiesSpeed	= 	speed;
