@@ -23,8 +23,8 @@ public class Shooter : MonoBehaviour {
 		if (GUI.Button(new Rect((Screen.width - kWidth) * 0.5f, Screen.height - kHeight, kWidth, kHeight), "Shoot")) {
 			if (bulletPrefab == null || target == null) return;
 			
-			GameObject obj = Instantiate(bulletPrefab, launchPoint, Quaternion.identity) as GameObject;
-			Bullet bullet = obj.GetComponent<Bullet>();
+			GameObject bulletObject = Instantiate(bulletPrefab, launchPoint, Quaternion.identity) as GameObject;
+			Bullet bullet = bulletObject.GetComponent<Bullet>();
 			if (bullet != null) {
 				bullet.shooter = gameObject;
 				bullet.target = target;
