@@ -220,9 +220,9 @@ public class WeaponBallista : GameEntity
 		m_partString.transform.localPosition = Vector3.zero;
 		m_partString.transform.localRotation = new Quaternion(0,0,0,0);
 
-		Transform feather = GameObject.Find("locator_balista").transform;
-		transform.position = feather.position + m_Spawnpoint;
-		transform.rotation = feather.rotation;
+		Transform locator = GameObject.Find("locator_balista").transform;
+		transform.position = locator.position + m_Spawnpoint;
+		transform.rotation = locator.rotation;
 
 		m_locatorArrow = transform.FindChild("loc_Arrow", false);
 
