@@ -59,7 +59,7 @@ public class AISimulation : MonoBehaviour
     public void OnEnable()
     {
         EventManager.OnLevelDayStart += OnLevelDayStart;
-        EventManager.OnBattleWon += OnBattleWon; ;
+        EventManager.OnBattleWon += OnBattleWon;
         EventManager.OnEnemySpawn += OnEnemySpawn;
     }
 

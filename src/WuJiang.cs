@@ -137,7 +137,7 @@ public class WuJiang : MonoBehaviour
         }
         else
         {
-            tempWuJiangSkill = GlobalMethod.Instance.GetWuJiangSkill(skillName, PlayerData.m_JiNengLvDic[skillName]); ;
+            tempWuJiangSkill = GlobalMethod.Instance.GetWuJiangSkill(skillName, PlayerData.m_JiNengLvDic[skillName]);
         }
         //生命值
         m_Extra_MaxHp += tempWuJiangSkill.m_Life;
