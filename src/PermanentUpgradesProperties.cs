@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class BasePermanentUpgradeProperties
 {
-	protected float[] au;
+	protected float[] m_modifiers;
 	protected string m_tag;
 	protected int m_levelsNum;
 
@@ -19,7 +19,7 @@ public class BasePermanentUpgradeProperties
 	{ return 0.0f; }
 
 	public string tag { get { return m_tag; } }
-	public float[] upgradeModifiers { get { return au; } }
+	public float[] upgradeModifiers { get { return m_modifiers; } }
 	public int LevelsNum { get { return m_levelsNum; } }
 }
 
@@ -36,7 +36,7 @@ public class PlayerPermanentUpgradeLuckProperties : BasePermanentUpgradeProperti
 				m_upgradeModifiers[i] = float.Parse(arr[i], NumberStyles.Float, CultureInfo.InvariantCulture);
 			}
 			m_levelsNum = m_upgradeModifiers.Length;
-			au = m_upgradeModifiers;
+			m_modifiers = m_upgradeModifiers;
 		}
 	}
 	public override float GetModifier(int place)
@@ -61,7 +61,7 @@ public class PlayerPermanentUpgradePickupGoldProperties : BasePermanentUpgradePr
 				m_upgradeModifiers[i] = float.Parse(arr[i], NumberStyles.Float, CultureInfo.InvariantCulture);
 			}
 			m_levelsNum = m_upgradeModifiers.Length;
-			au = m_upgradeModifiers;
+			m_modifiers = m_upgradeModifiers;
 		}
 	}
 	public override float GetModifier(int place)
@@ -86,7 +86,7 @@ public class PlayerPermanentUpgradePickupHealthProperties : BasePermanentUpgrade
 				m_upgradeModifiers[i] = float.Parse(arr[i], NumberStyles.Float, CultureInfo.InvariantCulture);
 			}
 			m_levelsNum = m_upgradeModifiers.Length;
-			au = m_upgradeModifiers;
+			m_modifiers = m_upgradeModifiers;
 		}
 	}
 	public override float GetModifier(int place)
@@ -111,7 +111,7 @@ public class PlayerPermanentUpgradePickupManaProperties : BasePermanentUpgradePr
 				m_upgradeModifiers[i] = float.Parse(arr[i], NumberStyles.Float, CultureInfo.InvariantCulture);
 			}
 			m_levelsNum = m_upgradeModifiers.Length;
-			au = m_upgradeModifiers;
+			m_modifiers = m_upgradeModifiers;
 		}
 	}
 	public override float GetModifier(int place)
@@ -136,7 +136,7 @@ public class PlayerPermanentUpgradePickupShieldProperties : BasePermanentUpgrade
 				m_upgradeModifiers[i] = float.Parse(arr[i], NumberStyles.Float, CultureInfo.InvariantCulture);
 			}
 			m_levelsNum = m_upgradeModifiers.Length;
-			au = m_upgradeModifiers;
+			m_modifiers = m_upgradeModifiers;
 		}
 	}
 	public override float GetModifier(int place)
@@ -161,7 +161,7 @@ public class PlayerPermanentUpgradeScavengeProperties : BasePermanentUpgradeProp
 				m_upgradeModifiers[i] = float.Parse(arr[i], NumberStyles.Float, CultureInfo.InvariantCulture);
 			}
 			m_levelsNum = m_upgradeModifiers.Length;
-			au = m_upgradeModifiers;
+			m_modifiers = m_upgradeModifiers;
 		}
 	}
 	public override float GetModifier(int place)
