@@ -33,8 +33,8 @@ public static class ResourcePool
             }
             else
             {
-                GameObject obj = (GameObject)UnityEngine.Object.Instantiate(ResourceManager.GetResource(id));
-                result = obj.GetComponent<GameEntity>();
+                GameObject go = (GameObject)UnityEngine.Object.Instantiate(ResourceManager.GetResource(id));
+                result = go.GetComponent<GameEntity>();
             }
 
 			result.ResolveReferences();
