@@ -356,7 +356,7 @@ public class PlayerManager : MonoBehaviour
 	}
 
 	// 成功
-	private void OnStoreItemTransactionComplete(string id, string s1, string s2, string s3, bool b, string s4)
+	private void OnStoreItemTransactionComplete(string id, string title, string price, string currency, bool success, string message)
 	{
 		UpdatePlayer();
 	}
