@@ -220,11 +220,11 @@ public class PlayerManager : MonoBehaviour
 	}
 	
 	// 三指处理
-	private void HandleInputTetriary(Vector3 target,WeaponBallista weaponBallistaName)
+	private void HandleInputTetriary(Vector3 target,WeaponBallista weaponBallista)
 	{
 		if (m_input_active)
 		{
-			bool fired = weaponBallistaName.Fire(target);
+			bool fired = weaponBallista.Fire(target);
 		}
 	}
 
