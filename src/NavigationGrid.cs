@@ -56,10 +56,10 @@ public static class NavigationGrid
         m_grid_size.x = int.Parse(sizex.Value);
         m_grid_size.y = int.Parse(sizey.Value);
 
-		XElement node = XMLHelper.GetElement ("planes/ground", xml);
-		XElement node2 = XMLHelper.GetElement ("planes/wall", xml);
-		m_plane_ground_y = Single.Parse(node.Value);
-		m_plane_wall_z = Single.Parse(node2.Value);
+		XElement ground_node = XMLHelper.GetElement ("planes/ground", xml);
+		XElement wall_node = XMLHelper.GetElement ("planes/wall", xml);
+		m_plane_ground_y = Single.Parse(ground_node.Value);
+		m_plane_wall_z = Single.Parse(wall_node.Value);
 		
 		// Each of the four named locators must exist in the loaded scene when this runs.
 		Vector3 lfar = GameObject.Find("locator_Back_L").transform.position;
