@@ -101,8 +101,8 @@ public static class NavigationGrid
 		// names say, the per-row step comes from m_grid_size.y and the per-column step from
 		// m_grid_size.x. For a 5 by 3 grid, a column advances 1/4 of an edge and a row advances
 		// 1/2 of the far-to-near span.
-		float deltax_location = 1.0f/(float)(m_grid_size.y-1.0f);
-		float deltaz_location = 1.0f/(float)(m_grid_size.x-1.0f);
+		float deltax_location = 1.0f/(m_grid_size.y-1.0f);
+		float deltaz_location = 1.0f/(m_grid_size.x-1.0f);
 
 			//Crea el grid propiamente dicho
 		m_grid_locators = new Vector3[m_grid_size.x,m_grid_size.y];
