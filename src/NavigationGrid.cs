@@ -510,7 +510,7 @@ public static class NavigationGrid
 	private static bool GetDFSStep(ref Grid2 step, Grid2 size)
 	{
 		short s = m_bfs_map[step.x, step.y];
-		m_bfs_map[step.x, step.y] = 32767;
+		m_bfs_map[step.x, step.y] = Int16.MaxValue;
 		
 		//neighbours
 		m_bfs_nodes.Clear();
