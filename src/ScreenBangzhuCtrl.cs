@@ -92,9 +92,7 @@ public class ScreenBangzhuCtrl : MenuScreen
 
 
 
-		string sssss = "帮  助";
-
-		IconLabel.text = sssss;
+		IconLabel.text = "帮  助";
 
 		BangzhuLabel.SetActive(true);
 
@@ -108,9 +106,7 @@ public class ScreenBangzhuCtrl : MenuScreen
 
 
 
-		string sssss = "关  于";
-
-		IconLabel.text = sssss;
+		IconLabel.text = "关  于";
 
 		BangzhuLabel.SetActive(false);
 
