@@ -69,13 +69,13 @@ public class ScreenBangzhuCtrl : MenuScreen
 
 		base.Show(param);
 
-		if (param == new List<string> (){ "bangzhu" }[0]){
+		if (param == "bangzhu"){
 
 			SetBangzhu();
 
 		}
 
-		else if (param == new List<string> (){ "guanyu" }[0])
+		else if (param == "guanyu")
 
 		{
 
