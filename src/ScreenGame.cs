@@ -749,8 +749,8 @@ public class ScreenGame : MenuScreen
 			break;
 		case State.IDLE_BEFORE_END_WIN:
 		{
-			GameObject gameObject = Instantiate(Resources.Load("Menus/OSFS/BattleEndVictoryOsf(new)")) as GameObject;
-			UISpriteAnimation[] componentsInChildren = gameObject.transform.GetComponentsInChildren<UISpriteAnimation>();
+			GameObject endOsf = Instantiate(Resources.Load("Menus/OSFS/BattleEndVictoryOsf(new)")) as GameObject;
+			UISpriteAnimation[] componentsInChildren = endOsf.transform.GetComponentsInChildren<UISpriteAnimation>();
 			for (int j = 0; j < componentsInChildren.Length; j++)
 			{
 				componentsInChildren[j].Reset();
@@ -776,15 +776,15 @@ public class ScreenGame : MenuScreen
 				PlayerData.m_JiangBeiHuoDeDic[m_session.m_currentBattle.ToString() + "_WuShang"] = true;
 				PlayerData.m_JiangBeiShu += GlobalMethod.Instance.GetJiangBei(m_session.m_currentBattle).m_WuShangJiangLi;
 			}
-			UISprite[] componentsInChildren2 = gameObject.transform.GetComponentsInChildren<UISprite>();
+			UISprite[] componentsInChildren2 = endOsf.transform.GetComponentsInChildren<UISprite>();
 			for (int k = 0; k < componentsInChildren2.Length; k++)
 			{
 				componentsInChildren2[k].MakePixelPerfect();
 			}
-			gameObject.transform.parent = base.transform;
-			gameObject.transform.localPosition = Vector3.zero;
-			gameObject.transform.localScale = Vector3.one;
-			UnityEngine.Object.Destroy(gameObject, 2f);
+			endOsf.transform.parent = base.transform;
+			endOsf.transform.localPosition = Vector3.zero;
+			endOsf.transform.localScale = Vector3.one;
+			UnityEngine.Object.Destroy(endOsf, 2f);
 			break;
 		}
 		case State.REVIVE:
@@ -792,21 +792,21 @@ public class ScreenGame : MenuScreen
 			break;
 		case State.IDLE_BEFORE_END_LOSE:
 		{
-			GameObject gameObject = Instantiate(Resources.Load("Menus/OSFS/BattleEndDefeatOsf(new)")) as GameObject;
-			UISpriteAnimation[] componentsInChildren = gameObject.transform.GetComponentsInChildren<UISpriteAnimation>();
+			GameObject endOsf = Instantiate(Resources.Load("Menus/OSFS/BattleEndDefeatOsf(new)")) as GameObject;
+			UISpriteAnimation[] componentsInChildren = endOsf.transform.GetComponentsInChildren<UISpriteAnimation>();
 			for (int j = 0; j < componentsInChildren.Length; j++)
 			{
 				componentsInChildren[j].Reset();
 			}
-			UISprite[] componentsInChildren2 = gameObject.transform.GetComponentsInChildren<UISprite>();
+			UISprite[] componentsInChildren2 = endOsf.transform.GetComponentsInChildren<UISprite>();
 			for (int k = 0; k < componentsInChildren2.Length; k++)
 			{
 				componentsInChildren2[k].MakePixelPerfect();
 			}
-			gameObject.transform.parent = base.transform;
-			gameObject.transform.localPosition = new Vector3(0f, 200f, 0f);
-			gameObject.transform.localScale = new Vector3(2f, 2f, 1f);
-			UnityEngine.Object.Destroy(gameObject, 2f);
+			endOsf.transform.parent = base.transform;
+			endOsf.transform.localPosition = new Vector3(0f, 200f, 0f);
+			endOsf.transform.localScale = new Vector3(2f, 2f, 1f);
+			UnityEngine.Object.Destroy(endOsf, 2f);
 			break;
 		}
 		}
