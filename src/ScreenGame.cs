@@ -273,38 +273,38 @@ public class ScreenGame : MenuScreen
 	{
 		base.Awake();
 		m_map = (FindObjectOfType(typeof(ScreenMap)) as ScreenMap);
-		m_screenOverlay = UnityEx.FindChild(base.transform, "Overlay").GetComponent<UISprite>();
-		m_dayProgressFront = UnityEx.FindChild(base.transform, "DayProgressFront").GetComponent<UISprite>();
-		m_dayProgressStart = UnityEx.FindChild(base.transform, "DayProgressStart");
-		m_dayProgressEnd = UnityEx.FindChild(base.transform, "DayProgressEnd");
-		m_StatsArea = UnityEx.FindChild(base.transform, "StatsArea");
+		m_screenOverlay = UnityEx.FindChild(transform, "Overlay").GetComponent<UISprite>();
+		m_dayProgressFront = UnityEx.FindChild(transform, "DayProgressFront").GetComponent<UISprite>();
+		m_dayProgressStart = UnityEx.FindChild(transform, "DayProgressStart");
+		m_dayProgressEnd = UnityEx.FindChild(transform, "DayProgressEnd");
+		m_StatsArea = UnityEx.FindChild(transform, "StatsArea");
 		m_dayProgressTarget = 0f;
 		m_dayProgressDelta = 0f;
-		m_killstreakLabels = UnityEx.FindChild(base.transform, "KillStreakLabels").parent.gameObject;
-		m_killstreakCountFront = UnityEx.FindChild(base.transform, "LabelStreakCountFront").GetComponent<UILabel>();
+		m_killstreakLabels = UnityEx.FindChild(transform, "KillStreakLabels").parent.gameObject;
+		m_killstreakCountFront = UnityEx.FindChild(transform, "LabelStreakCountFront").GetComponent<UILabel>();
 		m_elementalButtons = new ElementalButton[4];
-		Transform area = UnityEx.FindChild(base.transform, "IceElementalArea");
+		Transform area = UnityEx.FindChild(transform, "IceElementalArea");
 		m_elementalButtons[0] = new ElementalButton(area, UnityEx.FindChild(area, "Frontground").GetComponent<ZhuanQuan>(), UnityEx.FindChild(area, "IceElementalButton").GetComponent<UIImageButton>());
-		area = UnityEx.FindChild(base.transform, "FireElementalArea");
+		area = UnityEx.FindChild(transform, "FireElementalArea");
 		m_elementalButtons[1] = new ElementalButton(area, UnityEx.FindChild(area, "Frontground").GetComponent<ZhuanQuan>(), UnityEx.FindChild(area, "FireElementalButton").GetComponent<UIImageButton>());
-		area = UnityEx.FindChild(base.transform, "EarthElementalArea");
+		area = UnityEx.FindChild(transform, "EarthElementalArea");
 		m_elementalButtons[2] = new ElementalButton(area, UnityEx.FindChild(area, "Frontground").GetComponent<ZhuanQuan>(), UnityEx.FindChild(area, "EarthElementalButton").GetComponent<UIImageButton>());
-		area = UnityEx.FindChild(base.transform, "WindElementalArea");
+		area = UnityEx.FindChild(transform, "WindElementalArea");
 		m_elementalButtons[3] = new ElementalButton(area, UnityEx.FindChild(area, "Frontground").GetComponent<ZhuanQuan>(), UnityEx.FindChild(area, "WindElementalButton").GetComponent<UIImageButton>());
-		m_elementalButtonsOnPos = UnityEx.FindChild(base.transform, "ElementalButtonOnLocator");
-		m_elementalButtonsOffPos = UnityEx.FindChild(base.transform, "ElementalButtonOffLocator");
+		m_elementalButtonsOnPos = UnityEx.FindChild(transform, "ElementalButtonOnLocator");
+		m_elementalButtonsOffPos = UnityEx.FindChild(transform, "ElementalButtonOffLocator");
 		m_osfs = new Dictionary<string, Osf>();
 		UnityEngine.Object[] array = m_osfPrefabs;
 		foreach (UnityEngine.Object @object in array)
 		{
 			m_osfs.Add(@object.name, (UnityEngine.Object.Instantiate(@object) as GameObject).GetComponent<Osf>());
-			m_osfs[@object.name].transform.parent = base.transform;
+			m_osfs[@object.name].transform.parent = transform;
 			m_osfs[@object.name].transform.localScale = Vector3.one;
 			m_osfs[@object.name].transform.localPosition = (@object as GameObject).transform.localPosition;
 			m_osfs[@object.name].Hide();
 		}
-		m_topLeftParent = UnityEx.FindChild(base.transform, "TopLeftArea");
-		m_topRightParent = UnityEx.FindChild(base.transform, "TopRightArea");
+		m_topLeftParent = UnityEx.FindChild(transform, "TopLeftArea");
+		m_topRightParent = UnityEx.FindChild(transform, "TopRightArea");
 		Instance = this;
 	}
 
@@ -477,7 +477,7 @@ public class ScreenGame : MenuScreen
 	private void ShowTutorial(float num)
 	{
 		GlobalMethod.Instance.m_JiaoChengZhong = true;
-		BoxCollider[] componentsInChildren = base.gameObject.GetComponentsInChildren<BoxCollider>();
+		BoxCollider[] componentsInChildren = gameObject.GetComponentsInChildren<BoxCollider>();
 		foreach (Collider collider in componentsInChildren)
 		{
 			collider.enabled = false;
@@ -494,7 +494,7 @@ public class ScreenGame : MenuScreen
 	private void HideTutorial(float num)
 	{
 		GlobalMethod.Instance.m_JiaoChengZhong = false;
-		BoxCollider[] componentsInChildren = base.gameObject.GetComponentsInChildren<BoxCollider>();
+		BoxCollider[] componentsInChildren = gameObject.GetComponentsInChildren<BoxCollider>();
 		foreach (Collider collider in componentsInChildren)
 		{
 			collider.enabled = true;
@@ -781,7 +781,7 @@ public class ScreenGame : MenuScreen
 			{
 				componentsInChildren2[k].MakePixelPerfect();
 			}
-			endOsf.transform.parent = base.transform;
+			endOsf.transform.parent = transform;
 			endOsf.transform.localPosition = Vector3.zero;
 			endOsf.transform.localScale = Vector3.one;
 			UnityEngine.Object.Destroy(endOsf, 2f);
@@ -803,7 +803,7 @@ public class ScreenGame : MenuScreen
 			{
 				componentsInChildren2[k].MakePixelPerfect();
 			}
-			endOsf.transform.parent = base.transform;
+			endOsf.transform.parent = transform;
 			endOsf.transform.localPosition = new Vector3(0f, 200f, 0f);
 			endOsf.transform.localScale = new Vector3(2f, 2f, 1f);
 			UnityEngine.Object.Destroy(endOsf, 2f);
@@ -957,7 +957,7 @@ public class ScreenGame : MenuScreen
 
 	public void OnShowBuySuccessOsf()
 	{
-		Purchase.Instance.CreatBuySuccessOsf(base.transform);
+		Purchase.Instance.CreatBuySuccessOsf(transform);
 	}
 
 	public void FireLockEvent()
