@@ -294,14 +294,13 @@ public class ScreenGame : MenuScreen
 		m_elementalButtonsOnPos = UnityEx.FindChild(transform, "ElementalButtonOnLocator");
 		m_elementalButtonsOffPos = UnityEx.FindChild(transform, "ElementalButtonOffLocator");
 		m_osfs = new Dictionary<string, Osf>();
-		UnityEngine.Object[] array = m_osfPrefabs;
-		foreach (UnityEngine.Object @object in array)
+		foreach (UnityEngine.Object prefab in m_osfPrefabs)
 		{
-			m_osfs.Add(@object.name, (UnityEngine.Object.Instantiate(@object) as GameObject).GetComponent<Osf>());
-			m_osfs[@object.name].transform.parent = transform;
-			m_osfs[@object.name].transform.localScale = Vector3.one;
-			m_osfs[@object.name].transform.localPosition = (@object as GameObject).transform.localPosition;
-			m_osfs[@object.name].Hide();
+			m_osfs.Add(prefab.name, (UnityEngine.Object.Instantiate(prefab) as GameObject).GetComponent<Osf>());
+			m_osfs[prefab.name].transform.parent = transform;
+			m_osfs[prefab.name].transform.localScale = Vector3.one;
+			m_osfs[prefab.name].transform.localPosition = (prefab as GameObject).transform.localPosition;
+			m_osfs[prefab.name].Hide();
 		}
 		m_topLeftParent = UnityEx.FindChild(transform, "TopLeftArea");
 		m_topRightParent = UnityEx.FindChild(transform, "TopRightArea");
