@@ -473,7 +473,7 @@ public class ScreenGame : MenuScreen
 		}
 	}
 
-	private void ShowTutorial(float num)
+	private void ShowTutorial(float tutorialNum)
 	{
 		GlobalMethod.Instance.m_JiaoChengZhong = true;
 		BoxCollider[] componentsInChildren = gameObject.GetComponentsInChildren<BoxCollider>();
@@ -483,14 +483,14 @@ public class ScreenGame : MenuScreen
 		}
 		for (int j = 0; j < m_TutorialList.Count; j++)
 		{
-			if (m_TutorialList[j].m_TutorialStateNum == num)
+			if (m_TutorialList[j].m_TutorialStateNum == tutorialNum)
 			{
 				m_TutorialList[j].Show();
 			}
 		}
 	}
 
-	private void HideTutorial(float num)
+	private void HideTutorial(float tutorialNum)
 	{
 		GlobalMethod.Instance.m_JiaoChengZhong = false;
 		BoxCollider[] componentsInChildren = gameObject.GetComponentsInChildren<BoxCollider>();
@@ -500,7 +500,7 @@ public class ScreenGame : MenuScreen
 		}
 		for (int j = 0; j < m_TutorialList.Count; j++)
 		{
-			if (m_TutorialList[j].m_TutorialStateNum == num)
+			if (m_TutorialList[j].m_TutorialStateNum == tutorialNum)
 			{
 				m_TutorialList[j].Hide();
 			}
