@@ -476,8 +476,7 @@ public class ScreenGame : MenuScreen
 	private void ShowTutorial(float tutorialNum)
 	{
 		GlobalMethod.Instance.m_JiaoChengZhong = true;
-		BoxCollider[] componentsInChildren = gameObject.GetComponentsInChildren<BoxCollider>();
-		foreach (Collider collider in componentsInChildren)
+		foreach (Collider collider in gameObject.GetComponentsInChildren<BoxCollider>())
 		{
 			collider.enabled = false;
 		}
@@ -493,8 +492,7 @@ public class ScreenGame : MenuScreen
 	private void HideTutorial(float tutorialNum)
 	{
 		GlobalMethod.Instance.m_JiaoChengZhong = false;
-		BoxCollider[] componentsInChildren = gameObject.GetComponentsInChildren<BoxCollider>();
-		foreach (Collider collider in componentsInChildren)
+		foreach (Collider collider in gameObject.GetComponentsInChildren<BoxCollider>())
 		{
 			collider.enabled = true;
 		}
