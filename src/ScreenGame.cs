@@ -456,9 +456,9 @@ public class ScreenGame : MenuScreen
 		m_TS_ShuZiDongHua.enabled = false;
 		m_TS_ShuZiDongHua2.Reset();
 		m_TS_ShuZiDongHua2.enabled = false;
-		bool flag = m_nextBattleIndex < 100;
-		m_BtnJiaXue.SetActive(flag);
-		m_BtnJiaLan.SetActive(flag);
+		bool isNormalBattle = m_nextBattleIndex < 100;
+		m_BtnJiaXue.SetActive(isNormalBattle);
+		m_BtnJiaLan.SetActive(isNormalBattle);
 		EventManager.RaiseOnHideJinBiSprite();
 		ScreenGameCtrl.Instance.m_TongJiGold = 0;
 		EventManager.RaiseOnUpdateLabel(0);
@@ -645,9 +645,9 @@ public class ScreenGame : MenuScreen
 					m_MoFaIconList[j].localPosition = Easing.Apply(C_LOC[1], C_LOC[0], m_timer, 0.5f, EasingType.IN_QUADRATIC);
 				}
 			}
-			bool flag = m_nextBattleIndex > 100;
-			m_ProgressBar.SetActive(!flag);
-			m_Countdown.gameObject.SetActive(flag);
+			bool isGoldModeBattle = m_nextBattleIndex > 100;
+			m_ProgressBar.SetActive(!isGoldModeBattle);
+			m_Countdown.gameObject.SetActive(isGoldModeBattle);
 			m_Countdown.text = "30";
 			if (m_timer >= 0.5f)
 			{
