@@ -596,9 +596,9 @@ public class ScreenGame : MenuScreen
 			break;
 		case State.TRANSITION_OUT:
 		{
-			float num = Time.realtimeSinceStartup - m_lastUpdate;
+			float elapsed = Time.realtimeSinceStartup - m_lastUpdate;
 			m_lastUpdate = Time.realtimeSinceStartup;
-			m_timer += num;
+			m_timer += elapsed;
 			m_screenOverlay.alpha = Easing.Apply(0f, 1f, m_timer, 0.5f, EasingType.LINEAR);
 			if (m_timer >= 0.5f)
 			{
