@@ -599,8 +599,8 @@ public class ScreenGame : MenuScreen
 			float elapsed = Time.realtimeSinceStartup - m_lastUpdate;
 			m_lastUpdate = Time.realtimeSinceStartup;
 			m_timer += elapsed;
-			m_screenOverlay.alpha = Easing.Apply(0f, 1f, m_timer, 0.5f, EasingType.LINEAR);
-			if (m_timer >= 0.5f)
+			m_screenOverlay.alpha = Easing.Apply(0f, 1f, m_timer, TRANSITION_OVERLAY_TIME, EasingType.LINEAR);
+			if (m_timer >= TRANSITION_OVERLAY_TIME)
 			{
 				m_screenOverlay.gameObject.SetActive(false);
 				GameOver();
