@@ -610,9 +610,9 @@ public class ScreenGame : MenuScreen
 		case State.TRANSITION_IN:
 		{
 			m_timer += Time.deltaTime;
-			ScreenGameCtrl.Instance.TopTran.localPosition = Easing.Apply(new Vector3(0f, 100f, 0f), new Vector3(0f, 0f, 0f), m_timer, 0.5f, EasingType.IN_QUADRATIC);
-			m_topLeftParent.localPosition = Easing.Apply(TOP_LEFT_LOC[1], TOP_LEFT_LOC[0], m_timer, 0.5f, EasingType.IN_QUADRATIC);
-			m_topRightParent.localPosition = Easing.Apply(TOP_RIGHT_LOC[1], TOP_RIGHT_LOC[0], m_timer, 0.5f, EasingType.IN_QUADRATIC);
+			ScreenGameCtrl.Instance.TopTran.localPosition = Easing.Apply(new Vector3(0f, 100f, 0f), new Vector3(0f, 0f, 0f), m_timer, TRANSITION_IN_DURATION, EasingType.IN_QUADRATIC);
+			m_topLeftParent.localPosition = Easing.Apply(TOP_LEFT_LOC[1], TOP_LEFT_LOC[0], m_timer, TRANSITION_IN_DURATION, EasingType.IN_QUADRATIC);
+			m_topRightParent.localPosition = Easing.Apply(TOP_RIGHT_LOC[1], TOP_RIGHT_LOC[0], m_timer, TRANSITION_IN_DURATION, EasingType.IN_QUADRATIC);
 			m_MoFaIconList.Clear();
 			if (PlayerManager.Instance.m_weapon_ballista[PlayerManager.Instance.m_SelectWuJiangNum].m_WuJiang.m_IceTime != 0)
 			{
@@ -634,22 +634,22 @@ public class ScreenGame : MenuScreen
 			{
 				if (j == 0)
 				{
-					m_MoFaIconList[j].localPosition = Easing.Apply(A_LOC[1], A_LOC[0], m_timer, 0.5f, EasingType.IN_QUADRATIC);
+					m_MoFaIconList[j].localPosition = Easing.Apply(A_LOC[1], A_LOC[0], m_timer, TRANSITION_IN_DURATION, EasingType.IN_QUADRATIC);
 				}
 				else if (j == 1)
 				{
-					m_MoFaIconList[j].localPosition = Easing.Apply(B_LOC[1], B_LOC[0], m_timer, 0.5f, EasingType.IN_QUADRATIC);
+					m_MoFaIconList[j].localPosition = Easing.Apply(B_LOC[1], B_LOC[0], m_timer, TRANSITION_IN_DURATION, EasingType.IN_QUADRATIC);
 				}
 				else if (j == 2)
 				{
-					m_MoFaIconList[j].localPosition = Easing.Apply(C_LOC[1], C_LOC[0], m_timer, 0.5f, EasingType.IN_QUADRATIC);
+					m_MoFaIconList[j].localPosition = Easing.Apply(C_LOC[1], C_LOC[0], m_timer, TRANSITION_IN_DURATION, EasingType.IN_QUADRATIC);
 				}
 			}
 			bool isGoldModeBattle = m_nextBattleIndex > 100;
 			m_ProgressBar.SetActive(!isGoldModeBattle);
 			m_Countdown.gameObject.SetActive(isGoldModeBattle);
 			m_Countdown.text = "30";
-			if (m_timer >= 0.5f)
+			if (m_timer >= TRANSITION_IN_DURATION)
 			{
 				m_session.StartGame(m_nextBattleIndex);
 				SetState(State.INITIAL);
