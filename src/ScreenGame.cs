@@ -865,7 +865,7 @@ public class ScreenGame : MenuScreen
 		UpdateKillStreaks();
 		if (m_overlayActive)
 		{
-			if (m_currentFlashTime < 0.2f)
+			if (m_currentFlashTime < FLASH_TIME)
 			{
 				m_currentFlashTime += Time.deltaTime;
 			}
