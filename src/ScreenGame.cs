@@ -707,10 +707,10 @@ public class ScreenGame : MenuScreen
 			break;
 		case State.TIMEUP_GOLDMODE:
 		{
-			JinBiSprite[] componentsInChildren = m_StatsArea.GetComponentsInChildren<JinBiSprite>();
-			for (int i = 0; i < componentsInChildren.Length; i++)
+			JinBiSprite[] jinBiSprites = m_StatsArea.GetComponentsInChildren<JinBiSprite>();
+			for (int i = 0; i < jinBiSprites.Length; i++)
 			{
-				componentsInChildren[i].SetInactive();
+				jinBiSprites[i].SetInactive();
 			}
 			ConnectEclipseCtrl.Instance.ShowTeshujieshu();
 			break;
@@ -747,10 +747,10 @@ public class ScreenGame : MenuScreen
 		case State.IDLE_BEFORE_END_WIN:
 		{
 			GameObject endOsf = Instantiate(Resources.Load("Menus/OSFS/BattleEndVictoryOsf(new)")) as GameObject;
-			UISpriteAnimation[] componentsInChildren = endOsf.transform.GetComponentsInChildren<UISpriteAnimation>();
-			for (int j = 0; j < componentsInChildren.Length; j++)
+			UISpriteAnimation[] animations = endOsf.transform.GetComponentsInChildren<UISpriteAnimation>();
+			for (int j = 0; j < animations.Length; j++)
 			{
-				componentsInChildren[j].Reset();
+				animations[j].Reset();
 			}
 			BattleWinEndJiaJinBi();
 			if (m_session.m_killstreakMax >= GlobalMethod.Instance.GetJiangBei(m_session.m_currentBattle).m_ComboTiaoJian && !PlayerData.m_JiangBeiHuoDeDic[m_session.m_currentBattle.ToString() + "_Combo"])
@@ -773,10 +773,10 @@ public class ScreenGame : MenuScreen
 				PlayerData.m_JiangBeiHuoDeDic[m_session.m_currentBattle.ToString() + "_WuShang"] = true;
 				PlayerData.m_JiangBeiShu += GlobalMethod.Instance.GetJiangBei(m_session.m_currentBattle).m_WuShangJiangLi;
 			}
-			UISprite[] componentsInChildren2 = endOsf.transform.GetComponentsInChildren<UISprite>();
-			for (int k = 0; k < componentsInChildren2.Length; k++)
+			UISprite[] sprites = endOsf.transform.GetComponentsInChildren<UISprite>();
+			for (int k = 0; k < sprites.Length; k++)
 			{
-				componentsInChildren2[k].MakePixelPerfect();
+				sprites[k].MakePixelPerfect();
 			}
 			endOsf.transform.parent = transform;
 			endOsf.transform.localPosition = Vector3.zero;
@@ -790,15 +790,15 @@ public class ScreenGame : MenuScreen
 		case State.IDLE_BEFORE_END_LOSE:
 		{
 			GameObject endOsf = Instantiate(Resources.Load("Menus/OSFS/BattleEndDefeatOsf(new)")) as GameObject;
-			UISpriteAnimation[] componentsInChildren = endOsf.transform.GetComponentsInChildren<UISpriteAnimation>();
-			for (int j = 0; j < componentsInChildren.Length; j++)
+			UISpriteAnimation[] animations = endOsf.transform.GetComponentsInChildren<UISpriteAnimation>();
+			for (int j = 0; j < animations.Length; j++)
 			{
-				componentsInChildren[j].Reset();
+				animations[j].Reset();
 			}
-			UISprite[] componentsInChildren2 = endOsf.transform.GetComponentsInChildren<UISprite>();
-			for (int k = 0; k < componentsInChildren2.Length; k++)
+			UISprite[] sprites = endOsf.transform.GetComponentsInChildren<UISprite>();
+			for (int k = 0; k < sprites.Length; k++)
 			{
-				componentsInChildren2[k].MakePixelPerfect();
+				sprites[k].MakePixelPerfect();
 			}
 			endOsf.transform.parent = transform;
 			endOsf.transform.localPosition = new Vector3(0f, 200f, 0f);
