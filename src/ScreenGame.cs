@@ -1224,16 +1224,16 @@ public class ScreenGame : MenuScreen
 				}
 				else if (button.name == "FireElementalButton")
 				{
-					int manaCost2;
+					int manaCost;
 					if (PlayerData.m_TutorialState < 3f)
 					{
-						manaCost2 = GlobalMethod.Instance.GetWuJiangSkill("圣剑火焰", 5).m_ManaCost;
+						manaCost = GlobalMethod.Instance.GetWuJiangSkill("圣剑火焰", 5).m_ManaCost;
 					}
 					else
 					{
-						manaCost2 = GlobalMethod.Instance.GetWuJiangSkill("圣剑火焰", PlayerData.m_JiNengLvDic["圣剑火焰"]).m_ManaCost;
+						manaCost = GlobalMethod.Instance.GetWuJiangSkill("圣剑火焰", PlayerData.m_JiNengLvDic["圣剑火焰"]).m_ManaCost;
 					}
-					if (m_session.m_player.m_weapon_ballista[PlayerManager.Instance.m_SelectWuJiangNum].m_WuJiang.m_Mp >= manaCost2 && m_state == State.IDLE)
+					if (m_session.m_player.m_weapon_ballista[PlayerManager.Instance.m_SelectWuJiangNum].m_WuJiang.m_Mp >= manaCost && m_state == State.IDLE)
 					{
 						if (!m_elementalButtons[1].cdQuan.m_CD_On)
 						{
@@ -1243,7 +1243,7 @@ public class ScreenGame : MenuScreen
 							EventManager.RaiseOnInputTwoVector(new Vector3(8f, 0f, 20f), new Vector3(8f, 0f, 60f));
 							m_elementalButtons[1].cdQuan.CDShiJian();
 							m_HuoTeXiao.Play();
-							m_session.m_player.m_weapon_ballista[PlayerManager.Instance.m_SelectWuJiangNum].m_WuJiang.m_Mp -= manaCost2;
+							m_session.m_player.m_weapon_ballista[PlayerManager.Instance.m_SelectWuJiangNum].m_WuJiang.m_Mp -= manaCost;
 						}
 					}
 					else
@@ -1254,16 +1254,16 @@ public class ScreenGame : MenuScreen
 				}
 				else if (button.name == "EarthElementalButton")
 				{
-					int manaCost3;
+					int manaCost;
 					if (PlayerData.m_TutorialState < 3f)
 					{
-						manaCost3 = GlobalMethod.Instance.GetWuJiangSkill("地刺", 5).m_ManaCost;
+						manaCost = GlobalMethod.Instance.GetWuJiangSkill("地刺", 5).m_ManaCost;
 					}
 					else
 					{
-						manaCost3 = GlobalMethod.Instance.GetWuJiangSkill("地刺", PlayerData.m_JiNengLvDic["地刺"]).m_ManaCost;
+						manaCost = GlobalMethod.Instance.GetWuJiangSkill("地刺", PlayerData.m_JiNengLvDic["地刺"]).m_ManaCost;
 					}
-					if (m_session.m_player.m_weapon_ballista[PlayerManager.Instance.m_SelectWuJiangNum].m_WuJiang.m_Mp >= manaCost3 && m_state == State.IDLE)
+					if (m_session.m_player.m_weapon_ballista[PlayerManager.Instance.m_SelectWuJiangNum].m_WuJiang.m_Mp >= manaCost && m_state == State.IDLE)
 					{
 						if (!m_elementalButtons[2].cdQuan.m_CD_On)
 						{
@@ -1276,7 +1276,7 @@ public class ScreenGame : MenuScreen
 							EventManager.RaiseOnInputTwoVector(new Vector3(-7f, 0f, 35f), new Vector3(7f, 0f, 35f));
 							m_elementalButtons[2].cdQuan.CDShiJian();
 							m_TuTeXiao.Play();
-							m_session.m_player.m_weapon_ballista[PlayerManager.Instance.m_SelectWuJiangNum].m_WuJiang.m_Mp -= manaCost3;
+							m_session.m_player.m_weapon_ballista[PlayerManager.Instance.m_SelectWuJiangNum].m_WuJiang.m_Mp -= manaCost;
 						}
 					}
 					else
@@ -1287,17 +1287,17 @@ public class ScreenGame : MenuScreen
 				}
 				else if (button.name == "WindElementalButton")
 				{
-					int manaCost4;
+					int manaCost;
 					if (PlayerData.m_TutorialState < 3f)
 					{
-						manaCost4 = GlobalMethod.Instance.GetWuJiangSkill("卧龙吟", 5).m_ManaCost;
+						manaCost = GlobalMethod.Instance.GetWuJiangSkill("卧龙吟", 5).m_ManaCost;
 					}
 					else
 					{
-						manaCost4 = GlobalMethod.Instance.GetWuJiangSkill("卧龙吟", PlayerData.m_JiNengLvDic["卧龙吟"]).m_ManaCost;
+						manaCost = GlobalMethod.Instance.GetWuJiangSkill("卧龙吟", PlayerData.m_JiNengLvDic["卧龙吟"]).m_ManaCost;
 					}
-					Debug.Log("manaCost:    " + manaCost4);
-					if (m_session.m_player.m_weapon_ballista[PlayerManager.Instance.m_SelectWuJiangNum].m_WuJiang.m_Mp >= manaCost4 && m_state == State.IDLE)
+					Debug.Log("manaCost:    " + manaCost);
+					if (m_session.m_player.m_weapon_ballista[PlayerManager.Instance.m_SelectWuJiangNum].m_WuJiang.m_Mp >= manaCost && m_state == State.IDLE)
 					{
 						if (!m_elementalButtons[3].cdQuan.m_CD_On)
 						{
@@ -1305,7 +1305,7 @@ public class ScreenGame : MenuScreen
 							GlobalMethod.Instance.LongJuanFeng();
 							m_elementalButtons[3].cdQuan.CDShiJian();
 							m_FengTeXiao.Play();
-							m_session.m_player.m_weapon_ballista[PlayerManager.Instance.m_SelectWuJiangNum].m_WuJiang.m_Mp -= manaCost4;
+							m_session.m_player.m_weapon_ballista[PlayerManager.Instance.m_SelectWuJiangNum].m_WuJiang.m_Mp -= manaCost;
 						}
 					}
 					else
