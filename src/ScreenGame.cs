@@ -1037,14 +1037,14 @@ public class ScreenGame : MenuScreen
 
 	private void DangQianHuangJinLabelGunDong()
 	{
-		int from = int.Parse(m_HuoDeHuangJinLabel.text);
-		int from2 = int.Parse(m_ZongjijinbiLabel.text);
-		int from3 = int.Parse(m_DangQianHuangJinLabel.text);
-		GlobalMethod.Instance.GunDong(from, 0L, 1.5f, m_HuoDeHuangJinLabel);
-		GlobalMethod.Instance.GunDong(from3, PlayerData.m_currencyGold, 1.5f, m_DangQianHuangJinLabel);
+		int huoDeFrom = int.Parse(m_HuoDeHuangJinLabel.text);
+		int zongjiFrom = int.Parse(m_ZongjijinbiLabel.text);
+		int dangQianFrom = int.Parse(m_DangQianHuangJinLabel.text);
+		GlobalMethod.Instance.GunDong(huoDeFrom, 0L, 1.5f, m_HuoDeHuangJinLabel);
+		GlobalMethod.Instance.GunDong(dangQianFrom, PlayerData.m_currencyGold, 1.5f, m_DangQianHuangJinLabel);
 		if (M_Shuangbeijiangli > 1)
 		{
-			GlobalMethod.Instance.GunDong(from2, 0L, 1.5f, m_ZongjijinbiLabel);
+			GlobalMethod.Instance.GunDong(zongjiFrom, 0L, 1.5f, m_ZongjijinbiLabel);
 			M_Shuangbeijiangli = 1;
 			m_toTime = 30;
 		}
