@@ -1474,10 +1474,8 @@ public class ScreenGame : MenuScreen
 
 	private void OnLevelDayStart(BattleManager level)
 	{
-		float num = 0f;
-		num = (m_dayProgressEnd.transform.position.x - m_dayProgressStart.transform.position.x) / GameSettings.m_battleDuration;
 		m_dayProgressTarget = m_dayProgressStart.transform.position.x;
-		m_dayProgressDelta = num;
+		m_dayProgressDelta = (m_dayProgressEnd.transform.position.x - m_dayProgressStart.transform.position.x) / GameSettings.m_battleDuration;
 	}
 
 	private void OnBattleOver(BattleManager level)
