@@ -446,7 +446,7 @@ public class ScreenGame : MenuScreen
 		{
 			m_dayProgressFront.transform.position = m_dayProgressStart.transform.position;
 		}
-		if (m_session.State != 0)
+		if (m_session.State != BattleManager.BattleState.IDLE)
 		{
 			SetState(State.IDLE);
 			return;
