@@ -1419,9 +1419,9 @@ public class ScreenGame : MenuScreen
 		Time.timeScale = 1f;
 	}
 
-	private IEnumerator KillJinBi(float m_Timer)
+	private IEnumerator KillJinBi(float remainingTime)
 	{
-		if (m_Timer < 0.01f)
+		if (remainingTime < 0.01f)
 		{
 			yield return null;
 		}
@@ -1433,19 +1433,19 @@ public class ScreenGame : MenuScreen
 			{
 				DaJinBi.Instance.m_JinBiGroup[tempI, tempJ].BeiJiZhong();
 				yield return new WaitForSeconds(0.01f);
-				m_Timer -= 0.01f;
+				remainingTime -= 0.01f;
 			}
 			else
 			{
-				m_Timer -= 0.01f;
+				remainingTime -= 0.01f;
 			}
-			StartCoroutine("KillJinBi", m_Timer);
+			StartCoroutine("KillJinBi", remainingTime);
 		}
 	}
 
-	private IEnumerator KillAllEnemy(float m_Timer)
+	private IEnumerator KillAllEnemy(float remainingTime)
 	{
-		if (m_Timer < 0.03f)
+		if (remainingTime < 0.03f)
 		{
 			yield return null;
 		}
@@ -1457,8 +1457,8 @@ public class ScreenGame : MenuScreen
 				{
 					m_session.m_spawner.m_enemies[i].TakeDamage(500f, DamageType.LIGHTNING);
 					yield return new WaitForSeconds(0.03f);
-					m_Timer -= 0.03f;
-					if (m_Timer <= 0f)
+					remainingTime -= 0.03f;
+					if (remainingTime <= 0f)
 					{
 						break;
 					}
@@ -1466,9 +1466,9 @@ public class ScreenGame : MenuScreen
 			}
 			else
 			{
-				m_Timer -= 0.03f;
+				remainingTime -= 0.03f;
 			}
-			StartCoroutine("KillAllEnemy", m_Timer);
+			StartCoroutine("KillAllEnemy", remainingTime);
 		}
 	}
 
