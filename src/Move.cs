@@ -22,9 +22,9 @@ public class Move : MonoBehaviour {
 	void Update () {
 		if(Input.GetMouseButton(1))
 		{
-			Vector3 worldMousePos;
-			worldMousePos=Input.mousePosition;
-			Ray mouseRay = Camera.main.ScreenPointToRay(worldMousePos);
+			Vector3 screenMousePos;
+			screenMousePos=Input.mousePosition;
+			Ray mouseRay = Camera.main.ScreenPointToRay(screenMousePos);
 			RaycastHit hit;
 			if(Physics.Raycast(mouseRay, out hit))
 			{
